@@ -1,0 +1,14 @@
+namespace ToxicWeb
+{
+    using System;
+    using System.Data.SqlClient;
+ 
+    public class Utilities
+    {
+        public Utilities()
+        {
+        }
+      
+        public static Exception LastError;
+    }
+}

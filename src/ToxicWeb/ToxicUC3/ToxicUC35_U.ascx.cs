@@ -1,0 +1,86 @@
+using System;
+using System.Drawing;
+using System.Web;
+using System.Web.UI.WebControls;
+using System.Web.UI.HtmlControls;
+
+namespace ToxicWeb.ToxicUC3.ToxicUC35
+{
+	/// <summary>
+	///		PrintList 的摘要描述。
+	///	 【列印附表聯】
+	/// </summary>
+	public  class PrintList : System.Web.UI.UserControl
+	{
+		public System.Web.UI.WebControls.Panel Panel1;
+		public System.Web.UI.WebControls.Label lbCSetNo;
+		public System.Web.UI.WebControls.Label lbAppDate;
+		public System.Web.UI.WebControls.Label lbCommu;
+		public System.Web.UI.WebControls.Label lbWdPerno;
+		public System.Web.UI.WebControls.Label lbTsCont;
+		public System.Web.UI.WebControls.Label lbOPerNo;
+		public System.Web.UI.WebControls.Label lbOCName;
+		public System.Web.UI.WebControls.Label lbOAddr;
+		public System.Web.UI.WebControls.Label lbOEmConP;
+		public System.Web.UI.WebControls.Label lbOTel;
+		public System.Web.UI.WebControls.Label lbMCName;
+		public System.Web.UI.WebControls.Label lbMAddr;
+		public System.Web.UI.WebControls.Label lbMEmConP;
+		public System.Web.UI.WebControls.Label lbMTel;
+		public System.Web.UI.WebControls.Label lbAPerNo;
+		public System.Web.UI.WebControls.Label lbACName;
+		public System.Web.UI.WebControls.Label lbAAddr;
+		public System.Web.UI.WebControls.Label lbAEmConP;
+		public System.Web.UI.WebControls.Label lbATel;
+		public System.Web.UI.WebControls.Panel Panel3;
+		public System.Web.UI.WebControls.Label lbMDate;
+		public System.Web.UI.WebControls.Label lbKeyinName;
+		public System.Web.UI.WebControls.Panel Panel6;
+		public System.Web.UI.WebControls.Label Label28;
+		public System.Web.UI.WebControls.Panel Panel5;
+		public System.Web.UI.HtmlControls.HtmlTable Table5;
+		public System.Web.UI.WebControls.Label lbGoV;
+		public System.Web.UI.WebControls.Label lbGrantNo;
+		public System.Web.UI.WebControls.Label lbGrantDate;
+		public System.Web.UI.WebControls.Image Image2;
+		public System.Web.UI.WebControls.Image Image3;
+		public System.Web.UI.WebControls.Image Image4;
+		public System.Web.UI.WebControls.Image Image1;
+		public System.Web.UI.WebControls.Label lblList6title;
+		public System.Web.UI.WebControls.Label lbAppType;
+		public System.Web.UI.WebControls.Label lbStartPAddr;
+		public System.Web.UI.WebControls.Label lbEndPAddr;
+		public System.Web.UI.WebControls.Label lbOC_No;
+		public System.Web.UI.WebControls.Label lbAC_No;
+		public System.Web.UI.WebControls.Label lbStartC_No;
+		public System.Web.UI.WebControls.Label lbStartPCName;
+		public System.Web.UI.WebControls.Label lbEndC_No;
+		public System.Web.UI.WebControls.Label lbEndPCName;
+		public System.Web.UI.WebControls.Label lbMTime;
+		public System.Web.UI.WebControls.Label lbMoveW;
+		public System.Web.UI.WebControls.Label lbMCarNo;
+		public System.Web.UI.WebControls.Label lbMType;
+		public System.Web.UI.WebControls.Label lbMProfessedName;
+		private void Page_Load(object sender, System.EventArgs e)
+		{
+		}
+
+		override protected void OnInit(EventArgs e) 
+		{  
+	
+			//CODEGEN: 此為 ASP.NET Web表單設計工具所需的呼叫。
+			InitializeComponent();
+			base.OnInit(e);
+		}
+		
+		/// <summary>
+		///		此為設計工具支援所必須的方法 - 請勿使用程式碼編輯器
+		///		修改這個方法的內容。
+		/// </summary>
+		private void InitializeComponent()
+		{
+			this.Load += new System.EventHandler(this.Page_Load);
+		}
+
+	}
+}
