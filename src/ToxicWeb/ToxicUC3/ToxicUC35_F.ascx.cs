@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Web;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
-using Helper; 
 
 namespace ToxicWeb.ToxicUC3.ToxicUC35
 {
