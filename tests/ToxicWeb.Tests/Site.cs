@@ -32,7 +32,7 @@ namespace ToxicWeb.Tests
 			for (int i = 0; ; i++)
 			{
 				try { new Browser(this).Get("/ToxicUC1/UC1-1.aspx"); break; }
-				catch (WebException) { if (i > 120) throw; System.Threading.Thread.Sleep(1000); }
+				catch (Exception) { if (i > 120) throw; System.Threading.Thread.Sleep(1000); }
 			}
 		}
 
@@ -151,11 +151,16 @@ namespace ToxicWeb.Tests
 		/// <summary>Posts the page's form back as a press of the named button (or with __EVENTTARGET for a link or auto-postback), with the given fields changed.</summary>
 		public Page Post(Page page, string button, params string[] nameValues)
 		{
+			Match form = Regex.Match(page.Html, @"<form\b[^>]*>", RegexOptions.IgnoreCase);
+			return PostTo(page, HttpUtility.HtmlDecode(Page.Attr(form.Value, "action") ?? page.Url.AbsolutePath), button, nameValues);
+		}
+
+		/// <summary>Posts the page's form to another address, as a control with a PostBackUrl does.</summary>
+		public Page PostTo(Page page, string action, string button, params string[] nameValues)
+		{
 			var fields = page.Fields();
 			for (int i = 0; i < nameValues.Length; i += 2) fields[nameValues[i]] = nameValues[i + 1];
 			if (button != null) fields[button] = "x";
-			Match form = Regex.Match(page.Html, @"<form\b[^>]*>", RegexOptions.IgnoreCase);
-			string action = HttpUtility.HtmlDecode(Page.Attr(form.Value, "action") ?? page.Url.AbsolutePath);
 			var body = new StringBuilder();
 			foreach (var kv in fields)
 				body.Append(body.Length > 0 ? "&" : "").Append(HttpUtility.UrlEncode(kv.Key)).Append('=').Append(HttpUtility.UrlEncode(kv.Value));
@@ -169,11 +174,13 @@ namespace ToxicWeb.Tests
 			return Post(page, null, list.ToArray());
 		}
 
-		public Page Send(Uri url, string contentType, byte[] body)
+		public Page Send(Uri url, string contentType, byte[] body, string soapAction = null)
 		{
 			var request = (HttpWebRequest)WebRequest.Create(url);
+			if (soapAction != null) request.Headers.Add("SOAPAction", "\"" + soapAction + "\"");
 			request.CookieContainer = Cookies;
 			request.Timeout = 120000;
+			request.AllowAutoRedirect = false;
 			if (body != null)
 			{
 				request.Method = "POST";
@@ -185,10 +192,15 @@ namespace ToxicWeb.Tests
 			catch (WebException e) when (e.Response != null)
 			{
 				string error = new StreamReader(e.Response.GetResponseStream(), Encoding.UTF8).ReadToEnd();
+				e.Response.Close();
 				throw new Exception(url + " answered " + ((HttpWebResponse)e.Response).StatusCode + ":\n" + Regex.Replace(error, "<[^>]+>", " "));
 			}
-			using (response)
-				return new Page { Url = response.ResponseUri, Html = new StreamReader(response.GetResponseStream(), Encoding.UTF8).ReadToEnd() };
+			string location = response.Headers["Location"];
+			var page = new Page { Url = response.ResponseUri, Html = new StreamReader(response.GetResponseStream(), Encoding.UTF8).ReadToEnd() };
+			response.Close();
+			if ((int)response.StatusCode / 100 == 3)	// the Location header is UTF-8, as a browser reads it
+				return Send(new Uri(url, Encoding.UTF8.GetString(Encoding.GetEncoding(28591).GetBytes(location))), null, null);
+			return page;
 		}
 	}
 }

@@ -79,6 +79,8 @@ namespace ToxicWeb
 				{
 					double new_no = double.Parse(dsTrade.Tables["X801T1"].Rows[0]["customs_message_id"].ToString().Substring(2,17));
 					double old_no = double.Parse(dr["customs_message_id"].ToString().Substring(2,17));
+					dr.Close();
+					classTrade.conn.Close();
 					if(new_no>=old_no)
 						//修改X801資料
 						blnFlag = classTrade.Trade_X801(dsTrade,"U");
@@ -88,11 +90,11 @@ namespace ToxicWeb
 				}
 				else
 				{
+					dr.Close();
+					classTrade.conn.Close();
 					//新增X801資料
 					blnFlag = classTrade.Trade_X801(dsTrade,"A");
 				}
-				dr.Close();
-				classTrade.conn.Close();
 			}
 			return blnFlag;			
 		}

@@ -135,6 +135,9 @@ namespace ToxicWeb.ToxicUC1
 				BindArea(dlCity.SelectedValue,null);
 				if(rd["Town"].ToString()!=null && rd["Town"].ToString() !="")
 					dlTown.SelectedValue=rd["Town"].ToString();
+				BindRoad(dlTown.SelectedValue,null);
+				if(rd["Road"].ToString() !="")
+					dlRoad.SelectedValue=rd["Road"].ToString();
 				
 				txtA1.Text=rd["A1"].ToString();
 				txtA2.Text=rd["A2"].ToString();

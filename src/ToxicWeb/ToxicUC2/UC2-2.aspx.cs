@@ -519,9 +519,9 @@ namespace ToxicWeb.ToxicUC2
 			}
 
 			for (int i=1;i<= int.Parse(txtTempNUM.Text.ToString());i++){
-				if (Request["PlaceChk" + i]=="Y")
+				if (Request["PlaceChk" + i]=="PlaceChkY" + i)
 					strPFlag="Y";
-				else if (Request["PlaceChk" + i]=="N")
+				else if (Request["PlaceChk" + i]=="PlaceChkN" + i)
 					strPFlag="N";
 				
 				strsql+=strSQL(oCmd,i,Request["txtTempPNO" + i],Request["txtTempPNAME" + i],Request["PlaceEmail" + i],Request["PlacePWD" + i],Request["txtTempPowerP" + i],Request["txtPkid" + i],strPFlag,Request["PlaceNote" + i]);

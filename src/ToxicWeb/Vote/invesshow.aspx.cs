@@ -113,7 +113,7 @@ namespace vote
 					
 					if (ObjReader["qtype"].ToString()=="s")
 					{
-						if (Request["Repeater1:_ctl" + i + ":Radiobuttonlist1"]==null)
+						if (Request["Repeater1$ctl" + i.ToString("00") + "$Radiobuttonlist1"]==null)
 							alertstring=alertstring + "第" + i.ToString() + "筆資料未填寫\\n";
 					}
 					else if (ObjReader["qtype"].ToString()=="m")
@@ -121,7 +121,7 @@ namespace vote
 						i++;
 						continue ;
 					}
-					else if (Request["Repeater1:_ctl" + i + ":TextBox1"]==null || Request["Repeater1:_ctl" + i + ":TextBox1"].Trim()=="")
+					else if (Request["Repeater1$ctl" + i.ToString("00") + "$TextBox1"]==null || Request["Repeater1$ctl" + i.ToString("00") + "$TextBox1"].Trim()=="")
 						alertstring=alertstring + "第" + i.ToString() + "筆資料未填寫\\n";
 						
 					i++;
@@ -141,7 +141,7 @@ namespace vote
 				{
 					questionid=ObjReader["questionid"].ToString();
 
-					if (ObjReader["qtype"].ToString()=="s" && Request["Repeater1:_ctl" + i + ":Radiobuttonlist1"] !=null)					
+					if (ObjReader["qtype"].ToString()=="s" && Request["Repeater1$ctl" + i.ToString("00") + "$Radiobuttonlist1"] !=null)					
 					{
 						try
 						{
@@ -149,7 +149,7 @@ namespace vote
 							CMD1.Parameters.Clear();
 							CMD1.Parameters.Add(new SqlParameter("@invesid", Request["invesid"].Trim()));
 							CMD1.Parameters.Add(new SqlParameter("@questionid", questionid));
-							CMD1.Parameters.Add(new SqlParameter("@optionid", Request["Repeater1:_ctl" + i + ":Radiobuttonlist1"].Trim()));
+							CMD1.Parameters.Add(new SqlParameter("@optionid", Request["Repeater1$ctl" + i.ToString("00") + "$Radiobuttonlist1"].Trim()));
 							CMD1.Parameters.Add(new SqlParameter("@username", Session["User_name"].ToString()));
 							CMD1.Parameters.Add(new SqlParameter("@ip", Request.UserHostAddress.ToString()));
 							CMD1.Connection = DbConn1; 
@@ -179,7 +179,7 @@ namespace vote
 							{
 								CMD1.CommandText="";
 								CMD1.Parameters.Clear();
-								if (Request["Repeater1:_ctl" + i + ":CheckBoxList1:" + j]=="on")
+								if (Request["Repeater1$ctl" + i.ToString("00") + "$CheckBoxList1$" + j]!=null)
 								{
 									CMD1.CommandText = "insert into invesdata(invesid,questionid,optionid,username,ip) values(@invesid,@questionid,@optionid,@username,@ip)"; 
 									CMD1.Parameters.Add(new SqlParameter("@invesid", Request["invesid"].Trim()));
@@ -205,7 +205,7 @@ namespace vote
 						CMD2.Connection.Close();
 
 					}
-					else if (Request["Repeater1:_ctl" + i + ":TextBox1"] !=null)
+					else if (Request["Repeater1$ctl" + i.ToString("00") + "$TextBox1"] !=null)
 					{
 						try
 						{
@@ -213,7 +213,7 @@ namespace vote
 							CMD1.Parameters.Clear();
 							CMD1.Parameters.Add(new SqlParameter("@invesid", Request["invesid"].Trim()));
 							CMD1.Parameters.Add(new SqlParameter("@questionid", questionid));
-							CMD1.Parameters.Add(new SqlParameter("@notes", Request["Repeater1:_ctl" + i + ":TextBox1"].Trim()));
+							CMD1.Parameters.Add(new SqlParameter("@notes", Request["Repeater1$ctl" + i.ToString("00") + "$TextBox1"].Trim()));
 							CMD1.Parameters.Add(new SqlParameter("@username", Session["User_name"].ToString()));
 							CMD1.Parameters.Add(new SqlParameter("@ip", Request.UserHostAddress.ToString()));
 							CMD1.Connection = DbConn1; 

@@ -365,6 +365,8 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 			for (i=0;i<=3;i++)
 			{
 				x1="0"+(DateTime.Now.Year-(1911+i));
+				if ( x1.Length>3 )
+					x1=x1.Substring(x1.Length-3,3);
 				dlYear.Items.Add(x1);
 				dlYear.Items[i+1].Value=x1;
 			}

@@ -97,7 +97,6 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
                 y = drState["Junk_Time"].ToString().Substring(0, 3);
                 M = drState["Junk_Time"].ToString().Substring(3, 2);
                 d = drState["Junk_Time"].ToString().Substring(5, 2);
-                T_Boss.Text = drState["boss"].ToString();
                 labJunkDate.Text =y + "/" + M + "/" + d;
                 strUnitNo = drState["Place_Action"].ToString();
                 T_Note.Text = drState["Note"].ToString();

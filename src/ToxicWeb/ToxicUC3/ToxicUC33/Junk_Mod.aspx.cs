@@ -298,8 +298,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
 				DL_Toxic_No1.DataTextField = "cname";
 				DL_Toxic_No1.DataValueField = "Toxic_no";
 				DL_Toxic_No1.DataBind();
-				DL_Toxic_No1.Items[0].Text ="";
-				DL_Toxic_No1.Items[0].Value=""; 
+				DL_Toxic_No1.Items.Insert(0,"");
 				DL_Toxic_No1.Attributes.Add("title", "毒化物列管編號1");
 
 				DropDownList DL_Toxic_No2 = new DropDownList();
@@ -308,8 +307,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
 				DL_Toxic_No2.DataTextField = "cname";
 				DL_Toxic_No2.DataValueField = "Toxic_no";
 				DL_Toxic_No2.DataBind();
-				DL_Toxic_No2.Items[0].Text ="";
-				DL_Toxic_No2.Items[0].Value=""; 
+				DL_Toxic_No2.Items.Insert(0,"");
 				DL_Toxic_No2.Attributes.Add("title", "毒化物列管編號2");
 				
 				DropDownList DL_Toxic_No3 = new DropDownList();
@@ -318,8 +316,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
 				DL_Toxic_No3.DataTextField = "cname";
 				DL_Toxic_No3.DataValueField = "Toxic_no";
 				DL_Toxic_No3.DataBind();
-				DL_Toxic_No3.Items[0].Text ="";
-				DL_Toxic_No3.Items[0].Value=""; 
+				DL_Toxic_No3.Items.Insert(0,"");
 				DL_Toxic_No3.Attributes.Add("title", "毒化物列管編號3");
 			
 

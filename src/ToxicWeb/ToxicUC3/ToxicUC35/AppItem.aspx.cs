@@ -68,7 +68,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUc35
 
 		private void lbtnListSeePrint_Click(object sender, System.EventArgs e)
 		{
-			Response.Redirect(("DeliveQuery.aspx"));			
+			Response.Redirect(("DeliveQuery.aspx?Tms=A"));			
 		}
 
 

@@ -1201,12 +1201,12 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35 {
                     }
 
                     if (e.Item.Cells[4].Text != "" && e.Item.Cells[4].Text != "&nbsp;") {
-                        strToxInf += ToxicCont(e.Item.Cells[4].Text.Substring(5, e.Item.Cells[4].Text.Length - 5), e.Item.Cells[4].Text.Substring(0, 5).ToString(), e.Item.Cells[5].Text.ToString(), e.Item.Cells[8].Text, "二");
+                        strToxInf += ToxicCont(e.Item.Cells[4].Text.Substring(5, e.Item.Cells[4].Text.Length - 5), e.Item.Cells[4].Text.Substring(0, 5).ToString(), (e.Item.FindControl("txtValue2").Visible ? ((TextBox)e.Item.FindControl("txtValue2")).Text : ((Label)e.Item.FindControl("lblValue2")).Text), e.Item.Cells[8].Text, "二");
                     } else {
                         setToxViewState("二", "", "0");
                     }
                     if (e.Item.Cells[6].Text != "" && e.Item.Cells[6].Text != "&nbsp;") {
-                        strToxInf += ToxicCont(e.Item.Cells[6].Text.Substring(5, e.Item.Cells[6].Text.Length - 5), e.Item.Cells[6].Text.Substring(0, 5).ToString(), e.Item.Cells[7].Text.ToString(), e.Item.Cells[8].Text, "三");
+                        strToxInf += ToxicCont(e.Item.Cells[6].Text.Substring(5, e.Item.Cells[6].Text.Length - 5), e.Item.Cells[6].Text.Substring(0, 5).ToString(), (e.Item.FindControl("txtValue3").Visible ? ((TextBox)e.Item.FindControl("txtValue3")).Text : ((Label)e.Item.FindControl("lblValue3")).Text), e.Item.Cells[8].Text, "三");
                     } else {
                         setToxViewState("三", "", "0");
                     }
@@ -1813,7 +1813,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35 {
                     Label6.Text = dtgMoveData.Items.Count.ToString();
 
                     Mod();
-                    rbnlImportExport.SelectedItem.Selected = false;
+                    rbnlImportExport.ClearSelection();
                     btnGetCont.Enabled = false;
                     btnKeyinChem.Enabled = false;
                     tbWdPerno.Attributes.Add("onclick", "alert('不能修改!!');return false;");
@@ -2901,8 +2901,8 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35 {
         private string SavePath {
             get {
                 string strPath = Server.MapPath(ConfigurationSettings.AppSettings["upPath"] + "/DeliveList/"); //先定義根目錄所在
-                string localPath = strPath + Session["CNO"].ToString().Trim().ToUpper().Substring(0, 3) + @"\";
-                string localPath1 = localPath + Session["CNO"].ToString().Trim().ToUpper() + @"\";
+                string localPath = strPath + Session["CNO"].ToString().Trim().ToUpper().Substring(0, 3) + "/";
+                string localPath1 = localPath + Session["CNO"].ToString().Trim().ToUpper() + "/";
 
                 if (!Directory.Exists(localPath))
                     Directory.CreateDirectory(localPath);

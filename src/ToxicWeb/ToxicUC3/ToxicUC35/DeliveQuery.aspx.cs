@@ -293,7 +293,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 //查詢資料------------------------------------------------
 
 			//單次-------------------------------------------
-			if((Request.QueryString["Tms"] !=null)&&(Request.QueryString["Tms"]=="S"))
+			if((Request.QueryString["Tms"] !=null)&&(Request.QueryString["Tms"]=="S" || Request.QueryString["Tms"]=="V"))
 			{
 				strQuery =" Select  a.ListNo1+a.ListNo2+a.ListNo3+a.ListNo4+a.ListNo5  ListNo,a.GOName , ";
 				strQuery +="\tb.GOVABR,case a.MTime  when 'S' then '單次運送' when 'N' then '多次運送' when 'V' then '輸出輸入' End as MTime, ";
@@ -307,7 +307,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 				strQuery	+=	"\tand ( a.ListNo1+a.ListNo2+a.ListNo3+a.ListNo4+a.ListNo5 like '%'+@ListNo+'%'";
 				strQuery	+=	"\tor  a.ListIENo1+a.ListIENo2+a.ListIENo3 like '%'+@ListNo+'%')";
 				strQuery	+=	"\tand a.GOName like '%'+@OCName+'%'";
-				if((Request.QueryString["Tms"] !=null)&&(Request.QueryString["Tms"]=="N"))
+				if((Request.QueryString["Tms"] !=null)&&(Request.QueryString["Tms"]=="N" || Request.QueryString["Tms"]=="V"))
 					strQuery	+=	" and a.MTime =@Tms";
 				else if((Request.QueryString["Tms"] !=null)&&(Request.QueryString["Tms"]=="S"))
 					strQuery += " and a.MTime in ('S','V') ";
@@ -463,7 +463,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 					"  ,Convert(varchar(3),Year(e.AppDate)-1911)+substring(Convert(varchar(10),e.AppDate,111),6,2)+substring(Convert(varchar(10),e.AppDate,111),9,2)+right(Convert(varchar(20),e.AppDate,120),9) AppDate"+
 					"  ,Case When a.State ='W' Then '--' else Convert(varchar(3),Year(a.HandleDate)-1911)+substring(Convert(varchar(10),a.HandleDate,111),6,2)+substring(Convert(varchar(10),a.HandleDate,111),9,2)+right(Convert(varchar(20),a.HandleDate,120),9) end [HandleDate]"+
 					"  ,b.ListNo2,e.GoodsName,b.ListNo4,case a.State when 'G' then '核准' when 'W' then '審核中' when 'D' then '退件' End State"+
-					"  ,a.Note,'',e.mtime m,'' SM,'' TrPlan ,'' ExDoc"+
+					"  ,a.Note,'' ListIENo,e.mtime m,'' SM,'' TrPlan ,'' ExDoc"+
                   "  from list6app_2 b"+
 					"  left join list6app_2 c on convert(varchar(36),b.onumber)=convert(varchar(36),c.autonumber) "+
 					"  left join list6app_3 a on a.listno1+a.listno2+a.listno3+a.listno4+a.listno5=b.listno1+b.listno2+b.listno3+b.listno4+b.listno5"+
@@ -646,7 +646,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 			if(e.CommandArgument.ToString()=="PrintV")
 			{
 				Session["LookLNo"] =((LinkButton)e.Item.Cells[4].FindControl("LinkButton2")).Text;
-				Response.Redirect("LookVData.aspx?Lno=P&Type=V",true);
+				Response.Redirect("LookVData.aspx?Lno=P&Type=V&ListNo="+Session["LookLNo"],true);
 			}
 		}
 

@@ -216,16 +216,16 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 			if(Request.QueryString["LnoType"].ToString()=="V")
 			{
 				if(Request.QueryString["State"].ToString()=="G")
-					Response.Redirect("LookVdata.aspx?Lno=P&Type=V&ListNo="+Request.QueryString["Lieno"].ToString());
+					Response.Redirect("LookVData.aspx?Lno=P&Type=V&ListNo="+Request.QueryString["Lieno"].ToString());
 				else
-					Response.Redirect("LookVdata.aspx?Lno=X&Type=V&ListNo="+Request.QueryString["Lieno"].ToString());
+					Response.Redirect("LookVData.aspx?Lno=X&Type=V&ListNo="+Request.QueryString["Lieno"].ToString());
 			}
 			else if(Request.QueryString["LnoType"].ToString()=="N")
 			{
 				if(Request.QueryString["State"].ToString()=="G")
-					Response.Redirect("LookNdata.aspx?Lno=P&Type=N&ListNo="+Request.QueryString["Lno"].ToString());
+					Response.Redirect("LookNData.aspx?Lno=P&Type=N&ListNo="+Request.QueryString["Lno"].ToString());
 				else
-					Response.Redirect("LookNdata.aspx?Lno=X&Type=N&ListNo="+Request.QueryString["Lno"].ToString());
+					Response.Redirect("LookNData.aspx?Lno=X&Type=N&ListNo="+Request.QueryString["Lno"].ToString());
 			}
 			else if(Request.QueryString["LnoType"].ToString()=="S")
 			{

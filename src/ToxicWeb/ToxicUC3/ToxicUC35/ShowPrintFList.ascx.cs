@@ -303,7 +303,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
             InsertCommand.Parameters.Add("@ApplyName", SqlDbType.NVarChar, 100).Value = this.tbKeyinName.Text.Trim();
             InsertCommand.Parameters.Add("@AppDate", SqlDbType.DateTime).Value = lbAppDate.Text;
             InsertCommand.Parameters.Add("@Handler", SqlDbType.NVarChar, 100).Value = GrantState()[1].ToString();
-            InsertCommand.Parameters.Add("@HandleDate", SqlDbType.DateTime).Value = ViewState["HandleDate"].ToString();
+            InsertCommand.Parameters.Add("@HandleDate", SqlDbType.DateTime).Value = ViewState["HandleDate"].ToString() == "" ? (object)DBNull.Value : ViewState["HandleDate"].ToString();
             InsertCommand.Parameters.Add("@KeyInName", SqlDbType.NVarChar, 20).Value = Session["PlaceNo"].ToString();
             InsertCommand.Parameters.Add("@KeyInDate", SqlDbType.DateTime).Value = System.DateTime.Now.ToString();
 

@@ -637,6 +637,8 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
                 cmd.Parameters.Add("@MoveType", SqlDbType.NVarChar, 4).Value = "OD";
             else if (rbltMoveType.SelectedIndex == 2)
                 cmd.Parameters.Add("@MoveType", SqlDbType.NVarChar, 4).Value = "OP";
+            else if (rbltMoveType.SelectedIndex == 3)
+                cmd.Parameters.Add("@MoveType", SqlDbType.NVarChar, 4).Value = "AD";
             else if (rbnlCommu.SelectedIndex == 4)
                 cmd.Parameters.Add("@MoveType", SqlDbType.NVarChar, 4).Value = "ZNB";
             cmd.Parameters.Add("@GMName", SqlDbType.NVarChar, 50).Value = GetGMAddrTel(rbltMoveType)[0].ToString().Trim();

@@ -1,0 +1,1 @@
+<%@ WebService Language="c#" Codebehind="ToxicService.asmx.cs" Class="ToxicWeb.ToxicService" %>

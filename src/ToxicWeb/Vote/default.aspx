@@ -1,0 +1,1 @@
+<%@ Page language="c#" Codebehind="default.aspx.cs" AutoEventWireup="false" Inherits="vote.ReDirect" %>

@@ -1,0 +1,1 @@
+<%@ WebService Language="c#" Class="Stubs.EpsService.EPS0020" %>
