@@ -223,7 +223,8 @@ namespace ToxicWeb.Tests
 			page = browser.PostBack(page, "lbtnListSeePrint");
 			Assert.EndsWith("/DeliveQuery.aspx?Tms=A", page.Url.PathAndQuery);
 			Assert.Contains("btnSearch", page.Html);
-			Assert.Equal(HttpStatusCode.OK, ((HttpWebResponse)WebRequest.Create(site.BaseUrl + "/ToxicUC3/ToxicUC35/EpFax.aspx").GetResponse()).StatusCode);
+			using (var response = (HttpWebResponse)WebRequest.Create(site.BaseUrl + "/ToxicUC3/ToxicUC35/EpFax.aspx").GetResponse())
+				Assert.Equal(HttpStatusCode.OK, response.StatusCode);
 
 			string xml = Path.Combine(Environment.CurrentDirectory, "e:\\dd.xml");
 			File.Delete(xml);

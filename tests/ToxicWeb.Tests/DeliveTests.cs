@@ -39,9 +39,7 @@ namespace ToxicWeb.Tests
 					insert into List6GPSet (GovNo, SgList, SgListM, NtList, NtListM, FList) values ('16', '1', '1', '1', '1', '1')
 					insert into List6GPSet (GovNo, SgList, SgListM, NtList, NtListM, FList) values ('20', '0', '0', '0', '0', '0')
 					insert into C_COUNTY (COUNTY_CO, COUNTY_NA, id) values ('X', N'澎湖縣', 16)
-					insert into C_COUNTY (COUNTY_CO, COUNTY_NA, id) values ('W', N'金門縣', 20)
-					insert into CityCode (CityCode, CityName) values ('X', N'澎湖縣')
-					insert into PostCode (PostCode, PostName, CityCode) values ('880', N'馬公市', 'X')");
+					insert into C_COUNTY (COUNTY_CO, COUNTY_NA, id) values ('W', N'金門縣', 20)");
 				seeded = true;
 			}
 		}
@@ -57,12 +55,11 @@ namespace ToxicWeb.Tests
 
 		static string Day(int days) { return DateTime.Now.AddDays(days).ToString("yyyy/MM/dd", CultureInfo.InvariantCulture); }
 
-		/// <summary>Logs in as H8000001, opens the form, chooses the kind, takes the composition from the source permit (typing component 2)
+		/// <summary>Logs in as H8000001, opens the form from the UC3-1 menu, chooses the kind, takes the composition from the source permit (typing component 2)
 		/// and picks the permit holder in the SearFac pop-up, so that the owner is the permit holder.</summary>
 		static Page Begin(Browser b, string mode, string kind)
 		{
-			b.LogIn("H8000001", "", "pw8");
-			Page p = b.Get(Form + mode);
+			Page p = b.PostTo(b.LogIn("H8000001", "", "pw8"), "ToxicUC35/Delive.aspx?L=" + mode, null, "__PREVIOUSPAGE", "");
 			if (kind != null) p = b.PostBack(p, "rbnlImportExport", "", "rbnlImportExport", kind);
 			p = b.Post(p, "btnGetCont", "tbWdPerno", Source);
 			p = b.Post(p, Name(p, "btnPick"), Name(p, "txtValue2"), "5");
@@ -131,8 +128,10 @@ namespace ToxicWeb.Tests
 			Assert.Contains("PrintList1_lbMoveW\">12.5 公斤", p.Html);
 			Assert.DoesNotContain("Mtimes1_dtgMoveDatashow", p.Html);
 
+			string prefix = "16H800000118801" + (DateTime.Now.Year - 1911).ToString("000");
+			object last = site.Query("select max(ListNo5) from List6App_2 where ListNo1+ListNo2+ListNo3+ListNo4 = '" + prefix + "'").Rows[0][0];
 			string listNo = ListNo(b.Post(p, "btnSend"), "LookData");
-			Assert.StartsWith("16H800000118801" + (DateTime.Now.Year - 1911).ToString("000"), listNo);
+			Assert.Equal(prefix + (last is DBNull ? 1 : int.Parse((string)last) + 1).ToString("0000"), listNo);	// the serial from usp_List6App_GetNew_ID
 			DataRow m = Manifest(listNo);
 			Assert.Equal(new object[] { "S", "G", "5", "ID", "八號化工", "陳填表" }, new[] { m["MTime"], m["State"], m["ToxicCon_2"], m["MoveType"], m["GAName"], m["ApplyName"] });
 			Assert.Equal(1, Trips(listNo));
@@ -159,7 +158,7 @@ namespace ToxicWeb.Tests
 			p = AddTrip(b, p, 5, "500", "公斤");
 			p = b.Post(p, "btnAppSend", "tbKeyinName", "陳填表", "CarKind", "rbCarKind3");
 			Assert.Equal("", Alerts(p));
-			Assert.Equal(5, Regex.Matches(p.Html, @"<td>\d</td><td>" + DateTime.Now.Year).Count);
+			Assert.Equal(5, Regex.Matches(p.Html, @"<td>\d</td><td>\d{4}/").Count);
 
 			Page r = b.Post(p, "btnSend");
 			string listNo = ListNo(r, "LookNData");

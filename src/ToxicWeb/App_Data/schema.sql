@@ -2,8 +2,9 @@
 -- Every table and column that the code in src/ToxicWeb reads or writes, named as the code names them
 -- (tseadb..X and tseadb.dbo.X are table X), and the six stored procedures the repository lacks.
 -- It runs once, through the SqlClient replacement in stubs/, when the database file does not exist yet.
--- No seed data: the code tables (CityCode, PostCode, RoadCode, C_COUNTY, GOVT, List6GPSet, C_toxic, CCC_Code ...)
--- are filled by whoever sets up a site; accounts go into Company_PWD (see README).
+-- Seed data: only the counties and postal districts (CityCode, PostCode, at the end); the other code tables
+-- (RoadCode, C_COUNTY, GOVT, List6GPSet, C_toxic, CCC_Code ...) are filled by whoever sets up a site;
+-- accounts go into Company_PWD (see README).
 
 -- ============================================================================================
 -- Accounts and companies

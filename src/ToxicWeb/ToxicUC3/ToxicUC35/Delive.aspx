@@ -16,7 +16,7 @@
 			<asp:Label id="Label6" runat="server" Visible="False" /><asp:Label id="Label7" runat="server" Visible="False" />
 			<asp:Label id="lino" runat="server" Visible="False" /><asp:Label id="lieno" runat="server" Visible="False" />
 			<asp:Panel id="pnlTitle" runat="server">
-				<h3>毒性化學物質<asp:Label id="lbAppType" runat="server">單</asp:Label>次運送聯單網路申報 <asp:Label id="lbAppText" runat="server" /></h3>
+				<h3>毒性化學物質運送聯單網路申報〔<asp:Label id="lbAppType" runat="server">單</asp:Label><asp:Label id="lbAppText" runat="server" />〕</h3>
 				<asp:Label id="lbTemp" runat="server">（單次運送：一張聯單一次運送）</asp:Label>
 				<asp:Label id="lbSN" runat="server" Visible="False">（多次運送：運送次數須五次以上）</asp:Label>
 				<asp:Label id="lbErrorMsg" runat="server" ForeColor="Red" />
