@@ -11,19 +11,16 @@ namespace ToxicWeb.Tests
 		public AccountPagesTests(Site site)
 		{
 			this.site = site;
-			site.Sql("insert into CityCode select 'A', N'臺北市' where not exists (select * from CityCode where CityCode='A')");
-			site.Sql("insert into PostCode select '106', N'大安區', 'A' where not exists (select * from PostCode where PostCode='106')");
-			site.Sql("insert into PostCode select '100', N'中正區', 'A' where not exists (select * from PostCode where PostCode='100')");
 			site.Sql("insert into RoadCode select N'復興南路一段', '106' where not exists (select * from RoadCode where RoadName=N'復興南路一段')");
-			site.Sql("insert into RoadCode select N'重慶南路一段', '100' where not exists (select * from RoadCode where RoadName=N'重慶南路一段')");
+			site.Sql("insert into RoadCode select N'南京東路二段', '104' where not exists (select * from RoadCode where RoadName=N'南京東路二段')");
 		}
 
-		/// <summary>A master account H5xxxxxx with its registration row in T_COMPANY_NEW (address 臺北市中正區重慶南路一段8號, not the first town of the list).</summary>
+		/// <summary>A master account H5xxxxxx with its registration row in T_COMPANY_NEW (address 臺北市中山區南京東路二段8號, not the first town of the list).</summary>
 		void AddRegisteredCompany(string cno, string name)
 		{
 			site.AddCompany(cno, cno, "pw", name, name);
 			site.Sql("insert into T_COMPANY_NEW (C_NO, COMP_NAME, City, Town, Road, A3, CONTACT_TE, Tel, Comp_ID, BOSS, Boss_ID, CONTACT_NA, EMAIL, Kind, question, answer) values ('"
-				+ cno + "', N'" + name + "', N'A臺北市', N'100中正區', N'重慶南路一段', '8', N'(02)2700-1234分機56', N'(02)2700-1234分機56', '11112222', N'林董', 'C123456789', N'張三', 'z@example.com', '3', N'公司成立年', '1990')");
+				+ cno + "', N'" + name + "', N'A臺北市', N'104中山區', N'南京東路二段', '8', N'(02)2700-1234分機56', N'(02)2700-1234分機56', '11112222', N'林董', 'C123456789', N'張三', 'z@example.com', '3', N'公司成立年', '1990')");
 		}
 
 		static Page Register(Browser browser, params string[] changes)
@@ -79,8 +76,8 @@ namespace ToxicWeb.Tests
 			Page page = browser.PostBack(browser.Get("/ToxicUC2/UC2-1.aspx"), "lbUC212");
 			Assert.EndsWith("/ToxicUC1/UC1-2.aspx", page.Url.AbsolutePath);
 			var fields = page.Fields();
-			Assert.Equal("100中正區", fields["dlTown"]);
-			Assert.Equal("重慶南路一段", fields["dlRoad"]);
+			Assert.Equal("104中山區", fields["dlTown"]);
+			Assert.Equal("南京東路二段", fields["dlRoad"]);
 			Assert.Equal("56", fields["txtTel4"]);
 			Assert.Equal("張三", fields["txtContant"]);
 			page = browser.Post(page, "buOK", "txtContant", "張四");
@@ -99,14 +96,14 @@ namespace ToxicWeb.Tests
 			page = browser.Post(page, "buLogin", "txtCNo", "H5000002", "txtPlaceNo", "", "txtPwd", "pw");
 			Assert.EndsWith("/ToxicUC1/UC1-3.aspx", page.Url.AbsolutePath);
 			var fields = page.Fields();
-			Assert.Equal("100中正區", fields["dlTown"]);
-			Assert.Equal("重慶南路一段", fields["dlRoad"]);
+			Assert.Equal("104中山區", fields["dlTown"]);
+			Assert.Equal("南京東路二段", fields["dlRoad"]);
 			Assert.Equal("2700", fields["txtTel2"]);
 			page = browser.Post(page, "buOK", "txtBoss", "林總", "txtA4", "2");
 			Assert.Contains("註冊資料修改完成", page.Html);
 			var row = site.Query("select * from T_COMPANY_NEW where C_NO='H5000002'").Rows[0];
 			Assert.Equal("林總", row["BOSS"]);
-			Assert.Equal("臺北市100中正區重慶南路一段8號2樓", row["ADD3"]);
+			Assert.Equal("臺北市104中山區南京東路二段8號2樓", row["ADD3"]);
 
 			browser = new Browser(site);
 			browser.LogIn("H5000002", "H5000012", "pp");
