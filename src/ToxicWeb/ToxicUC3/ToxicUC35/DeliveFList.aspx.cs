@@ -65,7 +65,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 			}
   		if (!IsPostBack)
 			{
-				lbAppDate.Text=System.DateTime.Now.ToString("yyyy/MM/dd");
+				lbAppDate.Text=System.DateTime.Now.ToShortDateString();
 				tbAppDate.Text=lbAppDate.Text;
 				Session["Image"]="0";
  			}
