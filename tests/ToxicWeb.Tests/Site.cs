@@ -118,7 +118,7 @@ namespace ToxicWeb.Tests
 			foreach (Match m in Regex.Matches(Html, @"<textarea\b([^>]*)>(.*?)</textarea>", RegexOptions.IgnoreCase | RegexOptions.Singleline))
 			{
 				string name = Attr(m.Groups[1].Value, "name");
-				if (name != null) f[name] = HttpUtility.HtmlDecode(m.Groups[2].Value);
+				if (name != null) f[name] = HttpUtility.HtmlDecode(Regex.Replace(m.Groups[2].Value, "^\r?\n", ""));	// a browser drops the newline after the tag
 			}
 			return f;
 		}

@@ -268,7 +268,7 @@ namespace ToxicWeb.Tests
 			page = browser.PostBack(page, Link(page, "主要資料"), "", Named(page, Items + "Junk_Name1", "廢燈管", Items + "Toxic_No11", "00201", Items + "Toxic_Quantity11", "0.5",
 				Items + "Junk_Amount1", "3", Items + "Junk_Unit1", "公噸", Items + "Junk_Place1", "倉庫A", Items + "Junk_Name2", "廢電池", Items + "Toxic_Quantity12", "1",
 				Items + "Toxic_Unit12", "V/V", Items + "Toxic_No22", "00101", Items + "Junk_Amount2", "500", Items + "Junk_Unit2", "公克"));
-			Assert.Equal("新申報", page.Fields()[page.NameOf(Main + "T_Note")].Trim());
+			Assert.Equal("新申報", page.Fields()[page.NameOf(Main + "T_Note")]);
 			page = Upload(browser, page, "B_Save", page.NameOf(Main + "filMyFile"), "相片.png", new byte[] { 9, 9 });
 			string id = Place("W6000008") + Today + "001";
 			Assert.EndsWith(Dir + "Print_Junk.aspx", page.Url.AbsolutePath);
@@ -293,7 +293,7 @@ namespace ToxicWeb.Tests
 			page = browser.Post(browser.Get(Dir + "Q_Junk_State.aspx"), "B_Query");
 			page = browser.PostBack(page, Link(page, "修改", id));
 			Assert.EndsWith(Dir + "Junk_Mod.aspx", page.Url.AbsolutePath);
-			Assert.Equal("廢電池", page.Fields()["Junk_Name2"].Trim());
+			Assert.Equal("廢電池", page.Fields()["Junk_Name2"]);
 			Assert.Equal("00101", page.Fields()["Toxic_No22"]);
 		}
 
@@ -338,7 +338,7 @@ namespace ToxicWeb.Tests
 				Items + "Junk_Name2", "電池*2", Items + "Toxic_Quantity12", "1", Items + "Junk_Amount2", "1"));
 			Assert.Contains("No 1 ：物品數量為必填", Alert(page));
 			Assert.Contains("No 2 ：含有不被系統接受的字元", Alert(page));
-			Assert.Equal("電池*2", page.Fields()[page.NameOf(Items + "Junk_Name2")].Trim());
+			Assert.Equal("電池*2", page.Fields()[page.NameOf(Items + "Junk_Name2")]);
 			Assert.Equal(0, site.Query("select * from Junk_State where C_No='W6000010'").Rows.Count);
 			Assert.Equal(0, site.Query("select * from Junk_State_Detail where id like '" + Place("W6000010") + "%'").Rows.Count);
 		}
