@@ -67,7 +67,7 @@ namespace ToxicWeb.Tests
 			foreach (string entry in new[] { "lbtnDeliveOne", "lbtnListMod", "lbtnListSeePrint" })
 			{
 				string target = Regex.Match(menu.Html, "id=\"" + entry + "\"[^>]*?&quot;([^&]+\\.aspx[^&]*)&quot;").Groups[1].Value;
-				Page page = browser.PostTo(menu, target, null, "__PREVIOUSPAGE", "");
+				Page page = browser.PostTo(menu, target, null, "__EVENTTARGET", entry);
 				Assert.EndsWith(target.Split('?')[0], page.Url.AbsolutePath);
 			}
 		}
