@@ -92,7 +92,7 @@ namespace ToxicWeb
 		private void Enter()
 		{
 			Public.InsLog(Session["CNO"].ToString(), Session["CName"].ToString(), Request.UserHostAddress, "motion_date", "登入");
-			Response.Redirect(Session["PageAction"] != null ? Session["PageAction"].ToString() : "ToxicUC3/UC3-1.aspx");
+			Response.Redirect(Session["PageAction"] != null && Session["PageAction"].ToString().EndsWith(".aspx") ? Session["PageAction"].ToString() : "ToxicUC3/UC3-1.aspx");	// "Back" is ShowMsg's return link, not a page
 		}
 	}
 }

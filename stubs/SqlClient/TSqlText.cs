@@ -119,6 +119,9 @@ namespace System.Data.SqlClient
 			{
 				BinaryExpression b = (BinaryExpression)f;
 				if (b.BinaryExpressionType == BinaryExpressionType.Add) return "tsql('add'," + Text(b.FirstExpression) + "," + Text(b.SecondExpression) + ")";
+				// SQLite divides whole numbers as integers: a decimal, numeric, money or float operand divides exactly in T-SQL
+				if (b.BinaryExpressionType == BinaryExpressionType.Divide && (Exact(b.FirstExpression) || Exact(b.SecondExpression)))
+					return "(CAST(" + Text(b.FirstExpression) + " AS REAL)/" + Text(b.SecondExpression) + ")";
 				return null;
 			}
 			if (f is FunctionCall)
@@ -227,6 +230,13 @@ namespace System.Data.SqlClient
 			string col = c.MultiPartIdentifier.Identifiers[c.MultiPartIdentifier.Count - 1].Value, type;
 			foreach (string t in tableNames) if (engine.Columns(t).TryGetValue(col, out type)) return type;
 			return null;
+		}
+
+		bool Exact(ScalarExpression e)
+		{
+			if (e is NumericLiteral || e is RealLiteral || e is MoneyLiteral) return true;
+			string type = (ColumnType(e) ?? "").ToLower();
+			return type.StartsWith("decimal") || type.StartsWith("numeric") || type.Contains("money") || type.StartsWith("float") || type.StartsWith("real");
 		}
 
 		bool IsDateColumn(ScalarExpression e)

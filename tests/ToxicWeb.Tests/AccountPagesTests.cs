@@ -65,6 +65,11 @@ namespace ToxicWeb.Tests
 			page = Register(new Browser(site), "txtBossID", "F123456789", "txtCName", "H5<國小>");
 			Assert.Contains("[運作人名稱]含有不合法字元", page.Html);
 			Assert.Empty(site.Query("select * from T_COMPANY_NEW where Boss_ID='F123456789'").Rows);
+
+			var browser = new Browser(site);	// a refused unit that then logs in lands on the menu, not on ShowMsg's "Back"
+			Register(browser, "txtContant", "");
+			site.AddCompany("H5000006", "H5000006", "pw", "H5化學", "H5化學");
+			Assert.EndsWith("/ToxicUC3/UC3-1.aspx", browser.LogIn("H5000006", "", "pw").Url.AbsolutePath);
 		}
 
 		[Fact]

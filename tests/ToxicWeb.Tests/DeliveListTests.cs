@@ -95,6 +95,7 @@ namespace ToxicWeb.Tests
 		public void ImportExportManifestPrintsAsOneFormInKgOrASheetPerTrip()
 		{
 			string ie = Manifest("9H", "H9000002", "0001", "V", 2, "EPJ00100100011");
+			site.Sql("insert into List6App_2 (AutoNumber, ListNo1, ListNo2, ListNo3, ListNo4, ListNo5, MoveDate, MoveWt, WtUnit, ModItem, CarKind, ValidDate) select newid(), ListNo1, ListNo2, ListNo3, ListNo4, ListNo5, MoveDate, 2500, N'公克', '', '1', ValidDate from List6App_2 where ListNo2 = 'H9000002' and ListNo5 = '0001'");
 			string single = Manifest("9H", "H9000002", "0002", "S", 1);
 			var browser = LogIn("H9000002");
 			Page page = browser.Get("/ToxicUC3/ToxicUC35/DeliveQuery.aspx?Tms=V");
@@ -103,13 +104,13 @@ namespace ToxicWeb.Tests
 			Assert.DoesNotContain(single, page.Html);
 			Page sheets = browser.PostBack(page, Link(page, ie, "列印聯單", 1));
 			Assert.Contains("LookVData.aspx?Lno=P&Type=V&ListNo=" + ie, sheets.Url.PathAndQuery);
-			Assert.Equal(2, Regex.Matches(sheets.Html, "測試品\\(含測試毒物甲50%\\)").Count);
+			Assert.Equal(4, Regex.Matches(sheets.Html, "測試品\\(含測試毒物甲50%\\)").Count);
 
 			page = browser.Get("/ToxicUC3/ToxicUC35/DeliveQuery.aspx?Tms=S");
 			page = browser.Post(page, "btnSearch");
 			Page form = browser.PostBack(page, Link(page, ie, "查詢", 1));
 			Assert.Contains("LookVData.aspx?Lno=P&Type=FV&ListNo=" + ie, form.Url.PathAndQuery);
-			Assert.Contains("201公斤", form.Html);
+			Assert.Contains("206公斤", form.Html);	// 100 + 101 kg and twice 2500 g, divided as SQL Server divides a decimal
 			Assert.Contains("簽審編號:EPJ00100100011", form.Html);
 		}
 

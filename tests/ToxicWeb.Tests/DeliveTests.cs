@@ -279,6 +279,30 @@ namespace ToxicWeb.Tests
 		}
 
 		[Fact]
+		public void AmendedImportByAirKeepsItsTransportWay()
+		{
+			string listNo = "16H8000001188011159002", trip = DateTime.Now.AddDays(9).ToString("yyyy/MM/dd 10:00", CultureInfo.InvariantCulture);
+			site.Sql(@"insert into List6App_1 (AutoNumber, ListNo1, ListNo2, ListNo3, ListNo4, ListNo5, ListIENo1, ListIENo2, ListIENo3, MTime, AppType, WayType, PackType, GSPType, GSPer_No, GoodsName, ConUnit,
+					Toxic_No_1, ToxicCon_1, Toxic_No_2, ToxicCon_2, Toxic_No_3, ToxicCon_3, GOPType, GOPer_No, GOC_No, GOName, GOAddr, GOEc, GOETel_Area, GOETel_No, GOCIP, MoveType, GMName, GMEc, GMETel_Area, GMETel_No,
+					GAPType, GAPer_No, GAC_No, GAName, GAAddr, GACnP, GACTel_Area, GACTel_No, StartPtName, StartPtAddr, EndPtName, EndPtAddr, ApplyName, KeyinName, AppDate, State, TrPlan, ExDoc, CCC_Code)
+				values (newid(), '16', 'H8000001', '18801', '115', '9002', 'EPJ2W2188', '0000', '2', 'V', 'G', N'本國航空運送', 'PK', '2', '188-16-M-001', N'清潔溶劑', '%w/w',
+					'18801', '30', '', '0', '', '0', '2', '188-16-M-001', 'H8000001', N'八號化工', N'澎湖縣馬公市中正路1號', N'王小明', '06', '9271234', '12345678', 'ID', N'八號化工', N'王小明', '06', '9271234',
+					'2', '188-16-M-001', 'H8000001', N'八號化工', N'澎湖縣馬公市中正路1號', N'王小明', '06', '9271234', N'馬公機場', N'澎湖縣馬公市機場路1號', N'八號化工', N'澎湖縣馬公市中正路1號',
+					N'陳填表', 'H8000001', getdate(), 'G', '', '', '2902300088;八號甲')
+				insert into List6App_2 (AutoNumber, ListNo1, ListNo2, ListNo3, ListNo4, ListNo5, MoveDate, MoveWt, WtUnit, MoveCarNo, ModItem, CarKind, ValidDate)
+				values (newid(), '16', 'H8000001', '18801', '115', '9002', '" + trip + "', 2, N'公噸', '', '', '', '" + trip + "')");
+			var b = new Browser(site);
+			b.LogIn("H8000001", "", "pw8");
+			Page p = b.PostBack(b.Get(Form + "One"), "ckbAppType", "", "ckbAppType", "on");
+			p = b.Post(p, "btnChange", "tbOldAppNo", listNo);
+			Assert.Equal("本國航空運送", p.Fields()["rbnlCommu"]);
+			p = b.Post(p, "btnAppSend", "tbKeyinName", "陳填表");
+			Assert.Equal("", Alerts(p));
+			b.Post(p, "btnSend");
+			Assert.Equal("本國航空運送", Manifest(listNo)["WayType"]);
+		}
+
+		[Fact]
 		public void FormRefusesAnIncompleteManifestAndAPastTripAndLeavesAsCoded()
 		{
 			var b = new Browser(site);

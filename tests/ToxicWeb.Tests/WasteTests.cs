@@ -179,6 +179,29 @@ namespace ToxicWeb.Tests
 		}
 
 		[Fact]
+		public void AnEditRefusedByItsAlertShowsEachRowOnceAndTheCorrectedSaveStoresWhatWasTyped()
+		{
+			Browser browser = Seed("W6000011");
+			string id = Declaration("W6000011", "001", "", "", "00101"), equipment = Declaration("W6000011", "002", "Y", "");
+			Page page = browser.Post(browser.Get(Dir + "Junk_Mod.aspx?T_ID=" + id + "&Sub_State=1"), "B_Num", "T_num", "2");
+			page = browser.Post(page, "B_Save", "Junk_Name2", "廢吸附劑", "Toxic_No12", "00201", "Toxic_Quantity12", "", "Junk_Amount2", "1.5");
+			Assert.Contains("No 2 ：毒性化學物質含量為必填", Alert(page));
+			Assert.Single(Regex.Matches(page.Html, @"name=""Junk_Name2"""));
+			Assert.Equal("1.5", page.Fields()["Junk_Amount2"]);
+			page = browser.Post(page, "B_Save", "Toxic_Quantity12", "3");
+			Assert.EndsWith(Dir + "Print_Junk.aspx", page.Url.AbsolutePath);
+			var row = site.Query("select Junk_Name, Junk_Amount from Junk_State_Detail where id='" + id + "' and AutoID=2").Rows[0];
+			Assert.Equal(new object[] { "廢吸附劑", 1.5 }, new[] { row[0], Convert.ToDouble(row[1]) });
+
+			page = browser.Post(browser.Get(Dir + "Junk_001M.aspx?T_ID=" + equipment + "&Sub_State=1"), "BuSave", "Junk_Name1", "");
+			Assert.Contains("No 1 ：物品名稱為必填", Alert(page));
+			Assert.Single(Regex.Matches(page.Html, @"name=""Junk_Name1"""));
+			page = browser.Post(page, "BuSave", "Junk_Name1", "變壓器");
+			Assert.EndsWith(Dir + "Print_001Junk.aspx", page.Url.AbsolutePath);
+			Assert.Equal("變壓器", site.Query("select Junk_Name from Junk_State_001Detail where id='" + equipment + "'").Rows[0][0]);
+		}
+
+		[Fact]
 		public void PrintsShowTheSerialWhenViewedAndOtherwiseOfferModifyBackToTheEditPage()
 		{
 			Browser browser = Seed("W6000005");
@@ -223,7 +246,7 @@ namespace ToxicWeb.Tests
 			Assert.Contains("毒化物列管編號", page.Html);
 			Assert.DoesNotContain("製造廠家", page.Html);
 			page = browser.PostBack(page, Link(page, "清理"));
-			Assert.Contains("清理：", page.Html);
+			Assert.Contains("Wuc_JunkClean1_panClean", page.Html);
 			Assert.DoesNotContain("毒化物列管編號", page.Html);
 			page = browser.PostBack(page, page.NameOf("rdoKind2"), "", page.NameOf("rdoKind2"), "rdoKind2");
 			page = browser.PostBack(page, Link(page, "明細資料"));

@@ -506,7 +506,6 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
             if (TempMes != "")
             {
                 Mess.InnerHtml = "<script>alert('" + TempMes + "')</script>";
-                AddCtrl(2);
             }
             else
             {

@@ -678,7 +678,6 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
 			if (strMess!="")
 			{
                 this.Mess.InnerHtml = "<script>alert('" + strMess + "')</script>";
-				AddCtrl(2);
 			}
 			else
 			{

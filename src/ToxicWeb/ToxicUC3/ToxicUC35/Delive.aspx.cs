@@ -1850,6 +1850,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35 {
                         if (rbnlCommu.Items.Count < 4) {
                             rbnlCommu.Items.Add(new ListItem("本國航空運送", "本國航空運送"));
                             rbnlCommu.Items.Add(new ListItem("輸入、輸出管線輸送", "輸入、輸出管線輸送"));
+                            rbnlCommu.SelectedIndex = rdbSelectIndex(rbnlCommu, AppData1.Rows[0]["WayType"].ToString().Trim(), "Text");
                         }
                         btnCCCCode.Enabled = true;
                         tbCCCCode.Enabled = true;

@@ -10,7 +10,7 @@
 		<form id="Form1" method="post" runat="server">
 			<asp:Panel id="Panel1" runat="server">
 				<uc1:PrintList id="PrintList1" runat="server"></uc1:PrintList>
-				<p align="center"><asp:Button id="btnPrint" runat="server" Text="列印"></asp:Button></p>
+				<p align="center"><asp:Button id="btnPrint" runat="server" Text="列印" OnClientClick="window.print();return false;"></asp:Button></p>
 			</asp:Panel>
 		</form>
 	</body>

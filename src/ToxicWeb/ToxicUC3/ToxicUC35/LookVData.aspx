@@ -15,7 +15,7 @@
 			<asp:Panel id="Panel2" runat="server">
 				<uc1:PrintVSList id="PrintVSList1" runat="server"></uc1:PrintVSList>
 			</asp:Panel>
-			<p align="center"><asp:Button id="btnPrint" runat="server" Text="列印"></asp:Button></p>
+			<p align="center"><asp:Button id="btnPrint" runat="server" Text="列印" OnClientClick="window.print();return false;"></asp:Button></p>
 		</form>
 	</body>
 </HTML>
