@@ -34,12 +34,13 @@ namespace ToxicWeb.Tests
 					insert into C_toxic (toxic_no, cname) values ('18801', N'八號甲')
 					insert into C_toxic (toxic_no, cname) values ('18802', N'八號乙')
 					insert into CCC_Code (ccc_no, ccc_name) values ('2902300088', N'八號甲')
+					insert into CCC_Code (ccc_no, ccc_name) values ('2903120000', N'二氯甲烷')
 					insert into GOVT (GOVNO, GOVNAME, GOVABR) values ('16', N'澎湖縣環保局', N'澎湖縣')
-					insert into GOVT (GOVNO, GOVNAME, GOVABR) values ('20', N'金門縣環保局', N'金門縣')
+					insert into GOVT (GOVNO, GOVNAME, GOVABR) values ('22', N'高雄市環保局', N'高雄市')
 					insert into List6GPSet (GovNo, SgList, SgListM, NtList, NtListM, FList) values ('16', '1', '1', '1', '1', '1')
-					insert into List6GPSet (GovNo, SgList, SgListM, NtList, NtListM, FList) values ('20', '0', '0', '0', '0', '0')
+					insert into List6GPSet (GovNo, SgList, SgListM, NtList, NtListM, FList) values ('22', '0', '0', '0', '0', '0')
 					insert into C_COUNTY (COUNTY_CO, COUNTY_NA, id) values ('X', N'澎湖縣', 16)
-					insert into C_COUNTY (COUNTY_CO, COUNTY_NA, id) values ('W', N'金門縣', 20)");
+					insert into C_COUNTY (COUNTY_CO, COUNTY_NA, id) values ('E', N'高雄市', 22)");
 				seeded = true;
 			}
 		}
@@ -180,7 +181,13 @@ namespace ToxicWeb.Tests
 			p = Upload(b, p, "btnTrPlan", "upfTrPlan", "plan.pdf", Encoding.ASCII.GetBytes("%PDF-1.4 plan"));
 			string file = Regex.Match(p.Html, @"/Upload/DeliveList/H80/H8000001/(H8000001_\d{14}\.pdf)").Groups[1].Value;
 			Assert.True(File.Exists(Path.Combine(site.Root, "Upload", "DeliveList", "H80", "H8000001", file)), file);
-			p = b.Post(p, "btnAppSend", "tbKeyinName", "陳填表", "CarKind", "rbCarKind2", "tbStartPCName", "八號化工", "tbStartAddr", "澎湖縣馬公市中正路1號", "tbEndPCName", "馬公港", "tbEndAddr", "澎湖縣馬公市臨海路3號");
+			string popups = "/ToxicUC3/ToxicUC35/", places = popups + "incFile/noquery.asp?col=place_no&Kind=licB&UserCID=H8000001&formEPS=&dor=";	// 起運地點資料帶入, 岸邊提貨, C.C.C.CODE 查詢
+			Assert.Equal("tbEndC_No", b.Pick(places + "end", "H8000001")[0]);
+			var form = new System.Collections.Generic.List<string> { "tbKeyinName", "陳填表", "CarKind", "rbCarKind2" };
+			form.AddRange(b.Pick(places + "start", "H8000001"));
+			form.AddRange(b.Pick(popups + "incFile/outlist.asp?type=end", "基隆港"));
+			form.AddRange(b.Pick(popups + "CCC_Code.asp?qstr=%20", "二氯甲烷"));
+			p = b.Post(p, "btnAppSend", form.ToArray());
 			Assert.Equal("", Alerts(p));
 			Assert.Contains("Mtimes1_lbAppType\">輸出申報", p.Html);
 
@@ -191,7 +198,7 @@ namespace ToxicWeb.Tests
 			Assert.Matches(@"^EPJ2X1188\d{5}$", ieNo);
 			Assert.Contains(ieNo, r.Html);
 			Assert.Equal(new object[] { "V", "G", "True", file }, new[] { m["MTime"], m["State"], m["EPSState"], m["TrPlan"] });
-			Assert.StartsWith("2902300088", (string)m["CCC_Code"]);
+			Assert.Equal(new object[] { "H8000001", "澎湖縣馬公市中正路1號", "基隆港", "基隆市基隆港", "2903120000;二氯甲烷" }, new[] { m["StartPtC_No"], m["StartPtAddr"], m["EndPtName"], m["EndPtAddr"], m["CCC_Code"] });
 			DataTable eps = site.Query("select DocXml from EPS_Document where DocNo = '" + ieNo + "'");
 			Assert.Equal(1, eps.Rows.Count);
 			Assert.Contains("<TradeType>E</TradeType>", (string)eps.Rows[0][0]);
@@ -206,14 +213,16 @@ namespace ToxicWeb.Tests
 			p = b.PostBack(p, "rbltMoveType", "", "rbltMoveType", "ID");
 			p = b.PostBack(p, "rbltEndPCheck", "", "rbltEndPCheck", "同受貨人地址");
 			p = AddTrip(b, p, 6, "300", "公斤");
-			string[] form = { "tbKeyinName", "陳填表", "CarKind", "rbCarKind2", "tbStartPCName", "金門料羅港", "tbStartAddr", "金門縣金湖鎮料羅港1號", "tbImportDate", Day(8) };
-			Assert.Contains("進口日期不可以小於運送日期", Alerts(b.Post(p, "btnAppSend", form)));
-			form[9] = Day(5);
-			p = b.Post(p, "btnAppSend", form);
+			var form = new System.Collections.Generic.List<string> { "tbKeyinName", "陳填表", "CarKind", "rbCarKind2", "tbImportDate", Day(8) };
+			form.AddRange(b.Pick("/ToxicUC3/ToxicUC35/incFile/outlist.asp?type=start", "高雄港"));
+			Assert.Contains("進口日期不可以小於運送日期", Alerts(b.Post(p, "btnAppSend", form.ToArray())));
+			form[5] = Day(5);
+			p = b.Post(p, "btnAppSend", form.ToArray());
 			Assert.Equal("", Alerts(p));
 
 			DataRow m = Manifest(ListNo(b.Post(p, "btnSend"), "LookVData"));
-			Assert.Matches(@"^EPJ2W2188\d{5}$", (string)m["ListIENo1"] + m["ListIENo2"] + m["ListIENo3"]);
+			Assert.Matches(@"^EPJ2E2188\d{5}$", (string)m["ListIENo1"] + m["ListIENo2"] + m["ListIENo3"]);
+			Assert.Equal("高雄市高雄港", m["StartPtAddr"]);
 			Assert.Equal(new object[] { "V", "W", "False" }, new[] { m["MTime"], m["State"], m["EPSState"] });
 		}
 

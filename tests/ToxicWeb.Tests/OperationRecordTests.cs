@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -142,7 +143,11 @@ namespace ToxicWeb.Tests
 		public void AMonthIsEnteredAfterThePreviousOneAndSavingReplacesItsRows()
 		{
 			string permit = Seed("H1200005", "91206", "");
-			site.Sql("update Company_PWD set Flag='1' where C_No='H1200005'");
+			site.Sql("update Company_PWD set Flag='1' where C_No='H1200005';"
+				+ "insert into op_company (c_no, comp_name) values ('H1209005', N'買方公司'); insert into op_company (c_no, comp_name) values ('H1209006', N'賣方公司');"
+				+ "insert into permit_doc (per_no, c_no, place_no) values (N'北市環毒販字第9號', 'H1209005', 'H1209005'); insert into permit_toxic (per_no, content_no1) values (N'北市環毒販字第9號', '91206');"
+				+ "insert into permit1_doc (per_no1, per_no2, c_no, place_no) values (N'北市登字第6號', '', 'H1209006', 'H1209006'); insert into permit1_toxic (per_no1, per_no2, content_no1) values (N'北市登字第6號', '', '91299');"
+				+ "insert into op_company (c_no, comp_name) values ('H1209007', N'其他化工'); insert into permit_doc (per_no, c_no, place_no) values (N'北市環毒許字第7號', 'H1209007', 'H1209007'); insert into permit_toxic (per_no, content_no1) values (N'北市環毒許字第7號', '99901')");
 			Browser browser = LogIn("H1200005");
 			Page season = Confirm(browser, Declare(browser, "H1200005", "91206", permit));
 			Assert.Contains("請先申報上月份之運作記錄", browser.Get(EditUrl(season, 2)).Html);
@@ -160,15 +165,19 @@ namespace ToxicWeb.Tests
 			page = browser.Get(EditUrl(page, 1));
 			Assert.Contains("value='50'", page.Html);
 			page = browser.PostBack(page, "txtNum", "", "txtNum", "2");
-			page = browser.Post(page, "buOK", "rdoOP1", "use", "oprnum1", "20", "stocknum1", "80", "memo1", "",
-				"rdoOP2", "sell", "oprnum2", "10", "stocknum2", "70", "dlTrplace2", "買方公司", "opNoAddr2", "北市環毒許字第9號", "memo2", "");
+			string up = Dir + "queryUP.asp?TNO=912&CNO=H1200005&PNO=&I=";	// the (點選帶入) pop-up lists the holders of a document for the 912 series
+			Assert.DoesNotContain("其他化工", browser.Get(up + "1").Html);
+			var form = new System.Collections.Generic.List<string> { "rdoOP1", "buy", "oprnum1", "20", "stocknum1", "170", "memo1", "", "rdoOP2", "sell", "oprnum2", "10", "stocknum2", "160", "memo2", "" };
+			form.AddRange(browser.Pick(up + "1", "賣方公司"));
+			form.AddRange(browser.Pick(up + "2", "買方公司"));
+			page = browser.Post(page, "buOK", form.ToArray());
 			Assert.Contains("買方公司", page.Html);
 			Assert.Equal(1, site.Query("select * from T_R_HANDLE_NEW where C_NO='H1200005'").Rows.Count);
 			var rows = site.Query("select * from T_R_SUMMARY_NEW where C_NO='H1200005' order by SERIAL_NO");
 			Assert.Equal(2, rows.Rows.Count);
-			Assert.Equal("20", rows.Rows[0]["USE_QTY"].ToString());
-			Assert.Equal("10", rows.Rows[1]["SELL_QTY"].ToString());
-			Assert.Equal("北市環毒許字第9號", rows.Rows[1]["PER_NO_SEL"].ToString());
+			Assert.Equal(new[] { "20", "購買", "北市登字第6號", "賣方公司" }, new[] { "OTHER_QTY", "OTHER_DESC", "PER_NO_OTH", "targetplace" }.Select(c => rows.Rows[0][c].ToString()).ToArray());
+			Assert.Equal(new[] { "10", "北市環毒販字第9號", "買方公司" }, new[] { "SELL_QTY", "PER_NO_SEL", "targetplace" }.Select(c => rows.Rows[1][c].ToString()).ToArray());
+			Assert.Contains("賣方公司", browser.Get(Dir + "UC31-Print.aspx?Pkid=" + header.Rows[0]["Pkid"]).Html);
 			Assert.DoesNotContain("請先申報上月份", browser.Get(EditUrl(page, 2)).Html);
 		}
 

@@ -174,6 +174,20 @@ namespace ToxicWeb.Tests
 			return Post(page, null, list.ToArray());
 		}
 
+		/// <summary>A choice in one of the pick-up pop-ups (queryUP.asp, outlist.asp, noquery.asp, CCC_Code.asp): the opener's fields with the values its opFill script writes there.</summary>
+		public string[] Pick(string url, string row)
+		{
+			Page page = Get(url);
+			Match m = Regex.Match(page.Html, @"<tr\b(?:(?!</tr>).)*" + Regex.Escape(row) + @"(?:(?!</tr>).)*</tr>", RegexOptions.Singleline);
+			Assert.True(m.Success, "no " + row + " on " + url);
+			page = Post(page, Page.Attr(Regex.Match(m.Value, @"<input[^>]*value=""選擇""[^>]*>").Value, "name"));
+			var fields = new List<string>();
+			foreach (Match f in Regex.Matches(Regex.Match(page.Html, @"opFill\(\{(.*?)\}\)").Groups[1].Value, @"(\w+):'(\w+)'"))
+				fields.AddRange(new[] { f.Groups[1].Value, page.Fields()[f.Groups[2].Value] });
+			Assert.NotEmpty(fields);
+			return fields.ToArray();
+		}
+
 		public Page Send(Uri url, string contentType, byte[] body, string soapAction = null)
 		{
 			var request = (HttpWebRequest)WebRequest.Create(url);

@@ -51,3 +51,5 @@ function getValue() { opSet('UCSearFac1_'); }
 function getSWValue() { opSet('UCSearFac1_'); }
 function getSFValue() { opSet('UCSearFac1_'); }
 function getOSValue() { opSet(''); }
+// the pick-up pop-ups (queryUP.asp, incFile/outlist.asp, incFile/noquery.asp, CCC_Code.asp): a choice writes hidden fields of the pop-up into the opener's fields (by id, else by name) and closes it
+function opFill(f) { if (opener) for (var n in f) { var e = opener.document.getElementById(n) || opener.document.getElementsByName(n)[0]; if (e) e.value = document.getElementById(f[n]).value; } window.close(); }
