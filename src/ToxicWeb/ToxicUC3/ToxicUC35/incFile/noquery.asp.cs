@@ -44,7 +44,8 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35.incFile
 			{
 				HidNo.Value=e.Item.Cells[1].Text;
 				HidNa.Value=Server.HtmlDecode(e.Item.Cells[2].Text);
-				SqlDataReader dr=Public.DataRd("select add3 from op_place where place_no='"+HidNo.Value.Replace("'","''")+"' union all select add3 from op_company where c_no='"+HidNo.Value.Replace("'","''")+"'");
+				string no=HidNo.Value.Replace("'","''");
+				SqlDataReader dr=Public.DataRd("select add3 from op_place where place_no='"+no+"' union all select add3 from op_company where c_no='"+no+"'");
 				if(dr.Read()) HidAddr.Value=dr["add3"].ToString();
 				dr.Close();
 				string p=Request.QueryString["dor"]=="start"?"tbStart":"tbEnd";

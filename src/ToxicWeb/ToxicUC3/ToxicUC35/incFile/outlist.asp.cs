@@ -53,10 +53,9 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35.incFile
 				HidNa.Value=e.Item.Cells[1].Text;
 				HidAddr.Value=e.Item.Cells[2].Text;
 				HidCounty.Value=HidAddr.Value.Substring(0,3);
-				if(Request.QueryString["type"]=="start")
-					RegisterStartupScript("opFill","<script>opFill({tbStartPCName:'HidNa',tbStartAddr:'HidAddr',stck:'HidCounty'})</script>");
-				else
-					RegisterStartupScript("opFill","<script>opFill({tbEndPCName:'HidNa',tbEndAddr:'HidAddr',edck:'HidCounty'})</script>");
+				bool start=Request.QueryString["type"]=="start";
+				string p=start?"tbStart":"tbEnd";
+				RegisterStartupScript("opFill","<script>opFill({"+p+"PCName:'HidNa',"+p+"Addr:'HidAddr',"+(start?"stck":"edck")+":'HidCounty'})</script>");
 			}
 		}
 	}
