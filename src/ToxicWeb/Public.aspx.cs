@@ -38,11 +38,11 @@ namespace ToxicWeb
 		}
 		#endregion
 
-		public static string CNo="";
-		public static string CName="";
-		public static string PName="";
-		public static string Power="";
-		public static string Flag="";
+		[ThreadStatic] public static string CNo="";
+		[ThreadStatic] public static string CName="";
+		[ThreadStatic] public static string PName="";
+		[ThreadStatic] public static string Power="";
+		[ThreadStatic] public static string Flag="";
 
 		private static string SqlValue(string strValue)
 		{
@@ -106,17 +106,18 @@ namespace ToxicWeb
 			MyCmd.Parameters.Add("@CompName",User_Name.ToString());
 			MyCmd.Parameters.Add("@CompID",Comp_ID.ToString());
 			MyCmd.Parameters.Add("@BossID",Boss_ID.ToString());
-			System.Data.SqlClient.SqlDataReader ss=MyCmd.ExecuteReader(); 
+			System.Data.SqlClient.SqlDataReader ss=MyCmd.ExecuteReader(CommandBehavior.CloseConnection); 
 			if(ss.Read())
 			{
 				
 			if(ss["C_No"].ToString().Substring(0,2)!="0Z")//若字首號碼不屬清潔公司
-              return "R"; 
+              {ss.Close(); return "R";} 
 			else{
 				 CNo=ss["C_No"].ToString();
 				CName=ss["comp_name"].ToString();
 				PName=ss["Comp_ID"].ToString();
 				Power=ss["Boss_id"].ToString();
+				ss.Close();
 				return "Y"; 
 			}
 			}else{
@@ -234,13 +235,13 @@ namespace ToxicWeb
 
             } else{//登入前
 				string KindStr="  On a.place_no=b.place_no Where b.place_no =@CNO And b.power='P' ";				
-				MyCmd.Parameters.Add("@CNO",SqlValue(CNO));
 				if(Status=="21")
 					KindStr="  On a.place_no=b.c_no Where b.c_no =@CNO ";
 				else if(PNO==CNO || PNO=="")
 					KindStr="  On a.place_no=b.c_no Where b.c_no =@CNO And b.power='M' ";
 				else
 					CNO=PNO;
+				MyCmd.Parameters.Add("@CNO",SqlValue(CNO));
 				StrDDR=" Select top 1 a.*,b.* from (select distinct * from (  select c_no place_no,comp_name,add3,isnull(boss,'') boss,isnull(boss_id,'') boss_id,isnull(contact_name,'') contact_name, "
 				+ " Case When isnull(contact_tel1,'')<>'' and isnull(contact_tel2,'')<>'' and isnull(contact_tel3,'')<>'' and  isnull(contact_tel4,'')<>''  "
 				+ "  then   '('+contact_tel1+')'+contact_tel2+'-'+contact_tel3+'#'+contact_tel4  "
@@ -261,7 +262,7 @@ namespace ToxicWeb
 			MyCmd.Connection.Open();
 			MyCmd.CommandText=StrDDR;
 			System.Data.SqlClient.SqlDataReader ds;
-			ds=MyCmd.ExecuteReader();
+			ds=MyCmd.ExecuteReader(CommandBehavior.CloseConnection);
 			MyCmd.Dispose();
 			return ds;
 		}
@@ -297,7 +298,7 @@ namespace ToxicWeb
 			MyDbConn.Open();
 			MyCmd.Connection=MyDbConn;
 			MyCmd.CommandText=StrDLTD;
-			System.Data.SqlClient.SqlDataReader ds=MyCmd.ExecuteReader();
+			System.Data.SqlClient.SqlDataReader ds=MyCmd.ExecuteReader(CommandBehavior.CloseConnection);
 			return ds;
 		}
 
@@ -327,6 +328,7 @@ namespace ToxicWeb
 			StrDLTD=" Select * from ( Select a.toxic_qty,b.*,c.cname_u toxicName1,d.cname_u toxicName2,e.cname_u toxicName3 From ";
 			switch(PKind){
 				case "1":                                                  
+				default:
 					StrDLTD=StrDLTD+ " permit_doc a left join permit_toxic b on a.per_no =b.per_no "
 						+ " Left Join c_toxic c on b.content_no1=c.toxic_no "
 						+" Left Join c_toxic d on b.content_no2=d.toxic_no "
@@ -347,7 +349,7 @@ namespace ToxicWeb
 			}
 			StrDLTD=StrDLTD+" Where a.per_no=@PerNo) Q ";
 			MyCmd.CommandText=StrDLTD;
-			SqlDataReader ds=MyCmd.ExecuteReader();		
+			SqlDataReader ds=MyCmd.ExecuteReader(CommandBehavior.CloseConnection);		
 			return ds;		
 		}
 		public static System.Data.SqlClient.SqlDataReader DLUpCompany(string kind,string FCNO, string Power,string CNO,string PNO,string PKind)
@@ -378,7 +380,7 @@ namespace ToxicWeb
 			MyCmd.Connection=MyDbConn;
 			MyCmd.Connection.Open();
 			MyCmd.CommandText=StrDLTD;
-			System.Data.SqlClient.SqlDataReader ds=MyCmd.ExecuteReader();
+			System.Data.SqlClient.SqlDataReader ds=MyCmd.ExecuteReader(CommandBehavior.CloseConnection);
 			return ds;
 		}
 		public static System.Data.SqlClient.SqlDataReader DataRd(string strSQL)
@@ -388,7 +390,7 @@ namespace ToxicWeb
 			MyCmd.Connection=MyDbConn;
 			MyCmd.Connection.Open();
 			MyCmd.CommandText=strSQL;
-			System.Data.SqlClient.SqlDataReader ds=MyCmd.ExecuteReader();
+			System.Data.SqlClient.SqlDataReader ds=MyCmd.ExecuteReader(CommandBehavior.CloseConnection);
 			return ds;
 		}
 
@@ -397,9 +399,9 @@ namespace ToxicWeb
 			DateTime Ret;
 			Ret=new DateTime();
 			Ret=DateTime.Parse(strDate);
-			if(DateTime.Parse(strDate).DayOfWeek.ToString()=="0" || (DateTime.Parse(strDate).Month.ToString()=="10" && DateTime.Parse(strDate).Day.ToString()=="10"))  
+			if(DateTime.Parse(strDate).DayOfWeek==DayOfWeek.Sunday || (DateTime.Parse(strDate).Month.ToString()=="10" && DateTime.Parse(strDate).Day.ToString()=="10"))  
 				Ret=DateTime.Parse(strDate).AddDays(1);
-			else if(DateTime.Parse(strDate).DayOfWeek.ToString()=="6") 
+			else if(DateTime.Parse(strDate).DayOfWeek==DayOfWeek.Saturday) 
 				Ret=DateTime.Parse(strDate).AddDays(2);
 			return Ret;
 		}

@@ -200,6 +200,7 @@ namespace ToxicWeb
 			}
 			dr.Close();
 			conTrade.Close();
+			if(strTranItem=="") return strSqlCmd;
 
 			strSqlCmd+=" Insert Into Trade_X801T1_LOG " + 
 						" (      vanid , transport_type , transaction_id , rateof_exchange , " +
@@ -438,13 +439,15 @@ namespace ToxicWeb
 						Treader=getDataReader(strDetailSql);
 						if(Treader.Read())
 						{
-							if(float.Parse(Treader["GoodsWeight"].ToString())>0)
+							if(float.Parse(Public.IsNum(Treader["GoodsWeight"].ToString(),"0"))>0)
 								strActMod="U";
 							else
 								strActMod="D";
 						}
 						else
 							strActMod="D";
+						Treader.Close();
+						conn.Close();
 						break;
 					case "刪除":
 						strActMod="D";

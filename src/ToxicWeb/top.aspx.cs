@@ -53,7 +53,7 @@ namespace ToxicWeb
 			{
 				ToxicWeb.EmsService.WSStringExchange objEmss = new ToxicWeb.EmsService.WSStringExchange();
 				string aa = Server.UrlEncode(objEmss.Encrypt("T" + Session["PlaceNo"].ToString()));
-				Response.Write("<script>top.location.href='http://ems.epa.gov.tw/Anonymous/XsystemLogin.aspx?EUIC_no=" + Server.UrlEncode(objEmss.Encrypt("T" + Session["PlaceNo"].ToString())) + "';</script>");
+				Response.Write("<script>top.location.href='https://ems.epa.gov.tw/Anonymous/XsystemLogin.aspx?EUIC_no=" + Server.UrlEncode(objEmss.Encrypt("T" + Session["PlaceNo"].ToString())) + "';</script>");
 			}
 		}
 		

@@ -81,11 +81,19 @@ namespace ToxicWeb.Tests
 			browser.LogIn("A1000006", "A1000016", "pw");
 			Page top = browser.Get("/top.aspx");
 			Page answer = browser.PostBack(top, "lbEMS");
+			Assert.Contains("top.location.href='https://ems.epa.gov.tw/Anonymous/XsystemLogin.aspx?EUIC_no=", answer.Html);
 			string cipher = HttpUtility.UrlDecode(Regex.Match(answer.Html, @"EUIC_no=([^']+)'").Groups[1].Value);
 			string soap = "<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body>"
 				+ "<Decrypt xmlns=\"http://tempuri.org/\"><data>" + HttpUtility.HtmlEncode(cipher) + "</data></Decrypt></soap:Body></soap:Envelope>";
 			Page plain = browser.Send(new System.Uri(site.BaseUrl + "/stubs/WSStringExchange.asmx"), "text/xml; charset=utf-8", Encoding.UTF8.GetBytes(soap), "http://tempuri.org/Decrypt");
 			Assert.Contains("<DecryptResult>TA1000016</DecryptResult>", plain.Html);
+		}
+
+		[Fact]
+		public void TheMessagePageOpenedWithoutASessionLeadsBack()
+		{
+			Page page = new Browser(site).Get("/IncFile/ShowMsg.aspx");
+			Assert.Matches(@"<a [^>]*OnClick=""history.go\(-1\)""[^>]*><U>回上一頁</U></a>", page.Html);
 		}
 	}
 }

@@ -137,7 +137,8 @@ namespace ToxicWeb.Tests
 			DataTable q = site.Query("select questionid from invesquestion where invesid=" + id + " order by qnum");
 			string red = Option(id, "紅"), green = Option(id, "綠"), values = "insert into invesdata (invesid, questionid, optionid, notes, username, ip) values (" + id + ", ";
 			site.Sql(values + q.Rows[0][0] + ", " + red + ", null, 'u', '10.0.0.1'); " + values + q.Rows[0][0] + ", " + red + ", null, 'u', '10.0.0.2'); "
-				+ values + q.Rows[0][0] + ", " + green + ", null, 'u', '10.0.0.3'); " + values + q.Rows[1][0] + ", null, N'多辦說明會', 'u', '10.0.0.4')");
+				+ values + q.Rows[0][0] + ", " + green + ", null, 'u', '10.0.0.3'); " + values + q.Rows[1][0] + ", null, N'多辦說明會', 'u', '10.0.0.4'); "
+				+ values + q.Rows[1][0] + ", null, N'名稱用<b>粗體</b> & 底線', 'u', '10.0.0.5')");
 			var browser = new Browser(site);
 			Page page = browser.Get("/Vote/invesresult.aspx?invesid=" + id);
 			page = browser.PostBack(page, Target(page, "顏色", "顏色"));
@@ -146,6 +147,26 @@ namespace ToxicWeb.Tests
 			browser.Get("/images/vote/cb_o.gif");
 			page = browser.PostBack(page, Target(page, "建議", "建議"));
 			Assert.Contains(">10.0.0.4</font></td><td bgcolor=#FFFFFF align=left  height=19>多辦說明會</td>", page.Html);
+			Assert.Contains(">10.0.0.5</font></td><td bgcolor=#FFFFFF align=left  height=19>名稱用&lt;b&gt;粗體&lt;/b&gt; &amp; 底線</td>", page.Html);
+		}
+
+		[Fact]
+		public void ALoggedInAccountAnswersUnderItsOwnNameWhateverNumberTheAddressCarries()
+		{
+			site.AddCompany("A1000031", "A1000032", "pw", "辛化學公司", "辛二廠");
+			site.Sql("delete from invesdata where invesid=3; delete from invesquestion where invesid=3; delete from investitle where invesid=3");
+			site.Sql("insert into investitle (invesid, title, description, used, memberonly, showresult) values (3, N'業者意見調查', N'請填寫', 'Y', 'Y', 'Y')");
+			AddQuestions("3", new[] { "t:建議事項" });
+			string id = Questionnaire("Y", "Y", "t:其他意見");
+			var browser = new Browser(site);
+			Assert.Contains("../Vote/default.aspx?P_no=A1000032辛二廠", browser.LogIn("A1000031", "A1000032", "pw").Html);
+			Page page = browser.Get("/Vote/default.aspx?P_no=B7654321");
+			browser.Post(page, "submit", Regex.Match(page.Html, @"name=""([^""]+TextBox1)""").Groups[1].Value, "無");
+			browser.Get("/Vote/WebForm1.aspx?P_no=B7654321");
+			page = browser.Get("/Vote/invesshow.aspx?invesid=" + id);
+			browser.Post(page, "submit", Regex.Match(page.Html, @"name=""([^""]+TextBox1)""").Groups[1].Value, "無");
+			Assert.Equal("A1000032辛二廠", Answers("3").Rows[0]["username"]);
+			Assert.Equal("A1000032辛二廠", Answers(id).Rows[0]["username"]);
 		}
 
 		[Fact]

@@ -158,7 +158,7 @@ public class cs_Trade
 
         try
         {
-            SqlCommand cmd = new SqlCommand(strSQLUp, conTrade);
+            SqlCommand cmd = new SqlCommand("SET XACT_ABORT ON BEGIN TRAN " + strSQLUp + " COMMIT TRAN", conTrade);
             conTrade.Open();
             cmd.ExecuteNonQuery();
             conTrade.Close();
@@ -194,6 +194,7 @@ public class cs_Trade
         }
         dr.Close();
         conTrade.Close();
+        if (strLink == "") return strSQL;
 
         //Trade_X801T1
         strSQL += " Insert Into Trade_X801T1_LOG (" +

@@ -25,7 +25,7 @@ namespace ToxicWeb.IncFile
             if (Session["Msg"] != null)
                 labMsg.Text = Session["Msg"].ToString();
 
-            if (Session["PageAction"].ToString() != "Back")
+            if (Session["PageAction"] != null && Session["PageAction"].ToString() != "Back")
             {
                 hlLink.Text = "回功能選項頁";
                 hlLink.NavigateUrl = Session["PageAction"].ToString();

@@ -24,7 +24,9 @@ namespace vote
 		{
 			DbConn=new SqlConnection();
 
-			if (Request["P_no"] !=null)
+			if (Session["CNO"] != null)	//已登入者以其登入身分(同UC3-1連結之P_no)填寫
+				Session["USER_NAME"] = (("" + Session["Power"]) == "M" ? Session["CNO"] + "" + Session["CName"] : Session["PlaceNo"] + "" + Session["PName"]).Trim();
+			else if (Request["P_no"] !=null)
 			{
 				Session["USER_NAME"] = Request["P_no"];
 			}

@@ -17,7 +17,9 @@ namespace vote
 		{
 			Session["PageAction"]="Vote/default.aspx";
 			
-			if (Request["P_no"] !=null)
+			if (Session["CNO"] != null)	//已登入者以其登入身分(同UC3-1連結之P_no)填寫
+				Session["User_Name"] = (("" + Session["Power"]) == "M" ? Session["CNO"] + "" + Session["CName"] : Session["PlaceNo"] + "" + Session["PName"]).Trim();
+			else if (Request["P_no"] !=null)
 			{
 				Session["User_Name"] = Request["P_no"].ToString();
 			}

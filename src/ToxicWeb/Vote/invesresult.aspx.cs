@@ -90,7 +90,7 @@ namespace vote
 				Literal1.Text= Literal1.Text+ " <tr> <td bgcolor=#BF91AF align=center>  <span class=cfont-10><font color=#FFFFFE size=2>ip</font></span>   </td><td bgcolor=#BF91AF align=center><span class=cfont-10><font color=#FFFFFE size=2> 答案</font></span></td></tr>";
                 while (ObjReader.Read())
 				{ 
-					Literal1.Text = Literal1.Text + "  <tr><td bgcolor=#F4F8DA align=center><font class=c12 size=2>" + ObjReader["ip"].ToString() +"</font></td><td bgcolor=#FFFFFF align=left  height=19>" + ObjReader["notes"].ToString() +"</td> </tr> " ; 
+					Literal1.Text = Literal1.Text + "  <tr><td bgcolor=#F4F8DA align=center><font class=c12 size=2>" + ObjReader["ip"].ToString() +"</font></td><td bgcolor=#FFFFFF align=left  height=19>" + HttpUtility.HtmlEncode(ObjReader["notes"].ToString()) +"</td> </tr> " ; 
 
 				}
 				CMD.Connection.Close();
