@@ -234,5 +234,70 @@ namespace ToxicWeb.Tests
 			Assert.Contains("<PermitNo>123</PermitNo>", File.ReadAllText(xml));
 			File.Delete(xml);
 		}
+
+		[Fact]
+		public void PrintPagesKeepTheKindOfPrintTheyWereOpenedFor()
+		{
+			string single = Manifest("9H", "H9240001", "0001", "S", 1);
+			string multi = Manifest("9H", "H9240001", "0002", "N", 1);
+			string ie = Manifest("9H", "H9240001", "0003", "V", 1, "EPJ00124000061");
+			var browser = LogIn("H9240001");
+			foreach (string look in new[] { "LookData.aspx?Type=S&ListNo=" + single, "LookNData.aspx?Type=N&ListNo=" + multi, "LookVData.aspx?Type=FV&ListNo=" + ie })
+				Assert.Equal("P Q", browser.Get("/ToxicUC3/ToxicUC35/" + look + "&Lno=P%20Q").Fields()["strPKind"]);
+		}
+
+		[Fact]
+		public void SingleTripViewShowsAListUnderReviewAndOneOpenedByItsImportExportNumber()
+		{
+			string review = Manifest("9I", "H9240002", "0001", "S", 1);
+			string export = Manifest("9H", "H9240002", "0002", "S", 1, "EPJ00124000051");
+			site.Sql("update List6App_1 set State='W', HandleDate=null where ListNo2='H9240002' and ListNo5='0001'");
+			var browser = LogIn("H9240002");
+			Page page = browser.Get("/ToxicUC3/ToxicUC35/ResponseInfo.aspx?o=&Lno=" + review + "&Lieno=&LnoType=S&State=W");
+			page = browser.Get("/ToxicUC3/ToxicUC35/" + WebUtility.HtmlDecode(Regex.Match(page.Html, @"href=""(LookData\.aspx[^""]*)""").Groups[1].Value));
+			Assert.Contains("自設0001", page.Html);
+			Assert.DoesNotContain("審核縣政府", page.Html);
+			page = browser.Get("/ToxicUC3/ToxicUC35/LookData.aspx?Lno=P&Type=S&ListNo=EPJ00124000051");
+			Assert.Contains("自設0002", page.Html);
+			Assert.Contains(Roc(DateTime.Now.AddDays(5)), page.Html);
+			Assert.Contains("測試縣政府", browser.Get("/ToxicUC3/ToxicUC35/LookData.aspx?Lno=P&ListNo=" + export).Html);
+		}
+
+		[Fact]
+		public void ImportExportFormSumsOnlyTheTripsStillToMove()
+		{
+			string cancelled = Manifest("9H", "H9240003", "0001", "V", 2, "EPJ00124000011");
+			string changed = Manifest("9H", "H9240003", "0002", "V", 2, "EPJ00124000021");
+			string undated = Manifest("9H", "H9240003", "0003", "V", 1, "EPJ00124000031");
+			string none = Manifest("9H", "H9240003", "0004", "V", 0, "EPJ00124000041");
+			site.Sql("update List6App_2 set ModItem=N'(取消運送)' where ListNo2='H9240003' and ListNo5='0001' and MoveWt=101;"
+				+ " update List6App_2 set ModItem=N'(副聯變更)' where ListNo2='H9240003' and ListNo5='0002' and MoveWt=100;"	// its new trip of 70 kg was cancelled in turn
+				+ " insert into List6App_2 (AutoNumber, ListNo1, ListNo2, ListNo3, ListNo4, ListNo5, MoveDate, MoveWt, WtUnit, ModItem, ONumber, CarKind, ValidDate) select newid(), ListNo1, ListNo2, ListNo3, ListNo4, '0005',"
+				+ " dateadd(day, 9, MoveDate), 70, N'公斤', N'變更數量:[由100公斤改為70公斤](" + changed + ")(取消運送)', convert(varchar(36), AutoNumber), '1', ValidDate from List6App_2 where ListNo2='H9240003' and ListNo5='0002' and MoveWt=100;"
+				+ " update List6App_2 set MoveDate=null where ListNo2='H9240003' and ListNo5='0003'");
+			var browser = LogIn("H9240003");
+			Assert.Contains("100公斤", browser.Get("/ToxicUC3/ToxicUC35/LookVData.aspx?Lno=P&Type=FV&ListNo=" + cancelled).Html);
+			Assert.Contains("100公斤", browser.Get("/ToxicUC3/ToxicUC35/LookVData.aspx?Lno=P&ListNo=" + cancelled).Html);
+			Assert.Contains("101公斤", browser.Get("/ToxicUC3/ToxicUC35/LookVData.aspx?Lno=P&Type=FV&ListNo=" + changed).Html);
+			Assert.Contains("100公斤", browser.Get("/ToxicUC3/ToxicUC35/LookVData.aspx?Lno=P&Type=FV&ListNo=" + undated).Html);
+			Assert.Contains("自設0004", browser.Get("/ToxicUC3/ToxicUC35/LookVData.aspx?Lno=P&Type=FV&ListNo=" + none).Html);
+		}
+
+		[Fact]
+		public void SubCopyPrintShowsItsApplicationDateForSeveralListsOrWithoutAKind()
+		{
+			string old = Manifest("9H", "H9240004", "0001", "S", 1);
+			string copy = "9HH924000409901" + Year + "0002";
+			site.Sql("update List6App_2 set ModItem=N'(副聯變更)' where ListNo2='H9240004';"	// a sub-copy applied for three days before it was approved, whose trip was changed again later
+				+ " insert into List6App_3 (AutoNumber, ListNo1, ListNo2, ListNo3, ListNo4, ListNo5, ListIENo, FListNo, SelfDesNo, State, AppType, ApplyName, CName, CEc, CETel_Area, CETel_No, CETel_Exit, AppDate, HandleDate, KeyInDate, KeyInName)"
+				+ " select newid(), ListNo1, ListNo2, ListNo3, ListNo4, '0002', '', convert(varchar(36), AutoNumber), 'F-1', 'G', N'變更日期', N'王申請', N'甲運作人', N'王甲', '02', '12345678', '', dateadd(day, -3, getdate()), getdate(), getdate(), ListNo2 from List6App_2 where ListNo2='H9240004';"
+				+ " insert into List6App_2 (AutoNumber, ListNo1, ListNo2, ListNo3, ListNo4, ListNo5, MoveDate, MoveWt, WtUnit, ModItem, ONumber, CarKind) select newid(), ListNo1, ListNo2, ListNo3, ListNo4, '0002', dateadd(day, 15, MoveDate), 100, N'公斤',"
+				+ " N'變更日期:[由舊改為新](" + old + ")(副聯變更)', convert(varchar(36), AutoNumber), '1' from List6App_2 where ListNo2='H9240004'");
+			var browser = LogIn("H9240004");
+			foreach (string query in new[] { "Lno=G&Type=F", "Lno=P&Type=F", "Lno=G", "Lno=P" })
+				Assert.Contains(Roc(DateTime.Today.AddDays(-3), "00"), browser.Get("/ToxicUC3/ToxicUC35/LookFData.aspx?" + query + "&ListNo=" + copy).Html);
+			foreach (string type in new[] { "S", "N" })
+				Assert.Contains(copy, browser.Get("/ToxicUC3/ToxicUC35/LookFData.aspx?Lno=G&Type=" + type + "&ListNo=" + copy + "," + old).Html);
+		}
 	}
 }

@@ -32,7 +32,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 				Session["LookLNo"]=Request.QueryString["ListNo"].ToString();
 			
 			string strLNo=Request.QueryString["LNo"].ToString();
-			Response.Write("<Input type=hidden name=strPKind value=" + strLNo.Trim() + ">");
+			Response.Write("<Input type=hidden name=strPKind value=\"" + HttpUtility.HtmlEncode(strLNo.Trim()) + "\">");
 			if(strLNo=="L" || strLNo=="X" ){
 				ListDataBind();
 				uc.Image1.Visible=false;
@@ -90,7 +90,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 			uc=(PrintList)this.FindControl("PrintList1");
 			string strSql="";
 			string strSql2="";
-			if(Request.QueryString["Type"].ToString()=="F"){
+			if(Request.QueryString["Type"]=="F"){
 				strSql+=" Select SelfDesNo,  case when Mtime='V' and substring(ListIENo1,6,1)='1' then '輸出申報' when Mtime='V' and substring(ListIENo1,6,1)='2' then '輸入申報' else '一般申報' end  as AppType, WayType, GSPer_No, GoodsName, ConUnit, Toxic_No_1, ToxicCon_1, Toxic_No_2, ToxicCon_2, Toxic_No_3, ToxicCon_3, GOPer_No, GOC_No,  GOName, GOAddr, GOCIP,  GOEc, GOETel_Area, GOETel_No, GOETel_Exit, GOEmail, GMName, GMAddr_City, GMAddr_Town, GMAddr_Road, GMAddr_Village, GMAddr_Neighbor, GMAddr_Lane, GMAddr_No, GMAddr_Floor, GMAddr_Room, GMEc, GMETel_Area, GMETel_No, GMETel_Exit, GAPer_No, GAC_No, GAName, GAAddr, GACnP, GACTel_Area, GACTel_No, GACTel_Exit, GAEmail, StartPtC_No, StartPtName, StartPtAddr_City, StartPtAddr_Town, StartPtAddr_Road, StartPtAddr_Village, StartPtAddr_Neighbor, StartPtAddr_Lane, StartPtAddr_No, StartPtAddr_Floor, StartPtAddr_Room, EndPtC_No, EndPtName, EndPtAddr_City, EndPtAddr_Town, EndPtAddr_Road, EndPtAddr_Village, EndPtAddr_Neighbor, EndPtAddr_Lane, EndPtAddr_No, EndPtAddr_Floor, EndPtAddr_Room, ApplyName,Convert(varchar(10),AppDate,111) AppDate,replace(left(OldListNo,22),';','')OldListNo,startptaddr,endptaddr from List6App_1 a left join list6app_2 b ";
 				strSql+=" on a.listno1+a.listno2+a.listno3+a.listno4+a.listno5=b.onumber ";
 				strSql+=" where b.ListNo1+b.ListNo2+b.ListNo3+b.ListNo4+b.ListNo5=@ListNo";
@@ -99,7 +99,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 			}else{
 				strSql+=" Select SelfDesNo,   case when Mtime='V' and substring(ListIENo1,6,1)='1' then '輸出申報' when Mtime='V' and substring(ListIENo1,6,1)='2' then '輸入申報' else '一般申報' end  as AppType  , WayType, GSPer_No, GoodsName, ConUnit, Toxic_No_1, ToxicCon_1, Toxic_No_2, ToxicCon_2, Toxic_No_3, ToxicCon_3, GOPer_No, GOC_No,  GOName, GOAddr, GOCIP,  GOEc, GOETel_Area, GOETel_No, GOETel_Exit, GOEmail, GMName, GMAddr_City, GMAddr_Town, GMAddr_Road, GMAddr_Village, GMAddr_Neighbor, GMAddr_Lane, GMAddr_No, GMAddr_Floor, GMAddr_Room, GMEc, GMETel_Area, GMETel_No, GMETel_Exit, GAPer_No, GAC_No, GAName, GAAddr, GACnP, GACTel_Area, GACTel_No, GACTel_Exit, GAEmail, StartPtC_No, StartPtName, StartPtAddr_City, StartPtAddr_Town, StartPtAddr_Road, StartPtAddr_Village, StartPtAddr_Neighbor, StartPtAddr_Lane, StartPtAddr_No, StartPtAddr_Floor, StartPtAddr_Room, EndPtC_No, EndPtName, EndPtAddr_City, EndPtAddr_Town, EndPtAddr_Road, EndPtAddr_Village, EndPtAddr_Neighbor, EndPtAddr_Lane, EndPtAddr_No, EndPtAddr_Floor, EndPtAddr_Room, ApplyName,Convert(varchar(10),AppDate,111) AppDate,";
 				strSql+="@ListNo OldListNo,startptaddr,endptaddr from List6App_1 where ListNo1+ListNo2+ListNo3+ListNo4+ListNo5=@ListNo or ListIENo1+ListIENo2+ListIENo3=@ListNo";
-				strSql2+=" select Convert(varchar(20),MoveDate,120) MoveDate,convert(varchar(30),cast(MoveWt as float)) MoveWt,WtUnit,ModItem, MovePName, MoveCarNo from List6App_2 A left join List6App_1 B on a.onumber=b.ListNo1+b.ListNo2+b.ListNo3+b.ListNo4+b.ListNo5 where (a.ListNo1+a.ListNo2+a.ListNo3+a.ListNo4+a.ListNo5=";
+				strSql2+=" select Convert(varchar(20),MoveDate,120) MoveDate,convert(varchar(30),cast(MoveWt as float)) MoveWt,WtUnit,ModItem, MovePName, MoveCarNo from List6App_2 A left join List6App_1 B on a.ListNo1+a.ListNo2+a.ListNo3+a.ListNo4+a.ListNo5=b.ListNo1+b.ListNo2+b.ListNo3+b.ListNo4+b.ListNo5 where (a.ListNo1+a.ListNo2+a.ListNo3+a.ListNo4+a.ListNo5=";
 				strSql2+="@ListNo or ListIENo1+ListIENo2+ListIENo3=@ListNo)";
 			}
 			System.Data.SqlClient.SqlDataAdapter da=new System.Data.SqlClient.SqlDataAdapter(strSql,ToxicConn);
@@ -175,8 +175,11 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 			da.SelectCommand.Parameters.Add(new System.Data.SqlClient.SqlParameter("@ListNo",Request.QueryString["ListNo"].ToString()));
 			System.Data.DataSet ds=new DataSet();
 			da.Fill(ds,"GrantData");
+			if(ds.Tables["GrantData"].Rows.Count==0)
+				return;
 			uc.lbGoV.Text=ds.Tables["GrantData"].Rows[0].ItemArray[0].ToString();
-			uc.lbGrantDate.Text=(System.DateTime.Parse(ds.Tables["GrantData"].Rows[0].ItemArray[1].ToString()).Year - 1911).ToString() + "年" + System.DateTime.Parse(ds.Tables["GrantData"].Rows[0].ItemArray[1].ToString()).Month.ToString() + "月" + System.DateTime.Parse(ds.Tables["GrantData"].Rows[0].ItemArray[1].ToString()).Day.ToString()  + "日 " + System.DateTime.Parse(ds.Tables["GrantData"].Rows[0].ItemArray[1].ToString()).TimeOfDay.ToString()  ;
+			if(ds.Tables["GrantData"].Rows[0].ItemArray[1].ToString()!="")
+				uc.lbGrantDate.Text=(System.DateTime.Parse(ds.Tables["GrantData"].Rows[0].ItemArray[1].ToString()).Year - 1911).ToString() + "年" + System.DateTime.Parse(ds.Tables["GrantData"].Rows[0].ItemArray[1].ToString()).Month.ToString() + "月" + System.DateTime.Parse(ds.Tables["GrantData"].Rows[0].ItemArray[1].ToString()).Day.ToString()  + "日 " + System.DateTime.Parse(ds.Tables["GrantData"].Rows[0].ItemArray[1].ToString()).TimeOfDay.ToString()  ;
 			uc.lbGrantNo.Text=ds.Tables["GrantData"].Rows[0].ItemArray[2].ToString();
 		}
 

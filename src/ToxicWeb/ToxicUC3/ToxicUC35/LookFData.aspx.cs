@@ -108,7 +108,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
                     StrSql += " left join GOVT D on a.ListNo1=d.GOVNO";
                     StrSql += " Where (a.listieno) = @ListNo and b.moditem not like '%副聯變更%'  ";
                 }
-                else if (Request.QueryString["Type"].ToString() == "S")
+                else if (Request.QueryString["Type"] == "S")
                 {
                     StrSql = " Select top 1 d.GOVABR+'政府' [BGoV], a.ListNo1+a.ListNo2+a.ListNo3+a.ListNo4+a.ListNo5 [BGrantNo]";
                     StrSql += " , Case When a.State ='W' Then '--' else Convert(varchar(3),Year(a.HandleDate)-1911)+'年'+substring(Convert(varchar(10),a.HandleDate,111),6,2)+'月'+substring(Convert(varchar(10),a.HandleDate,111),9,2)+'日 '+right(Convert(varchar(20),a.HandleDate,120),9) end [BGrantDate]";
@@ -122,10 +122,10 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
                     StrSql += " left join List6App_2 B on ( a.ListNo1+a.ListNo2+a.ListNo3+a.ListNo4+a.ListNo5)=( b.ListNo1+b.ListNo2+b.ListNo3+b.ListNo4+b.ListNo5)";
                     StrSql += " left join List6App_2 C on c.onumber=b.onumber";
                     StrSql += " left join GOVT D on a.ListNo1=d.GOVNO";
-                    StrSql += " Where (c.ListNo1+c.ListNo2+c.ListNo3+c.ListNo4+c.ListNo5)=(" + strListNo.Substring(0, strListNo.Length - 1) + ") and  (b.moditem like '%副聯變更%' ) order by bgrantno desc";
+                    StrSql += " Where (c.ListNo1+c.ListNo2+c.ListNo3+c.ListNo4+c.ListNo5) in (" + strListNo.Substring(0, strListNo.Length - 1) + ") and  (b.moditem like '%副聯變更%' ) order by bgrantno desc";
 
                 }
-                else if (Request.QueryString["Type"].ToString() == "N")
+                else if (Request.QueryString["Type"] == "N")
                 {
                     StrSql = " Select top 1 d.GOVABR+'政府' [BGoV], a.ListNo1+a.ListNo2+a.ListNo3+a.ListNo4+a.ListNo5 [BGrantNo]";
                     StrSql += " , Case When a.State ='W' Then '--' else Convert(varchar(3),Year(a.HandleDate)-1911)+'年'+substring(Convert(varchar(10),a.HandleDate,111),6,2)+'月'+substring(Convert(varchar(10),a.HandleDate,111),9,2)+'日 '+right(Convert(varchar(20),a.HandleDate,120),9) end [BGrantDate]";
@@ -140,7 +140,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
                     StrSql += " left join List6App_2 B on ( a.ListNo1+a.ListNo2+a.ListNo3+a.ListNo4+a.ListNo5)=( b.ListNo1+b.ListNo2+b.ListNo3+b.ListNo4+b.ListNo5)";
                     StrSql += " left join List6App_2 C on c.onumber=b.onumber";
                     StrSql += " left join GOVT D on a.ListNo1=d.GOVNO";
-                    StrSql += " Where (c.ListNo1+c.ListNo2+c.ListNo3+c.ListNo4+c.ListNo5)=(" + strListNo.Substring(0, strListNo.Length - 1) + ") and  (b.moditem like '%副聯變更%'   ) order by bgrantno desc";
+                    StrSql += " Where (c.ListNo1+c.ListNo2+c.ListNo3+c.ListNo4+c.ListNo5) in (" + strListNo.Substring(0, strListNo.Length - 1) + ") and  (b.moditem like '%副聯變更%'   ) order by bgrantno desc";
                 }
                 else
                 {
@@ -148,7 +148,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
                         "	top 1 d.GOVABR+'政府' [BGoV], a.ListNo1+a.ListNo2+a.ListNo3+a.ListNo4+a.ListNo5 [BGrantNo]   ," +
                         "                  Case When a.State ='W' Then '--' else  " +
                         "		Convert(varchar(3),Year(a.HandleDate)-1911)+'年'+substring(Convert(varchar(10),a.HandleDate,111),6,2)+'月'+substring(Convert(varchar(10),a.HandleDate,111),9,2)+'日 '+right(Convert(varchar(20),a.HandleDate,120),9)  " +
-                        "	 end [BGrantDate]   , a.selfDesNo [BCSetNo],Convert(varchar(3),Year(a.AppDate)-1911)+'年'+substring(Convert(varchar(10),a.HandleDate,111),6,2)+'月'+substring(Convert(varchar(10),a.HandleDate,111),9,2)+'日' [BAppDate]  ,   " +
+                        "	 end [BGrantDate]   , a.selfDesNo [BCSetNo],Convert(varchar(3),Year(a.AppDate)-1911)+'年'+substring(Convert(varchar(10),a.AppDate,111),6,2)+'月'+substring(Convert(varchar(10),a.AppDate,111),9,2)+'日' [BAppDate]  ,   " +
                         "	A.ApplyName [BKeyinName], c.listno1+c.listno2+c.listno3+c.listno4+c.listno5 [BOldAppNo], a.CName [BOCName], a.CMTel_Area [BMTelLNo], a.CMTel_No[BMTNo],  " +
                         "	A.CEc [BOEmConP], a. CETel_Area [BOTelLNo]   , a. CETel_No [BOTLNo], a.CETel_Exit [BOTLExit], a.AppType [BAppType],     " +
                         "	Convert(varchar(3),Year(c.movedate)-1911)+'年'+substring(Convert(varchar(10),c.movedate,111),6,2)+'月'+substring(Convert(varchar(10),c.movedate,111),9,2)+'日' [BMDate]  ,   " +
@@ -200,14 +200,14 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 				}
 
 				
-				else if(Request.QueryString["Type"].ToString() == "S")
+				else if(Request.QueryString["Type"] == "S")
 				{
 					StrSql += " Select  d.GOVABR+'政府' [BGoV], a.ListNo1+a.ListNo2+a.ListNo3+a.ListNo4+a.ListNo5 [BGrantNo] "+
 						" , Case When a.State ='W' Then '--' else Convert(varchar(3),Year(a.HandleDate)-1911)+'年'+substring(Convert(varchar(10),a.HandleDate,111),6,2)+'月'+substring(Convert(varchar(10),a.HandleDate,111),9,2)+'日 '+right(Convert(varchar(20),a.HandleDate,120),9) end [BGrantDate] "+
 						" , a.selfDesNo [BCSetNo],Convert(varchar(10),a.AppDate,111) [BAppDate], a.ApplyName [BKeyinName],case when len(a.FListNo)='36' then c.listno1+c.listno2+c.listno3+c.listno4+c.listno5 else a.flistno end [BOldAppNo], a.CName [BOCName], a.CMTel_Area [BMTelLNo], a.CMTel_No[BMTNo], A.CEc [BOEmConP], a. CETel_Area [BOTelLNo] "+
 						" , a. CETel_No [BOTLNo], a.CETel_Exit [BOTLExit], a.AppType [BAppType], Convert(varchar(10), c.MoveDate,111) [BMDate], case when right(str(c.MoveWt,10,3),1) >0 then str(c.MoveWt,10,3) when right(str(c.MoveWt,10,3),2) >0 then str(c.MoveWt,10,2) when right(str(c.MoveWt,10,3),3) >0 then str(c.MoveWt,10,1) when right(str(c.MoveWt,10,3),3) <= 0 then str(c.MoveWt,10) end [BMoveW], c.WtUnit [BMUnit], Convert(varchar(10),b.MoveDate,111) [BMDateC], case when right(str(b.MoveWt,10,3),1) >0 then str(b.MoveWt,10,3) when right(str(b.MoveWt,10,3),2) >0 then str(b.MoveWt,10,2) when right(str(b.MoveWt,10,3),3) >0 then str(b.MoveWt,10,1) when right(str(b.MoveWt,10,3),3) <= 0 then str(b.MoveWt,10) end [BMoveWC], b.WtUnit [BMUnitC]  from List6App_3 A left join List6App_2 B on ( a.ListNo1+a.ListNo2+a.ListNo3+a.ListNo4+a.ListNo5)=( b.ListNo1+b.ListNo2+b.ListNo3+b.ListNo4+b.ListNo5)  left join List6App_2 C on a.flistno=(c.ListNo1+c.ListNo2+c.ListNo3+c.ListNo4+c.ListNo5) or convert(varchar(36),b.onumber)=convert(varchar(36),c.autonumber)  left join GOVT D on a.ListNo1=d.GOVNO Where (c.listno1+c.listno2+c.listno3+c.listno4+c.listno5) = @ListNo  and b.moditem not like '%副聯變更%'  ";
 				}
-				else if(Request.QueryString["Type"].ToString() == "N")
+				else if(Request.QueryString["Type"] == "N")
 				{
 					StrSql = "  Select  d.GOVABR+'政府' [BGoV], a.ListNo1+a.ListNo2+a.ListNo3+a.ListNo4+a.ListNo5 [BGrantNo] "+
 						" , Case When a.State ='W' Then '--' else Convert(varchar(3),Year(a.HandleDate)-1911)+'年'+substring(Convert(varchar(10),a.HandleDate,111),6,2)+'月'+substring(Convert(varchar(10),a.HandleDate,111),9,2)+'日 '+right(Convert(varchar(20),a.HandleDate,120),9) end [BGrantDate] "+
@@ -220,7 +220,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
                         "	top 1 d.GOVABR+'政府' [BGoV], a.ListNo1+a.ListNo2+a.ListNo3+a.ListNo4+a.ListNo5 [BGrantNo]   ," +
                         "                  Case When a.State ='W' Then '--' else  " +
                         "		Convert(varchar(3),Year(a.HandleDate)-1911)+'年'+substring(Convert(varchar(10),a.HandleDate,111),6,2)+'月'+substring(Convert(varchar(10),a.HandleDate,111),9,2)+'日 '+right(Convert(varchar(20),a.HandleDate,120),9)  " +
-                        "	 end [BGrantDate]   , a.selfDesNo [BCSetNo],Convert(varchar(3),Year(a.AppDate)-1911)+'年'+substring(Convert(varchar(10),a.HandleDate,111),6,2)+'月'+substring(Convert(varchar(10),a.HandleDate,111),9,2)+'日' [BAppDate]  ,   " +
+                        "	 end [BGrantDate]   , a.selfDesNo [BCSetNo],Convert(varchar(3),Year(a.AppDate)-1911)+'年'+substring(Convert(varchar(10),a.AppDate,111),6,2)+'月'+substring(Convert(varchar(10),a.AppDate,111),9,2)+'日' [BAppDate]  ,   " +
                         "	A.ApplyName [BKeyinName], c.listno1+c.listno2+c.listno3+c.listno4+c.listno5 [BOldAppNo], a.CName [BOCName], a.CMTel_Area [BMTelLNo], a.CMTel_No[BMTNo],  " +
                         "	A.CEc [BOEmConP], a. CETel_Area [BOTelLNo]   , a. CETel_No [BOTLNo], a.CETel_Exit [BOTLExit], a.AppType [BAppType],     " +
                         "	Convert(varchar(3),Year(c.movedate)-1911)+'年'+substring(Convert(varchar(10),c.movedate,111),6,2)+'月'+substring(Convert(varchar(10),c.movedate,111),9,2)+'日' [BMDate]  ,   " +

@@ -25,7 +25,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35 {
 				Response.Redirect("../../Login.aspx"); 
 			}
 			string PrintFor=Request.QueryString["LNo"].ToString();			
-			Response.Write("<Input type=hidden name=strPKind value=" + PrintFor.Trim() + ">");			
+			Response.Write("<Input type=hidden name=strPKind value=\"" + HttpUtility.HtmlEncode(PrintFor.Trim()) + "\">");			
 			if(PrintFor=="L" || PrintFor=="X" || PrintFor=="Q") {							
 				ListDataBind();
 				objVisible(false);

@@ -35,7 +35,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 			string strtype="";
 			if(Request.QueryString["Type"]!=null && Request.QueryString["Type"]!="")
 				strtype=Request.QueryString["Type"].ToString();
-			Response.Write("<Input type=hidden name=strPKind value="+strpk.Trim()+">");
+			Response.Write("<Input type=hidden name=strPKind value=\""+HttpUtility.HtmlEncode(strpk.Trim())+"\">");
 
 			if(strtype!="V")
 			{
@@ -127,7 +127,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 				"   listno1+listno2+listno3+listno4+listno5 = @Lno"+
 				" ) and Mtime='V'";
 			
-			if(Request.QueryString["Type"].ToString()!="V")
+			if(Request.QueryString["Type"]!="V")
 			{ 
 				strSql2=strSql2+
 					" select Convert(varchar(20),validdate,120) MoveDate,"+
@@ -139,17 +139,17 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 					" else  b.movewt end MoveWt,b.WtUnit,b.ModItem,b.MovePName,b.MoveCarNo,convert(varchar(20),b.movedate) MDate "+
 					" from List6App_1 A   left join List6App_2 B   " +
 					" on (a.listno1+a.listno2+a.listno3+a.listno4+a.listno5)=(b.ListNo1+b.ListNo2+b.ListNo3+b.ListNo4+b.ListNo5)   where " +
-					"(b.ListNo1+b.ListNo2+b.ListNo3+b.ListNo4+b.ListNo5) in(@ListNo) or (ListIENo1+ListIENo2+ListIENo3) "+
-					"in (@ListNo) and b.moditem not like '%取消運送%' "+
+					"((b.ListNo1+b.ListNo2+b.ListNo3+b.ListNo4+b.ListNo5) in(@ListNo) or (ListIENo1+ListIENo2+ListIENo3) "+
+					"in (@ListNo)) and b.moditem not like '%取消運送%' "+
 					"and b.moditem not like '%副聯變更%' "+
 					" union all  select case when c.wtunit='公噸' then c.movewt*1000 when c.wtunit='公克' then c.movewt/1000 "+
 					"else  c.movewt end MoveWt,c.WtUnit,c.ModItem,c.MovePName,"+
 					"c.MoveCarNo,convert(varchar(20),c.movedate) MDate from List6App_1 A   left join List6App_2 B"+
 					"   on (a.listno1+a.listno2+a.listno3+a.listno4+a.listno5)=(b.ListNo1+b.ListNo2+b.ListNo3+b.ListNo4+b.ListNo5)"+
 					"   left join list6app_2 c on convert(varchar(50),c.onumber)=convert(varchar(50),b.autonumber)"+
-					"   where (b.ListNo1+b.ListNo2+b.ListNo3+b.ListNo4+b.ListNo5) in(@ListNo)"+
+					"   where ((b.ListNo1+b.ListNo2+b.ListNo3+b.ListNo4+b.ListNo5) in(@ListNo)"+
 					" or (ListIENo1+ListIENo2+ListIENo3) "+
-					"in (@ListNo)  and c.moditem not like '%取消運送%' "+
+					"in (@ListNo))  and c.moditem not like '%取消運送%' "+
 					"and c.moditem not like '%副聯變更%'"+
 					" )"+
 					" a  "+
@@ -179,6 +179,8 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 			sda_2.SelectCommand.Parameters.AddWithValue("@ListNo",Request.QueryString["ListNo"].ToString());
 			sda.Fill(ds,"Data");
 			sda_2.Fill(ds,"Data2");
+			if(ds.Tables["Data2"].Rows.Count==0)
+				ds.Tables["Data2"].Rows.Add(ds.Tables["Data2"].NewRow());
 
 			if (ds.Tables["Data"].Rows[0].ItemArray[1].ToString()=="輸出申報")
 				uc.Label28.Text="輸 出";
@@ -249,9 +251,10 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 			else
 				uc.lbMDate.Text="　　"+"-----------------------------";
 
-			uc.MDate.Text=(DateTime.Parse(ds.Tables["Data2"].Rows[0].ItemArray[6].ToString()).Year-1911).ToString()
-				+"年"+DateTime.Parse(ds.Tables["Data2"].Rows[0].ItemArray[6].ToString()).Month.ToString()
-				+"月"+DateTime.Parse(ds.Tables["Data2"].Rows[0].ItemArray[6].ToString()).Day.ToString()+"日";
+			if(ds.Tables["Data2"].Rows[0].ItemArray[6].ToString()!="")
+				uc.MDate.Text=(DateTime.Parse(ds.Tables["Data2"].Rows[0].ItemArray[6].ToString()).Year-1911).ToString()
+					+"年"+DateTime.Parse(ds.Tables["Data2"].Rows[0].ItemArray[6].ToString()).Month.ToString()
+					+"月"+DateTime.Parse(ds.Tables["Data2"].Rows[0].ItemArray[6].ToString()).Day.ToString()+"日";
 
 			if (ds.Tables["Data"].Rows[0].ItemArray[1].ToString().Substring(1,1)=="入")
 			{
