@@ -176,6 +176,7 @@ namespace ToxicWeb.Tests
 			var browser = LogIn("H9000005");
 			Page page = browser.Get("/ToxicUC3/ToxicUC35/DeliveFList.aspx");
 			Assert.Contains("無法變更[" + others + "]", browser.Post(page, "btnChkIn", "tbOldAppNo", others).Html);
+			Assert.Contains("無法變更[" + old.Substring(0, 21) + "\\u0027]", browser.Post(page, "btnChkIn", "tbOldAppNo", old.Substring(0, 21) + "'").Html);
 			page = browser.Post(page, "btnChkIn", "tbOldAppNo", old);
 			string row1 = Row(page, 0), row2 = Row(page, 1);
 			page = browser.Post(page, "btnAppSend", row1 + "rbMod", "rb3", row1 + "tbMoveW", "0", row2 + "rbMod", "rb4");

@@ -40,7 +40,13 @@ namespace ToxicWeb.Tests
 					insert into List6GPSet (GovNo, SgList, SgListM, NtList, NtListM, FList) values ('16', '1', '1', '1', '1', '1')
 					insert into List6GPSet (GovNo, SgList, SgListM, NtList, NtListM, FList) values ('22', '0', '0', '0', '0', '0')
 					insert into C_COUNTY (COUNTY_CO, COUNTY_NA, id) values ('X', N'澎湖縣', 16)
-					insert into C_COUNTY (COUNTY_CO, COUNTY_NA, id) values ('E', N'高雄市', 22)");
+					insert into C_COUNTY (COUNTY_CO, COUNTY_NA, id) values ('E', N'高雄市', 22)
+					insert into permit1_doc (per_no1, c_no, place_no, del) values ('188-16-M-003', 'H8000001', 'H8000001', '')
+					insert into permit1_toxic (per_no1, toxic_no, cname, content_no1, qty1, qty_unit) values ('188-16-M-003', '188', N'硬化劑', '18803', '40', '%w/w')
+					insert into C_toxic (toxic_no, cname) values ('18803', N'4,4''-二胺基二苯甲烷')
+					insert into CCC_Code (ccc_no, ccc_name) values ('2921510000', N'4,4''-二胺基二苯甲烷')
+					insert into permit_doc (per_no, c_no, place_no, del) values (N'188輸入0001', 'H8000001', 'H8000001', '')
+					insert into permit_toxic (per_no, toxic_no, cname, content_no1, qty1, qty_unit) values (N'188輸入0001', '188', N'輸入溶劑', '18801', '10', '%w/w')");
 				seeded = true;
 			}
 		}
@@ -122,6 +128,7 @@ namespace ToxicWeb.Tests
 			p = b.PostBack(p, "rbltMoveType", "", "rbltMoveType", "ID");
 			p = b.PostBack(p, "rbltStartPCheck", "", "rbltStartPCheck", "同所有人地址");
 			p = b.PostBack(p, "rbltEndPCheck", "", "rbltEndPCheck", "同受貨人地址");
+			Assert.DoesNotContain("readonly", Regex.Match(b.PostBack(p, "rbltEndPCheck", "", "rbltEndPCheck", "其他").Html, @"<input[^>]*name=""tbEndPCName""[^>]*>").Value);
 			p = AddTrip(b, p, 10, "12.5", "公斤");
 			p = b.Post(p, "btnAppSend", "tbKeyinName", "陳填表", "tbCSetNo", "S-8", "CarKind", "rbCarKind2");
 			Assert.Equal("", Alerts(p));
@@ -157,6 +164,7 @@ namespace ToxicWeb.Tests
 			for (int i = 1; i <= 4; i++) p = AddTrip(b, p, i, "1", "公噸");
 			Assert.Contains("運送資料筆數未超過5次", Alerts(b.Post(p, "btnAppSend", "tbKeyinName", "陳填表", "CarKind", "rbCarKind3")));
 			p = AddTrip(b, p, 5, "500", "公斤");
+			Assert.Contains("毒化物編號不一致", Alerts(b.Post(p, "btnAppSend", "tbKeyinName", "陳填表", "CarKind", "rbCarKind3", "tbOPerNo", "188-16-M-001")));
 			p = b.Post(p, "btnAppSend", "tbKeyinName", "陳填表", "CarKind", "rbCarKind3");
 			Assert.Equal("", Alerts(p));
 			Assert.Equal(5, Regex.Matches(p.Html, @"<td>\d</td><td>\d{4}/").Count);
@@ -202,6 +210,9 @@ namespace ToxicWeb.Tests
 			DataTable eps = site.Query("select DocXml from EPS_Document where DocNo = '" + ieNo + "'");
 			Assert.Equal(1, eps.Rows.Count);
 			Assert.Contains("<TradeType>E</TradeType>", (string)eps.Rows[0][0]);
+
+			Page q = b.Post(b.Get(Form + "Import"), "btnGetCont", "tbWdPerno", "登記備查:188-16-M-003");	// a component whose name holds a quote
+			Assert.Equal("2921510000;4,4'-二胺基二苯甲烷", b.Post(q, Name(q, "btnPick")).Fields()["tbCCCCode"]);
 		}
 
 		[Fact]
@@ -238,6 +249,12 @@ namespace ToxicWeb.Tests
 			Assert.Equal(new[] { "九號化工", "登記備查:188-16-M-002", "澎湖縣湖西鄉中山路2號", "李大華" },
 				new[] { "HidNa", "HidPerm", "HidAddr", "HidContN" }.Select(h => s.Fields()["UCSearFac1$" + h]).ToArray());
 
+			s = b.Get("/ToxicUC3/ToxicUC35/SearFac.aspx?B=O&objtbImportExport=&objlbPermTValue=" + Uri.EscapeDataString(Source));
+			s = b.Post(s, "UCSearFac1$btnSear", "UCSearFac1$tbCNoNa", "H8000001");
+			string import = Regex.Match(s.Html, @"<tr>(?:(?!</tr>).)*188輸入0001(?:(?!</tr>).)*</tr>", RegexOptions.Singleline).Value;
+			Assert.Contains("選擇運作人", import);
+			Assert.DoesNotContain("選擇場所", import);	// an import permit's place is not chosen
+
 			Page p = b.Get(Form + "One");
 			s = b.Post(b.Get("/ToxicUC3/ToxicUC35/SearFac.aspx?B=S&objtbImportExport=&objlbPermTValue="), "UCSearFac1$btnKeyinNew");
 			s = b.Post(s, "UCSearFac1$btnSave", "UCSearFac1$txtFacNo", "H8000009", "UCSearFac1$rbltGrant", "許可證", "UCSearFac1$tbGrantNo", "188-16-M-009",
@@ -265,14 +282,16 @@ namespace ToxicWeb.Tests
 
 			var other = new Browser(site);
 			other.LogIn("H8000002", "", "pw8");
-			Page q = other.PostBack(other.Get(Form + "One"), "ckbAppType", "", "ckbAppType", "on");
-			Assert.Contains("查無可變更資料", other.Post(q, "btnChange", "tbOldAppNo", listNo).Html);
+			Page q = other.PostBack(other.Get(Form + "One&from=O'Neil"), "ckbAppType", "", "ckbAppType", "on");
+			Assert.Contains("查無可變更資料');location.href = '/ToxicUC3/ToxicUC35/Delive.aspx?L=One&from=O\\u0027Neil';", other.Post(q, "btnChange", "tbOldAppNo", listNo).Html);
 
 			var b = new Browser(site);
 			b.LogIn("H8000001", "", "pw8");
+			Assert.Contains("該聯單號碼屬於單次運送聯單", Alerts(b.Post(b.PostBack(b.Get(Form + "More"), "ckbAppType", "", "ckbAppType", "on"), "btnChange", "tbOldAppNo", listNo)));
 			Page p = b.PostBack(b.Get(Form + "One"), "ckbAppType", "", "ckbAppType", "on");
 			p = b.Post(p, "btnChange", "tbOldAppNo", listNo);
 			Assert.Contains("value=\"八號化工\"", p.Html);
+			Assert.Equal("同貨源許可文件持有人", p.Fields()["rbltOPerType"]);
 			string edit = Regex.Match(p.Html, @"__doPostBack\(&#39;([^&]*lbnEdit)&#39;").Groups[1].Value;
 			p = b.PostBack(p, edit);
 			p = b.PostBack(p, edit.Replace("lbnEdit", "lbnUpdate"), "", edit.Replace("lbnEdit", "ddlMoveDateHH"), "15");
@@ -322,6 +341,10 @@ namespace ToxicWeb.Tests
 			Assert.Contains("-請選擇申報項目為輸入或輸出", alert);
 			Assert.Contains("-請輸入毒性化學物質貨源成分資料", alert);
 			Assert.Contains("運送時間需晚於現在", AddTrip(b, b.PostBack(p, "rbnlImportExport", "", "rbnlImportExport", "國內運送"), -1, "1", "公噸").Html);
+			Page t = AddTrip(b, b.Get(Form + "More"), 3, "2500", "公克");
+			Assert.Contains("lbMoveWQty\">2.5</span>", t.Html);	// 公斤
+			string edit = Regex.Match(t.Html, @"__doPostBack\(&#39;([^&]*lbnEdit)&#39;").Groups[1].Value;
+			Assert.Contains("lbnEdit", b.PostBack(b.PostBack(t, edit), edit.Replace("lbnEdit", "lbnCancel")).Html);	// a saved trip stays when its edit is cancelled
 
 			Assert.EndsWith("/ToxicUC3/ToxicUC35/Delive.aspx?L=More", b.Post(b.Get(Form + "More"), "btnGiveup").Url.PathAndQuery);
 			Assert.EndsWith("/ToxicUC3/UC3-1.aspx", b.Post(p, "btnBackMain").Url.AbsolutePath);

@@ -493,8 +493,8 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35 {
             }
 
             Regex re3 = new Regex("^([0-9]{0,3})(台北市|台中市|基隆市|台南市|高雄市|台北縣|宜蘭縣|桃園縣|嘉義市|新竹縣|苗栗縣|台中縣|南投縣|彰化縣|新竹市|雲林縣|嘉義縣|台南縣|高雄縣|屏東縣|花蓮縣|台東縣|金門縣|澎湖縣|連江縣).{3}");
-            Regex re4 = new Regex("^([0-9]{0,3})(" + stck.Value + ").{3}");
-            Regex re5 = new Regex("^([0-9]{0,3})(" + edck.Value + ").{3}");
+            Regex re4 = new Regex("^([0-9]{0,3})(" + Regex.Escape(stck.Value) + ").{3}");
+            Regex re5 = new Regex("^([0-9]{0,3})(" + Regex.Escape(edck.Value) + ").{3}");
 
             if (rbnlImportExport.SelectedIndex == 1 && !re4.IsMatch(tbStartAddr.Text)) {
                 strMes += "\\n-起運地點地址錯誤!!";
@@ -764,7 +764,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35 {
         private string PerNoToxicNo(TextBox objtxtPerno) {
             string val = objtxtPerno.Text;
 
-            return Regex.Match(val, "[^0-9]([0-9]{3})\\-").Result("$1");
+            return Regex.Match(val, "[^0-9]([0-9]{3})\\-").Groups[1].Value;
         }
 
         private double CheckMoveAmt(string strAmt, string unit) {
@@ -1098,6 +1098,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35 {
                 ObjPlaceCheckControl(true, System.Drawing.Color.White, "End");
                 tbEndPCName.Text = "";
                 tbEndAddr.Text = "";
+                tbEndPCName.ReadOnly = false;
                 tbEndPCName.Enabled = true;
                 btnEndData.Visible = true;
             }
@@ -1214,8 +1215,11 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35 {
                     Session["GCType"] = "S";
                     dtgPerToxics.Visible = false;
                     lbToxCont.Visible = true;
-                    string strsql1 = " select * from CCC_Code where ccc_name ='" + e.Item.Cells[2].Text.Substring(5, e.Item.Cells[2].Text.Length - 5).ToString() + "' ";
-                    SqlDataReader dr = Public.DataRd(strsql1);
+                    string strsql1 = " select * from CCC_Code where ccc_name = @ccc_name ";
+                    SqlCommand cmdCCC = new SqlCommand(strsql1, new SqlConnection(ConfigurationSettings.AppSettings["tox_99"]));
+                    cmdCCC.Parameters.Add(new SqlParameter("@ccc_name", e.Item.Cells[2].Text.Substring(5, e.Item.Cells[2].Text.Length - 5).ToString()));
+                    cmdCCC.Connection.Open();
+                    SqlDataReader dr = cmdCCC.ExecuteReader(CommandBehavior.CloseConnection);
                     if (dr.Read()) {
                         tbCCCCode.Text = dr["ccc_no"].ToString() + ";" + dr["ccc_name"].ToString();
                     }
@@ -1549,6 +1553,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35 {
                     } else if (dtMove < dtMoveDb) strErrMsg = strErrMsg + "運送時間需晚於現在!!";
                     if (strErrMsg == "") {
                         AppData2.Rows[e.Item.ItemIndex]["MoveDate"] = strDate;
+                        AppData2.Rows[e.Item.ItemIndex]["IsAdd"] = "";
                         if (strNum == "") {
                             AppData2.Rows[e.Item.ItemIndex]["MoveWt"] = strWt;
                             AppData2.Rows[e.Item.ItemIndex]["WtUnit"] = strUnit;
@@ -1813,6 +1818,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35 {
                     Label6.Text = dtgMoveData.Items.Count.ToString();
 
                     Mod();
+                    if (AppData1.Rows.Count == 0) return;
                     rbnlImportExport.ClearSelection();
                     btnGetCont.Enabled = false;
                     btnKeyinChem.Enabled = false;
@@ -1876,7 +1882,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35 {
                         rbnlImportExport.Items[0].Selected = true;
                     }
                 } else {
-                    RegisterStartupScript("NoCh", "<script language=JavaScript>alert('查無可變更資料');location.href = '" + Page.Request.RawUrl.ToString() + "';</script>");
+                    RegisterStartupScript("NoCh", "<script language=JavaScript>alert('查無可變更資料');location.href = '" + HttpUtility.JavaScriptStringEncode(Page.Request.RawUrl.ToString()) + "';</script>");
                 }
             }
         }//private void btnChange_Click(object sender, System.EventArgs e)
@@ -1974,7 +1980,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35 {
                 lbToxCont.Text = ChemicalCont();
 
                 if (dr["GOPType"].ToString() + dr["GOPer_No"].ToString() == tbWdPerno.Text) {
-                    rbltOPerType.SelectedIndex = 1;
+                    rbltOPerType.SelectedIndex = 0;
                     ObjPlaceCheckControl(false, System.Drawing.Color.LightGray, "O");
                 } else {
                     rbltOPerType.SelectedIndex = 1;
@@ -2853,7 +2859,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35 {
                     double tot = 0.0;
                     for (int j = 0; j < AppData2.Rows.Count; j++) {
                         if (AppData2.Rows[j]["MoveWt"].ToString() != "") {
-                            tot += (double.Parse(AppData2.Rows[j]["MoveWt"].ToString()) * (AppData2.Rows[j]["WtUnit"].ToString() == "公噸" ? 1000.0 : 1.0));
+                            tot += (double.Parse(AppData2.Rows[j]["MoveWt"].ToString()) * (AppData2.Rows[j]["WtUnit"].ToString() == "公噸" ? 1000.0 : AppData2.Rows[j]["WtUnit"].ToString() == "公克" ? 0.001 : 1.0));
                         }
                     }//for
                     if (tot > 0.0) {

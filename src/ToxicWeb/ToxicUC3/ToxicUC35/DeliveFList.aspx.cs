@@ -54,7 +54,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 		private void Page_Load(object sender, System.EventArgs e)
 		{
 			// 在此置入使用者程式碼以初始化網頁
-			test.Text=Request["id"];
+			test.Text=Server.HtmlEncode(Request["id"]);
 			
 			Session["PageAction"]="ToxicUC3/ToxicUC35/DeliveFList.aspx";
 
@@ -207,14 +207,14 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 			if(ds.Tables["ct"].Rows.Count==0)
 			{
 				result=false;
-				Response.Write("<script>alert('無法變更[" + tbOldAppNo.Text + "]運送聯單資料，\\n原因為聯單審核中或無變更權限!!')</script>");
+				Response.Write("<script>alert('無法變更[" + HttpUtility.JavaScriptStringEncode(tbOldAppNo.Text) + "]運送聯單資料，\\n原因為聯單審核中或無變更權限!!')</script>");
 			}
 			else
 			{
 				if(ds.Tables["ct2"].Rows.Count==0)
 				{
 					result=false;
-					Response.Write("<script>alert('[" + tbOldAppNo.Text + "]查無此聯單號，\\n請確認您所輸入的聯單號碼是否正確!!')</script>");
+					Response.Write("<script>alert('[" + HttpUtility.JavaScriptStringEncode(tbOldAppNo.Text) + "]查無此聯單號，\\n請確認您所輸入的聯單號碼是否正確!!')</script>");
 				}
 				else
 					lbAppType.Text=ds.Tables["ct2"].Rows[0].ItemArray[2].ToString();//Mtime
@@ -238,20 +238,20 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 														from List6App_1 A left join op_company B on a.ListNo2=b.c_no" ;
 			if(lbAppType.Text=="S")
 			{
-				strWhere=@" where (ListIENo1+ListIENo2+ListIENo3)=@No" +
-					" or (listno1+listno2+listno3+listno4+listno5)=@No";
+				strWhere=@" where ((ListIENo1+ListIENo2+ListIENo3)=@No" +
+					" or (listno1+listno2+listno3+listno4+listno5)=@No)";
 				strWhere=strWhere + " and MTime='S'";
 			}
 			else if(lbAppType.Text=="N")
 			{
-				strWhere=@" where (ListIENo1+ListIENo2+ListIENo3)=@No" +
-					" or (listno1+listno2+listno3+listno4+listno5)=@No";
+				strWhere=@" where ((ListIENo1+ListIENo2+ListIENo3)=@No" +
+					" or (listno1+listno2+listno3+listno4+listno5)=@No)";
 				strWhere=strWhere + " and MTime='N'";
 			}
 			else
 			{
-				strWhere=@" where (ListIENo1+ListIENo2+ListIENo3)=@No" +
-					" or (listno1+listno2+listno3+listno4+listno5)=@No";
+				strWhere=@" where ((ListIENo1+ListIENo2+ListIENo3)=@No" +
+					" or (listno1+listno2+listno3+listno4+listno5)=@No)";
 				strWhere=strWhere + " and MTime='V'";
 			}
 			strsql1 = strsql1 + strWhere ;
@@ -407,10 +407,10 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 					BindModData();
 					break;
 				case "M2":
-					Response.Write("<script>alert('[" + tbOldAppNo.Text + "]該聯單為散裝運送，\\n運送日期皆已超過法定3日，無法進行變更')</script>");
+					Response.Write("<script>alert('[" + HttpUtility.JavaScriptStringEncode(tbOldAppNo.Text) + "]該聯單為散裝運送，\\n運送日期皆已超過法定3日，無法進行變更')</script>");
 					break ;
 				case "M3":
-					Response.Write("<script>alert('[" + tbOldAppNo.Text + "]該聯單之運送日期已過，\\n無法進行變更')</script>");
+					Response.Write("<script>alert('[" + HttpUtility.JavaScriptStringEncode(tbOldAppNo.Text) + "]該聯單之運送日期已過，\\n無法進行變更')</script>");
 					break;
 			}
 		}
@@ -439,13 +439,13 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 						ModDataControl();
 					}
 					else
-						Response.Write("<script>alert('[" + tbOldAppNo.Text + "]該聯單為散裝運送，\\n唯運送日期皆已超過法定3日，無法進行變更')</script>");
+						Response.Write("<script>alert('[" + HttpUtility.JavaScriptStringEncode(tbOldAppNo.Text) + "]該聯單為散裝運送，\\n唯運送日期皆已超過法定3日，無法進行變更')</script>");
 					break ;
 				case "M3":
 					if(dSCount <0)
 						BindModData();
 					else
-						Response.Write("<script>alert('[" + tbOldAppNo.Text + "]該聯單之運送日期已過，\\n無法進行變更')</script>");
+						Response.Write("<script>alert('[" + HttpUtility.JavaScriptStringEncode(tbOldAppNo.Text) + "]該聯單之運送日期已過，\\n無法進行變更')</script>");
 					break;
 			}
 		}
@@ -640,6 +640,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 					string strsql2=" Select (listieno1+listieno2+listieno3) ListIENo from List6App_1 where (listno1+listno2+listno3+listno4+listno5)='" + tbOldAppNo.Text.Replace("'","''") + "'";
 					SqlDataReader rd=Public.DataRd(strsql2);
 					while (rd.Read()) strOrderNumber=rd["ListIENo"].ToString();
+					rd.Close();
 				}
 				//執行快遞
 				wsTradeData(strOrderNumber,"","修改","X");
@@ -656,6 +657,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 							string strsql1=" Select onumber from List6App_2 where (listno1+listno2+listno3+listno4+listno5)='" + strz[i].ToString().Trim().Replace("'","''") + "'";
 							SqlDataReader rd1=Public.DataRd(strsql1);
 							while (rd1.Read()) strouid=strouid + rd1["onumber"].ToString().Trim() + ",";
+							rd1.Close();
 					}
 					Response.Redirect("ResponseInfo.aspx?Lno=" + tbOldAppNo.Text + "&LnoType=FV&o=" + FileListNoAll.Substring(0,FileListNoAll.Length-1));
 				}
@@ -669,6 +671,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 						strzo=rd["ListIENo"].ToString();
 						Session["zoa"]=rd["ListIENo"].ToString();
 					}
+					rd.Close();
 					Response.Redirect("ResponseInfo.aspx?Lno=" + tbOldAppNo.Text + "&LnoType=F" +lbAppType.Text + "&o=" + listno.Text.Substring(0,listno.Text.Length-1)+"&oo=y");
 				}
 			else if (lbAppType.Text=="N")
@@ -682,6 +685,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 										FileListNoAll.Substring(0,FileListNoAll.Length-1).Replace("'","''") + "'";
 				SqlDataReader rd=Public.DataRd(strsql);
 				while (rd.Read()) strouid=strouid + rd["onumber"].ToString().Trim() + ",";
+				rd.Close();
 
 				Response.Redirect("ResponseInfo.aspx?Lno=" + listno.Text.Substring(0,listno.Text.Length-1) + "&LnoType=F");
 			}

@@ -66,19 +66,6 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 					dtgNo.CurrentPageIndex = 0;
 
 				BindData(Request.QueryString["B"].ToString(), "%%");				
-				if (Request.QueryString["B"].ToString() == "O")
-				{
-					for (int i = 0; i < dtgNo2.Items.Count; i++)
-					{
-						Regex TReg = new Regex("(販賣|輸入)");
-						if (TReg.IsMatch(dtgNo2.Items[i].Cells[8].Text))
-						{
-							dtgNo2.Items[i].Cells[5].FindControl("Button3").Visible = false;
-							dtgNo2.Items[i].Cells[6].Visible = false;
-							dtgNo2.Items[i].Cells[7].Visible = false;
-						}
-					}
-				}
 			}
 		}
 
@@ -203,6 +190,19 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 				dtgNo2.DataSource = dstPerm.Tables["XNo"];
 				dtgNo2.DataBind();
 				dtgNo2.Visible = true;
+				if (Request.QueryString["B"].ToString() == "O")
+				{
+					for (int i = 0; i < dtgNo2.Items.Count; i++)
+					{
+						Regex TReg = new Regex("(販賣|輸入)");
+						if (TReg.IsMatch(dtgNo2.Items[i].Cells[8].Text))
+						{
+							dtgNo2.Items[i].Cells[5].FindControl("Button3").Visible = false;
+							dtgNo2.Items[i].Cells[6].Visible = false;
+							dtgNo2.Items[i].Cells[7].Visible = false;
+						}
+					}
+				}
 			}
 			else
 			{

@@ -60,6 +60,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 		
 		private void Button1_Click(object sender, System.EventArgs e)
 		{   
+			if (!Request.IsLocal) return;
 			Session["CNO"]="A3800000";
 			Session["CName"]="測試企業社";
 			Session["PlaceNo"]="A3800000";
@@ -71,6 +72,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 
 		private void Button2_Click(object sender, System.EventArgs e)
 		{   
+			if (!Request.IsLocal) return;
 			Session["CNO"]="A3800000";
 			Session["CName"]="測試企業社";
 			Session["PlaceNo"]="A3800000";
@@ -82,6 +84,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 
 		private void Button3_Click(object sender, System.EventArgs e)
 		{   
+			if (!Request.IsLocal) return;
 			Session["CNO"]="A3800000";
 			Session["CName"]="測試企業社";
 			Session["PlaceNo"]="A3800000";
@@ -106,6 +109,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 
 		private void Button10_Click(object sender, System.EventArgs e)
 		{   
+			if (!Request.IsLocal) return;
 			Session["CNO"]="A3800000";
 			Session["CName"]="測試企業社";
 			Session["PlaceNo"]="A3800000";
@@ -116,6 +120,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 
 		private void Button11_Click(object sender, System.EventArgs e)
 		{   
+			if (!Request.IsLocal) return;
 			Session["CNO"]="A3800000";
 			Session["CName"]="測試企業社";
 			Session["PlaceNo"]="A3800000";
@@ -125,6 +130,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 
 		private void Button12_Click(object sender, System.EventArgs e)
 		{  
+			if (!Request.IsLocal) return;
 			Session["CNO"]="A3800000";
 			Session["CName"]="測試企業社";
 			Session["PlaceNo"]="A3800000";
@@ -136,6 +142,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 
 		private void Button13_Click(object sender, System.EventArgs e)
 		{   
+			if (!Request.IsLocal) return;
 			Session["CNO"]="A3800000";
 			Session["CName"]="測試企業社";
 			Session["PlaceNo"]="A3800000";
@@ -146,6 +153,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 
 		private void Button14_Click(object sender, System.EventArgs e)
 		{   
+			if (!Request.IsLocal) return;
 			Session["CNO"]="A3800000";
 			Session["CName"]="測試企業社";
 			Session["PlaceNo"]="A3800000";
@@ -156,6 +164,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 
 		private void Button15_Click(object sender, System.EventArgs e)
 		{   
+			if (!Request.IsLocal) return;
 			Session["CNO"]="A3800000";
 			Session["CName"]="測試企業社";
 			Session["PlaceNo"]="A3800000";
@@ -166,6 +175,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 
 		private void Button16_Click(object sender, System.EventArgs e)
 		{   
+			if (!Request.IsLocal) return;
 			Session["CNO"]="A3800000";
 			Session["CName"]="測試企業社";
 			Session["PlaceNo"]="A3800000";
