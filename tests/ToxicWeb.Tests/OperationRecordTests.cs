@@ -42,10 +42,10 @@ namespace ToxicWeb.Tests
 				+ "&TBoss=王大明&TAppName=李小華");
 		}
 
-		/// <summary>確認申報 for season 1 of this year: 30%W/W, liquid, kg, opening balance 100.</summary>
-		Page Confirm(Browser browser, Page page)
+		/// <summary>確認申報 for season 1 of this year: 30%W/W, liquid, kg, opening balance 100 (as typed).</summary>
+		Page Confirm(Browser browser, Page page, string lastQty = "100")
 		{
-			return browser.Post(page, "buQ", "dlYear", Roc, "dlMoth", "1", "txtToxicN", "30", "Unit", "rdoUnitW", "S2", "rdoS22", "U2", "rdoU22", "labLastQty", "100");
+			return browser.Post(page, "buQ", "dlYear", Roc, "dlMoth", "1", "txtToxicN", "30", "Unit", "rdoUnitW", "S2", "rdoS22", "U2", "rdoU22", "labLastQty", lastQty);
 		}
 
 		static string EditUrl(Page page, int month)
@@ -150,6 +150,8 @@ namespace ToxicWeb.Tests
 				+ "insert into op_company (c_no, comp_name) values ('H1209007', N'其他化工'); insert into permit_doc (per_no, c_no, place_no) values (N'北市環毒許字第7號', 'H1209007', 'H1209007'); insert into permit_toxic (per_no, content_no1) values (N'北市環毒許字第7號', '99901')");
 			Browser browser = LogIn("H1200005");
 			Page season = Confirm(browser, Declare(browser, "H1200005", "91206", permit));
+			StoreDeclaration("H1200005", "91206", permit, Roc, "固態");	// the same declaration for the solid state
+			StoreDeclaration("H1200005", "91206", permit, "101");	// last year's, whose month 1 is not this year's
 			Assert.Contains("請先申報上月份之運作記錄", browser.Get(EditUrl(season, 2)).Html);
 
 			Page page = browser.Get(EditUrl(season, 1));
@@ -157,13 +159,13 @@ namespace ToxicWeb.Tests
 			Assert.EndsWith(Dir + "UC31-11.aspx", page.Url.AbsolutePath);
 			Assert.Contains("Mode=mod", page.Url.Query);
 			Assert.Contains("50,,,,,,,", page.Html);
-			var header = site.Query("select * from T_R_HANDLE_NEW where C_NO='H1200005'");
+			var header = site.Query("select * from T_R_HANDLE_NEW where C_NO='H1200005' and YEAR='" + Roc + "' and Status=N'液態'");
 			Assert.Equal(1, header.Rows.Count);
 			Assert.Equal("100", header.Rows[0]["LAST_QTY"].ToString());
 			Assert.Equal("公斤", header.Rows[0]["last_unit"].ToString());
 
 			page = browser.Get(EditUrl(page, 1));
-			Assert.Contains("value='50'", page.Html);
+			Assert.Contains("value=\"50\"", page.Html);
 			page = browser.PostBack(page, "txtNum", "", "txtNum", "2");
 			string up = Dir + "queryUP.asp?TNO=912&CNO=H1200005&PNO=&I=";	// the (點選帶入) pop-up lists the holders of a document for the 912 series
 			Assert.DoesNotContain("其他化工", browser.Get(up + "1").Html);
@@ -172,8 +174,9 @@ namespace ToxicWeb.Tests
 			form.AddRange(browser.Pick(up + "2", "買方公司"));
 			page = browser.Post(page, "buOK", form.ToArray());
 			Assert.Contains("買方公司", page.Html);
-			Assert.Equal(1, site.Query("select * from T_R_HANDLE_NEW where C_NO='H1200005'").Rows.Count);
-			var rows = site.Query("select * from T_R_SUMMARY_NEW where C_NO='H1200005' order by SERIAL_NO");
+			Assert.Equal(new[] { "固態", "液態" }, site.Query("select Status from T_R_HANDLE_NEW where C_NO='H1200005' and YEAR='" + Roc + "' order by Pkid").Rows.Cast<System.Data.DataRow>().Select(h => h[0].ToString()).ToArray());
+			Assert.Equal(2, site.Query("select * from T_R_SUMMARY_NEW where C_NO='H1200005' and Status=N'固態'").Rows.Count);
+			var rows = site.Query("select * from T_R_SUMMARY_NEW where C_NO='H1200005' and YEAR='" + Roc + "' and Status=N'液態' order by SERIAL_NO");
 			Assert.Equal(2, rows.Rows.Count);
 			Assert.Equal(new[] { "20", "購買", "北市登字第6號", "賣方公司" }, new[] { "OTHER_QTY", "OTHER_DESC", "PER_NO_OTH", "targetplace" }.Select(c => rows.Rows[0][c].ToString()).ToArray());
 			Assert.Equal(new[] { "10", "北市環毒販字第9號", "買方公司" }, new[] { "SELL_QTY", "PER_NO_SEL", "targetplace" }.Select(c => rows.Rows[1][c].ToString()).ToArray());
@@ -181,17 +184,50 @@ namespace ToxicWeb.Tests
 			Assert.DoesNotContain("請先申報上月份", browser.Get(EditUrl(page, 2)).Html);
 		}
 
-		/// <summary>A stored season-1 declaration of this year with a make row in month 1 and a sell row in month 2; returns its Pkid.</summary>
-		string StoreDeclaration(string cno, string toxic, string permit, string year)
+		[Fact]
+		public void WhatTheUserTypedComesBackAsTypedThroughTheMonthPages()
+		{
+			const string note = "桶裝 'A' 級 \"外銷\" < 5%";
+			string permit = Seed("H1200009", "91210", "1");
+			Browser browser = LogIn("H1200009");
+			Page page = browser.Get(Dir + "UC31-11.aspx?Aplace=H1200009---O'Hara化工&Aper_no=" + permit + "&Mode=app&Pkid=&TNO=91210---毒物91210&TBoss=王大明&TAppName=Mary O'Neil");
+			Assert.Contains("H1200009---O&#39;Hara化工", page.Html);
+			Assert.Contains("Mary O&#39;Neil", page.Html);
+			page = Confirm(browser, page, "100 ");
+			Assert.EndsWith("'", System.Web.HttpUtility.HtmlDecode(Page.Attr(Regex.Match(page.Html, "<INPUT name=Edit1 [^>]*>").Value, "OnClick")));	// the typed space does not cut the button's script
+
+			page = browser.Get(EditUrl(page, 1));
+			Assert.Contains("H1200009---O&#39;Hara化工", page.Html);
+			page = browser.PostBack(page, "txtNum", "", "txtNum", "3", "rdoOP1", "make", "oprnum1", "50", "stocknum1", "150", "memo1", note,
+				"rdoOP2", "other", "selOtherOp2", "退貨", "oprnum2", "10", "stocknum2", "140", "opNoAddr2", "台北市中山路1號", "dlTrplace2", "O'Brien貿易",
+				"rdoOP3", "other", "selOtherOp3", "運送損失", "oprnum3", "5", "stocknum3", "135");
+			Func<Page, string, string> field = (p, name) => p.Fields()[name];
+			Assert.Equal(new[] { note, "台北市中山路1號", "O'Brien貿易", "運送損失" }, new[] { "memo1", "opNoAddr2", "dlTrplace2", "selOtherOp3" }.Select(n => field(page, n)).ToArray());
+			Assert.EndsWith(";'台北市中山路1號';", System.Web.HttpUtility.HtmlDecode(Page.Attr(Regex.Match(page.Html, "<INPUT type=radio[^>]*value=other name=rdoOP2[^>]*>").Value, "onClick")));
+
+			page = browser.Post(page, "buOK");
+			Assert.Contains("Mode=mod", page.Url.Query);
+			Assert.Contains(System.Web.HttpUtility.HtmlEncode(note), page.Html);
+			Assert.Contains("Mary O&#39;Neil", page.Html);
+			page = browser.Get(EditUrl(page, 1));
+			Assert.Equal(new[] { note, "O'Brien貿易", "運送損失" }, new[] { "memo1", "dlTrplace2", "selOtherOp3" }.Select(n => field(page, n)).ToArray());
+			browser.Post(page, "buOK");
+			var rows = site.Query("select * from T_R_SUMMARY_NEW where C_NO='H1200009' order by SERIAL_NO");
+			Assert.Equal(new[] { note, "O'Brien貿易", "運送損失" }, new[] { rows.Rows[0]["Notes"], rows.Rows[1]["targetplace"], rows.Rows[2]["OTHER_DESC"] }.Select(v => v.ToString()).ToArray());
+			Assert.Equal("Mary O'Neil", site.Query("select wname from T_R_HANDLE_NEW where C_NO='H1200009'").Rows[0][0].ToString());
+		}
+
+		/// <summary>A stored season-1 declaration (liquid unless told) with a make row in month 1 and a sell row in month 2; returns its Pkid.</summary>
+		string StoreDeclaration(string cno, string toxic, string permit, string year, string status = "液態")
 		{
 			string key = "'" + cno + "','" + cno + "','" + toxic + "','" + year + "','1'";
 			site.Sql("insert into T_R_HANDLE_NEW (C_NO, PLACE_NO, TOXIC_NO, YEAR, SEASON, PER_NO, APP_DATE, LAST_MONTH, LAST_QTY, wname, last_unit, consistenc, Status, Kind, Boss) values ("
-				+ key + ", N'" + permit + "', '" + year + "0405', '12', 100, N'李小華', N'公斤', '30%W/W', N'液態', '1', N'王大明');"
+				+ key + ", N'" + permit + "', '" + year + "0405', '12', 100, N'李小華', N'公斤', '30%W/W', N'" + status + "', '1', N'王大明');"
 				+ "insert into T_R_SUMMARY_NEW (C_NO, PLACE_NO, TOXIC_NO, YEAR, SEASON, MONTH, SERIAL_NO, Status, Kind, consistenc, HD_PER_NO, MAKE_QTY, PER_NO_MAK, targetplace, STORE_QTY, Notes) values ("
-				+ key + ", 1, 1, N'液態', '1', '30%W/W', N'" + permit + "', 50, N'此欄位免填', N'此欄位免填', 150, N'自製');"
+				+ key + ", 1, 1, N'" + status + "', '1', '30%W/W', N'" + permit + "', 50, N'此欄位免填', N'此欄位免填', 150, N'自製');"
 				+ "insert into T_R_SUMMARY_NEW (C_NO, PLACE_NO, TOXIC_NO, YEAR, SEASON, MONTH, SERIAL_NO, Status, Kind, consistenc, HD_PER_NO, SELL_QTY, PER_NO_SEL, targetplace, STORE_QTY) values ("
-				+ key + ", 2, 1, N'液態', '1', '30%W/W', N'" + permit + "', 40, N'北市環毒許字第9號', N'買方公司', 110)");
-			return site.Query("select Pkid from T_R_HANDLE_NEW where C_NO='" + cno + "' and YEAR='" + year + "'").Rows[0][0].ToString();
+				+ key + ", 2, 1, N'" + status + "', '1', '30%W/W', N'" + permit + "', 40, N'北市環毒許字第9號', N'買方公司', 110)");
+			return site.Query("select Pkid from T_R_HANDLE_NEW where C_NO='" + cno + "' and YEAR='" + year + "' and Status=N'" + status + "'").Rows[0][0].ToString();
 		}
 
 		[Fact]
@@ -214,11 +250,14 @@ namespace ToxicWeb.Tests
 			Assert.EndsWith(Dir + "UC31-Print.aspx", print.Url.AbsolutePath);
 			Assert.Contains("買方公司", print.Html);
 
+			StoreDeclaration("H1200006", "91207", permit, Roc, "固態");	// the same declaration for the solid state
 			page = search();
 			page = browser.Post(page, NameEndingIn(page, "buDel"), NameEndingIn(page, "chkDel"), "on");
-			Assert.DoesNotContain("H1200006<BR>", page.Html);
-			Assert.Equal(0, site.Query("select * from T_R_HANDLE_NEW where Pkid=" + pkid).Rows.Count);
-			Assert.Equal(2, site.Query("select * from T_R_SUMMARY_NEW where C_NO='H1200006'").Rows.Count);
+			Assert.Equal(1, Regex.Matches(page.Html, "H1200006<BR>").Count);
+			var left = site.Query("select Status from T_R_HANDLE_NEW where C_NO='H1200006' and YEAR='" + Roc + "'");
+			Assert.Equal(1, left.Rows.Count);
+			Assert.Equal(2, site.Query("select * from T_R_SUMMARY_NEW where C_NO='H1200006' and YEAR='" + Roc + "' and Status=N'" + left.Rows[0][0] + "'").Rows.Count);
+			Assert.Equal(4, site.Query("select * from T_R_SUMMARY_NEW where C_NO='H1200006'").Rows.Count);
 			Assert.Equal(1, site.Query("select * from T_R_HANDLE_NEW where Pkid=" + older).Rows.Count);
 		}
 
@@ -227,6 +266,9 @@ namespace ToxicWeb.Tests
 		{
 			string permit = Seed("H1200007", "91208", "");
 			string pkid = StoreDeclaration("H1200007", "91208", permit, "114");
+			StoreDeclaration("H1200007", "91208", permit, "114", "固態");
+			site.Sql("update T_R_SUMMARY_NEW set Notes=N'桶裝 ''A'' 級 \"外銷\" < 5%' where C_NO='H1200007' and MONTH=1; update T_R_SUMMARY_NEW set targetplace=N'O''Brien貿易' where C_NO='H1200007' and MONTH=2");
+			string note = System.Web.HttpUtility.HtmlEncode("桶裝 'A' 級 \"外銷\" < 5%");
 			Browser browser = new Browser(site);
 			Page page = browser.Get(Dir + "UC31-Print.aspx?Pkid=" + pkid);
 			Assert.Contains("民國114　第1季", page.Html);
@@ -234,11 +276,18 @@ namespace ToxicWeb.Tests
 			Assert.Contains("民國114年04月05日", page.Html);
 			Assert.Contains("<TD width=50px>50</TD>", page.Html);
 			Assert.Contains("<TD width=50px>110</TD>", page.Html);
+			Assert.Equal(2, Regex.Matches(page.Html, "<TR align=center").Count);
+			Assert.Contains(note, page.Html);
+			Assert.Contains("O&#39;Brien貿易", page.Html);
+			Assert.Contains(note, browser.Get(Dir + "UC31_MPrint.aspx?Pkid=" + pkid + "&Month=1").Html);
+			foreach (string url in new[] { "UC31-Print.aspx?", "UC31_MPrint.aspx?Month=&", "UC31_MPrint.aspx?Pkid=&Month=&" })	// by company and place
+				Assert.Contains("<TD width=50px>110</TD>", browser.Get(Dir + url + "c_no=H1200007&place_no=H1200007").Html);
 
 			page = browser.Get(Dir + "UC31_MPrint.aspx?Pkid=" + pkid + "&Month=2");
 			Assert.Contains("台北市中山路1號", page.Html);
 			Assert.Contains("<TD width=50px>40</TD>", page.Html);
 			Assert.DoesNotContain("<TD width=50px>50</TD>", page.Html);
+			Assert.Equal(1, Regex.Matches(page.Html, "<TR align=center").Count);
 			Assert.Contains("無申報資料", browser.Get(Dir + "UC31_MPrint.aspx?Pkid=" + pkid + "&Month=3").Html);
 		}
 
@@ -246,11 +295,14 @@ namespace ToxicWeb.Tests
 		public void AgentPermitsAreTickedSavedAndShownAgain()
 		{
 			Seed("H1200008", "91209", "");
-			site.Sql("insert into permit_doc (per_no, c_no, place_no) values (N'環署毒輸字第H12008號', 'H1200008', 'H1200008')");
+			site.Sql("insert into permit_doc (per_no, c_no, place_no) values (N'環署毒輸字第H12008號', 'H1200008', 'H1200008');"
+				+ "insert into permit_doc (per_no, c_no, place_no, del, del_date) values (N'北市環毒許字第H12008號', 'H1200008', 'H1200008', 'Y', getdate())");
+			Assert.EndsWith("/Login.aspx", new Browser(site).Get(Dir + "AgentSet.aspx").Url.AbsolutePath);
 			Browser browser = LogIn("H1200008");
 			Page page = browser.Get(Dir + "AgentSet.aspx");
 			Assert.Contains("環署毒輸字第H12008號", page.Html);
 			Assert.DoesNotContain("北市環毒許字第H1200008號", page.Html);
+			Assert.DoesNotContain("北市環毒許字第H12008號", page.Html);	// a permit of another kind, deleted lately
 			page = browser.Post(page, "buSave", NameEndingIn(page, "chkAgent"), "on");
 			Assert.EndsWith("/IncFile/ShowMsg.aspx", page.Url.AbsolutePath);
 			Assert.Contains("資料儲存完畢", page.Html);

@@ -23,15 +23,15 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 			Panel1.Visible=false;
 			Panel2.Visible=false;
 
-			if (Session["Power"].ToString()=="M")
+			if ((string)Session["Power"]=="M")
 			{
 				labFacNameNoData.Text = Session["CNO"].ToString()+" - "+Session["CName"].ToString();
 				labFacName.Text = Session["CNO"].ToString()+" - "+Session["CName"].ToString();
 			}
 			else
 			{
-				labFacNameNoData.Text = Session["PlaceNo"].ToString()+" - "+Session["PName"].ToString();
-				labFacName.Text = Session["PlaceNo"].ToString()+" - "+Session["PName"].ToString();
+				labFacNameNoData.Text = Session["PlaceNo"]+" - "+Session["PName"];
+				labFacName.Text = Session["PlaceNo"]+" - "+Session["PName"];
 			}
 
 			//判斷是否登入狀態
@@ -74,13 +74,13 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 				 "From "+
 				 "(Select Per_no,isNULL(C_no,'') CNO,isNULL(place_no,'') PNO "+
 				 "	From Permit_Doc "+
-				 " Where substring(Per_no,4,1) in ('輸','販') and isnull(del,'')=''"+
-                  "           or (isnull(Del,'')<>''  and convert(varchar(10),del_date,120)>@date1 ) "+           
+				 " Where substring(Per_no,4,1) in ('輸','販') and (isnull(del,'')=''"+
+                  "           or (isnull(Del,'')<>''  and convert(varchar(10),del_date,120)>@date1 )) "+           
 				 "	Union "+
 				 "Select Per_no,isNULL(C_no,'') CNO,isNULL(place_no,'') PNO "+
 				 "	From Permit2_Doc "+
-				 " Where substring(Per_no,8,1) in ('B','C','G','H','I','N')  and isnull(del,'4')='4'"+
-                 "            or (isnull(Del,'4')<>'4'  and convert(varchar(10),del_date,120)>@date1 ) " +
+				 " Where substring(Per_no,8,1) in ('B','C','G','H','I','N')  and (isnull(del,'4')='4'"+
+                 "            or (isnull(Del,'4')<>'4'  and convert(varchar(10),del_date,120)>@date1 )) " +
 			     "  ) As QTable " +
 				 "  Left Join op_company C on QTable.CNO=C.C_NO "+
 				 "  Left Join op_Place P on QTable.PNO=P.Place_NO "+

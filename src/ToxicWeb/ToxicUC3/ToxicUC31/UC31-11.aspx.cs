@@ -74,7 +74,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 			
 				labCNO.Text=Session["CNO"].ToString();
 				labCName.Text=Session["CName"].ToString();		
-				labPlace.Text=Request["Aplace"].ToString().Trim();		
+				labPlace.Text=Server.HtmlEncode(Request["Aplace"].ToString().Trim());		
 				dr.Close();
 
 				switch(Request["Mode"])
@@ -84,12 +84,12 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 						buQ.Text="確認申報";
 						buQ.Attributes.Add("OnClick","return chkInput1()");
 
-						labPerNo.Text=Request["Aper_no"].ToString().Trim();
+						labPerNo.Text=Server.HtmlEncode(Request["Aper_no"].ToString().Trim());
 
-						labToxicNO.Text=Request["TNO"].ToString().Trim();
+						labToxicNO.Text=Server.HtmlEncode(Request["TNO"].ToString().Trim());
 						labToxicNO.Attributes.Add("value",Request["TNO"].ToString().Trim());
-						labBoss.Text=Request["TBoss"].ToString().Trim();
-						labAppName.Text=Request["TAppName"].ToString().Trim();
+						labBoss.Text=Server.HtmlEncode(Request["TBoss"].ToString().Trim());
+						labAppName.Text=Server.HtmlEncode(Request["TAppName"].ToString().Trim());
 
 						if ( labPerNo.Text.Trim()=="第四類" )
 							Session["ToxicKind"]="第四類";
@@ -132,8 +132,8 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 								labPerNo.Text=labPerNo.Text+"第四類";
 
 							labToxicNO.Text=dr1["toxic_no"].ToString();
-							labBoss.Text=dr1["Boss"].ToString();
-							labAppName.Text=dr1["wname"].ToString();
+							labBoss.Text=Server.HtmlEncode(dr1["Boss"].ToString());
+							labAppName.Text=Server.HtmlEncode(dr1["wname"].ToString());
 
 							DateCtrl(1,labPerNo.Text);
 							AddToxicCtr(1,dr1);
@@ -1013,9 +1013,9 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 
 					string button;
 					if (labYear.Text!="")
-						button="location.href=&#39;UC31-12.aspx?Pkid="+labPkid.Text+"&Year="+Server.UrlEncode(HY)+"&Season="+Server.UrlEncode(HS)+"&Month="+Server.UrlEncode(M.Trim())+"&ToxicNo="+Server.UrlEncode(labToxicNO.Text)+"&CNo="+labCNO.Text+"&PlaceNo="+labPlace.Text.Substring(0,8)+"&PName="+Server.UrlEncode(labPlace.Text.Substring(11,labPlace.Text.Length-11))+"&PerNO="+Server.UrlEncode(labPerNo.Text)+"&toxicC="+Server.UrlEncode(strT[1]+strU)+"&Status="+Server.UrlEncode(strT[2])+"&Unit="+Server.UrlEncode(strT[3])+"&TBoss="+Server.UrlEncode(labBoss.Text.Trim())+"&TAppName="+Server.UrlEncode(labAppName.Text.Trim())+"&LQty="+labLastQty.Text+"&#39;" ;
+						button="location.href=&#39;UC31-12.aspx?Pkid="+labPkid.Text+"&Year="+Server.UrlEncode(HY)+"&Season="+Server.UrlEncode(HS)+"&Month="+Server.UrlEncode(M.Trim())+"&ToxicNo="+Server.UrlEncode(labToxicNO.Text)+"&CNo="+Server.UrlEncode(labCNO.Text)+"&PlaceNo="+Server.UrlEncode(labPlace.Text.Substring(0,8))+"&PName="+Server.UrlEncode(HttpUtility.HtmlDecode(labPlace.Text.Substring(11,labPlace.Text.Length-11)))+"&PerNO="+Server.UrlEncode(labPerNo.Text)+"&toxicC="+Server.UrlEncode(strT[1]+strU)+"&Status="+Server.UrlEncode(strT[2])+"&Unit="+Server.UrlEncode(strT[3])+"&TBoss="+Server.UrlEncode(HttpUtility.HtmlDecode(labBoss.Text.Trim()))+"&TAppName="+Server.UrlEncode(HttpUtility.HtmlDecode(labAppName.Text.Trim()))+"&LQty="+Server.UrlEncode(labLastQty.Text)+"&#39;" ;
 					else
-						button="location.href=&#39;UC31-12.aspx?Pkid="+labPkid.Text+"&Year="+Server.UrlEncode(HY)+"&Season="+Server.UrlEncode(HS)+"&Month="+Server.UrlEncode(M.Trim())+"&ToxicNo="+Server.UrlEncode(labToxicNO.Text.Substring(0,5))+"&CNo="+labCNO.Text+"&PlaceNo="+labPlace.Text.Substring(0,8)+"&PName="+Server.UrlEncode(labPlace.Text.Substring(11,labPlace.Text.Length-11))+"&PerNO="+Server.UrlEncode(labPerNo.Text)+"&toxicC="+Server.UrlEncode(strT[1]+strU)+"&Status="+Server.UrlEncode(strT[2])+"&Unit="+Server.UrlEncode(strT[3])+"&TBoss="+Server.UrlEncode(labBoss.Text.Trim())+"&TAppName="+Server.UrlEncode(labAppName.Text.Trim())+"&LQty="+labLastQty.Text+"&#39;" ;
+						button="location.href=&#39;UC31-12.aspx?Pkid="+labPkid.Text+"&Year="+Server.UrlEncode(HY)+"&Season="+Server.UrlEncode(HS)+"&Month="+Server.UrlEncode(M.Trim())+"&ToxicNo="+Server.UrlEncode(labToxicNO.Text.Substring(0,5))+"&CNo="+Server.UrlEncode(labCNO.Text)+"&PlaceNo="+Server.UrlEncode(labPlace.Text.Substring(0,8))+"&PName="+Server.UrlEncode(HttpUtility.HtmlDecode(labPlace.Text.Substring(11,labPlace.Text.Length-11)))+"&PerNO="+Server.UrlEncode(labPerNo.Text)+"&toxicC="+Server.UrlEncode(strT[1]+strU)+"&Status="+Server.UrlEncode(strT[2])+"&Unit="+Server.UrlEncode(strT[3])+"&TBoss="+Server.UrlEncode(HttpUtility.HtmlDecode(labBoss.Text.Trim()))+"&TAppName="+Server.UrlEncode(HttpUtility.HtmlDecode(labAppName.Text.Trim()))+"&LQty="+Server.UrlEncode(labLastQty.Text)+"&#39;" ;
 
 					strTBL=" <TR vAlign=center align=middle> \n"+ 
 
@@ -1130,9 +1130,9 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 							.Replace("第三季","3")
 							.Replace("第四季","4")
 							.Replace("年報","5"))
-							+"&Month="+dr["Month"].ToString().Trim()+"&ToxicNo="+Server.UrlEncode(labToxicNO.Text)+"&CNo="+Server.UrlEncode(labCNO.Text)+"&PlaceNo="+Server.UrlEncode(labPlace.Text.Substring(0,8))+"&PName="+Server.UrlEncode(labPlace.Text.Substring(11,labPlace.Text.Length-11))+"&PerNO="+Server.UrlEncode(labPerNo.Text)+"&toxicC="+Server.UrlEncode(strT[1]+strU)+"&Status="+Server.UrlEncode(strT[2])+"&Unit="+Server.UrlEncode(strT[3])+"&TBoss="+Server.UrlEncode(labBoss.Text.Trim())+"&TAppName="+Server.UrlEncode(labAppName.Text.Trim())+"&LQty="+Server.UrlEncode(labLastQty.Text)+"&#39;" ;
+							+"&Month="+dr["Month"].ToString().Trim()+"&ToxicNo="+Server.UrlEncode(labToxicNO.Text)+"&CNo="+Server.UrlEncode(labCNO.Text)+"&PlaceNo="+Server.UrlEncode(labPlace.Text.Substring(0,8))+"&PName="+Server.UrlEncode(HttpUtility.HtmlDecode(labPlace.Text.Substring(11,labPlace.Text.Length-11)))+"&PerNO="+Server.UrlEncode(labPerNo.Text)+"&toxicC="+Server.UrlEncode(strT[1]+strU)+"&Status="+Server.UrlEncode(strT[2])+"&Unit="+Server.UrlEncode(strT[3])+"&TBoss="+Server.UrlEncode(HttpUtility.HtmlDecode(labBoss.Text.Trim()))+"&TAppName="+Server.UrlEncode(HttpUtility.HtmlDecode(labAppName.Text.Trim()))+"&LQty="+Server.UrlEncode(labLastQty.Text)+"&#39;" ;
 					else
-						button="location.href=&#39;UC31-12.aspx?Pkid="+labPkid.Text+"&Year="+Server.UrlEncode(dlYear.SelectedValue)+"&Season="+Server.UrlEncode(dlMoth.SelectedValue)+"&Month="+Server.UrlEncode(dr["Month"].ToString().Trim())+"&ToxicNo="+Server.UrlEncode(labToxicNO.Text.Substring(0,5))+"&CNo="+Server.UrlEncode(labCNO.Text)+"&PlaceNo="+Server.UrlEncode(labPlace.Text.Substring(0,8))+"&PName="+Server.UrlEncode(labPlace.Text.Substring(11,labPlace.Text.Length-11))+"&PerNO="+Server.UrlEncode(labPerNo.Text)+"&toxicC="+Server.UrlEncode(strT[1]+strU)+"&Status="+Server.UrlEncode(strT[2])+"&Unit="+Server.UrlEncode(strT[3])+"&TBoss="+Server.UrlEncode(labBoss.Text.Trim())+"&TAppName="+Server.UrlEncode(labAppName.Text.Trim())+"&LQty="+Server.UrlEncode(labLastQty.Text)+"&#39;" ;
+						button="location.href=&#39;UC31-12.aspx?Pkid="+labPkid.Text+"&Year="+Server.UrlEncode(dlYear.SelectedValue)+"&Season="+Server.UrlEncode(dlMoth.SelectedValue)+"&Month="+Server.UrlEncode(dr["Month"].ToString().Trim())+"&ToxicNo="+Server.UrlEncode(labToxicNO.Text.Substring(0,5))+"&CNo="+Server.UrlEncode(labCNO.Text)+"&PlaceNo="+Server.UrlEncode(labPlace.Text.Substring(0,8))+"&PName="+Server.UrlEncode(HttpUtility.HtmlDecode(labPlace.Text.Substring(11,labPlace.Text.Length-11)))+"&PerNO="+Server.UrlEncode(labPerNo.Text)+"&toxicC="+Server.UrlEncode(strT[1]+strU)+"&Status="+Server.UrlEncode(strT[2])+"&Unit="+Server.UrlEncode(strT[3])+"&TBoss="+Server.UrlEncode(HttpUtility.HtmlDecode(labBoss.Text.Trim()))+"&TAppName="+Server.UrlEncode(HttpUtility.HtmlDecode(labAppName.Text.Trim()))+"&LQty="+Server.UrlEncode(labLastQty.Text)+"&#39;" ;
  
 					strTBL=" <TR vAlign=center align=middle>\n"+
 						"   <TD rowspan="+M+" align=middle vAlign=center bgColor=#c0e0e0>"+dr["Month"].ToString()+"</TD>   \n"+
@@ -1154,9 +1154,9 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 						"   <TD vAlign=center align=middle bgColor=#ffcc99>"+Other1+"&nbsp;</TD>\n"+
 						"   <TD vAlign=center align=middle bgColor=#ffff99>"+No+"&nbsp;</TD>\n"+
 						"   <TD vAlign=center align=middle bgColor=#c1e0ff>"+dr["store_qty"].ToString()+"&nbsp;</TD>\n"+
-						"   <TD vAlign=center align=middle bgColor=#ffe8f3>"+dr["targetplace"].ToString()+"&nbsp;</TD>\n"+ 
-						"   <TD vAlign=center align=middle bgColor=#ffe8f3>"+tmp2+"&nbsp;</TD>\n"+
-						"   <TD vAlign=center align=middle bgColor=#c0e0e0>"+dr["notes"].ToString().Trim()+"&nbsp;</TD>\n"+
+						"   <TD vAlign=center align=middle bgColor=#ffe8f3>"+HttpUtility.HtmlEncode(dr["targetplace"].ToString())+"&nbsp;</TD>\n"+ 
+						"   <TD vAlign=center align=middle bgColor=#ffe8f3>"+HttpUtility.HtmlEncode(tmp2)+"&nbsp;</TD>\n"+
+						"   <TD vAlign=center align=middle bgColor=#c0e0e0>"+HttpUtility.HtmlEncode(dr["notes"].ToString().Trim())+"&nbsp;</TD>\n"+
 						"   <TD rowspan="+M+" align=middle vAlign=center bgColor=#e2c7c7><INPUT name=Edit"+dr["Month"].ToString().Trim()+" type=button value=編輯 OnClick="+button.Trim()+"></TD>\n"+
 						"   </TR>\n";
 					break;
@@ -1254,9 +1254,9 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 						"   <TD vAlign=center align=middle bgColor=#ffcc99>"+Other1+"&nbsp;</TD>\n"+
 						"   <TD vAlign=center align=middle bgColor=#ffff99>"+No+"&nbsp;</TD>\n"+
 						"   <TD vAlign=center align=middle bgColor=#c1e0ff>"+dr["store_qty"].ToString()+"&nbsp;</TD>\n"+
-						"   <TD vAlign=center align=middle bgColor=#ffe8f3>"+dr["targetplace"].ToString()+"&nbsp;</TD>\n"+
-						"   <TD vAlign=center align=middle bgColor=#ffe8f3>"+tmp2+"&nbsp;</TD>\n"+
-						"   <TD vAlign=center align=middle bgColor=#c0e0e0>"+dr["notes"].ToString().Trim()+"&nbsp;</TD>\n"+
+						"   <TD vAlign=center align=middle bgColor=#ffe8f3>"+HttpUtility.HtmlEncode(dr["targetplace"].ToString())+"&nbsp;</TD>\n"+
+						"   <TD vAlign=center align=middle bgColor=#ffe8f3>"+HttpUtility.HtmlEncode(tmp2)+"&nbsp;</TD>\n"+
+						"   <TD vAlign=center align=middle bgColor=#c0e0e0>"+HttpUtility.HtmlEncode(dr["notes"].ToString().Trim())+"&nbsp;</TD>\n"+
 						"   </TR>\n";    
 					break;
 				default:
@@ -1323,8 +1323,8 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 					break;
 			}
 
-			w=labBoss.Text.Trim();
-			p=labAppName.Text.Trim();
+			w=HttpUtility.HtmlDecode(labBoss.Text.Trim());
+			p=HttpUtility.HtmlDecode(labAppName.Text.Trim());
 
 			SqlDataReader dr=Public.DropDownListData(Session["CNO"].ToString(),"","2");
 			if ( dr.Read() )

@@ -53,7 +53,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 		private string	strR1 ="",strR2 ="",strR3 ="",strR4="",strR5="",strR6="",strR7="";
 		private string	strR8 ="",strR9 ="",strR10 ="",strR11="",strR12="",strR13="",strR14="",strR15="";
 		private	string	sOtherCount1="",sOtherCount2="",sOtherCount3="";
-		string	sopNoAddr="''",soprnum="''",stocknum="''",sysnum="''",smem="''";
+		string	sopNoAddr="",soprnum="",stocknum="",sysnum="",smem="";
 
 		private void Page_Load(object sender, System.EventArgs e)
 		{
@@ -77,18 +77,18 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 						labTel.Text=dr["contact_tel"].ToString();
 					}
 					dr.Close();
-					labCNO.Text=Request["CNo"];
+					labCNO.Text=Server.HtmlEncode(Request["CNo"]);
 
-					labYear.Text=Request["Year"].Trim();
-					labSeason.Text=Request["Season"].Trim();
-					labPlace.Text=Request.QueryString["PlaceNo"].Trim()+"---"+Request.QueryString["PName"].Trim();
-					labPerNo.Text=Request.QueryString["PerNO"].Trim();
-					labMonth.Text=Request.QueryString["Month"].Trim();
-					labStatus.Text=Request.QueryString["Status"].Trim();
-					labUnit.Text=Request.QueryString["Unit"].Trim();
-					labLastQty.Text=Request.QueryString["LQty"].Trim();
-					labToxicNO.Text=Request["ToxicNo"].Trim();
-					labC.Text=Request["toxicC"].Trim();
+					labYear.Text=Server.HtmlEncode(Request["Year"].Trim());
+					labSeason.Text=Server.HtmlEncode(Request["Season"].Trim());
+					labPlace.Text=Server.HtmlEncode(Request.QueryString["PlaceNo"].Trim()+"---"+Request.QueryString["PName"].Trim());
+					labPerNo.Text=Server.HtmlEncode(Request.QueryString["PerNO"].Trim());
+					labMonth.Text=Server.HtmlEncode(Request.QueryString["Month"].Trim());
+					labStatus.Text=Server.HtmlEncode(Request.QueryString["Status"].Trim());
+					labUnit.Text=Server.HtmlEncode(Request.QueryString["Unit"].Trim());
+					labLastQty.Text=Server.HtmlEncode(Request.QueryString["LQty"].Trim());
+					labToxicNO.Text=Server.HtmlEncode(Request["ToxicNo"].Trim());
+					labC.Text=Server.HtmlEncode(Request["toxicC"].Trim());
 					labBoss.Text=Request["TBoss"].Trim();
 					labAppName.Text=Request["TAppName"].Trim();
 
@@ -114,7 +114,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 				{
 					LastQty(2);
 					if(labYear.Text.Trim()=="")	
-						labYear.Text=Request["Year"].Trim();
+						labYear.Text=Server.HtmlEncode(Request["Year"].Trim());
 					DataCtrl(2,int.Parse(txtNum.Text.Trim()));
 
 					if(labPerNo.Text=="第四類")	
@@ -160,7 +160,8 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 			month=(int.Parse(labMonth.Text.Trim())-1);
 			strQ= "Select count(*) S from T_R_Summary_New  Where c_no="+AddParam(com,labCNO.Text)+" "
 				+" and place_no="+AddParam(com,labPlace.Text.Substring(0,8))+" "
-				+" and toxic_no="+AddParam(com,labToxicNO.Text.Trim().Substring(0,5))+" ";
+				+" and toxic_no="+AddParam(com,labToxicNO.Text.Trim().Substring(0,5))+" "
+				+" and Year="+AddParam(com,labYear.Text.Trim())+" and season="+AddParam(com,labSeason.Text.Trim())+" ";
 		
 			string[]shKind=null;
 
@@ -210,7 +211,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 				strQ=strQ+" and (HD_USE_NO="+AddParam(com,use_no)+") ";
 			else	if(labStatus.Text.Trim()!="")
 				strQ=strQ+" And Status="+AddParam(com,labStatus.Text.Trim())+" ";
-			if(labC.Text.Trim()!="") strQ = strQ + " And consistenc=" + AddParam(com,labC.Text.Trim()) + " ";
+			if(labC.Text.Trim()!="") strQ = strQ + " And consistenc=" + AddParam(com,HttpUtility.HtmlDecode(labC.Text.Trim())) + " ";
 			strQ = strQ + " and month='" + month.ToString() + "' ";
 
 			SqlConnection con= new SqlConnection(System.Configuration.ConfigurationSettings.AppSettings["tox_99"]);
@@ -361,7 +362,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 			}
 			if(use_no!="")
 				strSQL=strSQL+" and (HD_USE_NO="+AddParam(com,use_no)+") ";
-		if(labC.Text.Trim()!="" && labC.Text.Trim()!="labC" ) strSQL = strSQL + " and consistenc=" + AddParam(com,labC.Text.Trim()) + " ";
+		if(labC.Text.Trim()!="" && labC.Text.Trim()!="labC" ) strSQL = strSQL + " and consistenc=" + AddParam(com,HttpUtility.HtmlDecode(labC.Text.Trim())) + " ";
 		if(labStatus.Text.Trim()!="" && labStatus.Text.Trim()!="labStatus" ) strSQL = strSQL + " and Status=" + AddParam(com,labStatus.Text.Trim()) + " ";
 
 		strSQL = strSQL + " and Year=" + AddParam(com,labYear.Text) + " and season=" + AddParam(com,labSeason.Text) + "  and month='" + month.ToString().Trim() + "'  Group by store_qty order by Y desc ,S desc ,M desc ,NO desc  ";
@@ -380,7 +381,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 			com.Cancel();
 			}
 			else
-			Response.Write("<input type=hidden name=LastQty value="+labLastQty.Text.Trim()+">");
+			Response.Write("<input type=hidden name=LastQty value=\""+labLastQty.Text.Trim()+"\">");
 
 			strSQL=strQ(1,com);
 			com.CommandText=strSQL;
@@ -419,23 +420,23 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 					if(dr.Read())
 					{
 						//許可文號
-						sopNoAddr="'"+dr["per_no_mak"].ToString().Trim().Replace("_"," ;")
+						sopNoAddr=dr["per_no_mak"].ToString().Trim().Replace("_"," ;")
 							+" "+dr["per_no_imp"].ToString().Trim().Replace("_"," ")
 							+" "+dr["per_no_sel"].ToString().Trim().Replace("_"," ")
 							+" "+dr["use_goal_c"].ToString().Trim().Replace("_"," ")
 							+" "+dr["per_no_exp"].ToString().Trim().Replace("_"," ")
 							+" "+dr["per_no_sav"].ToString().Trim().Replace("_"," ")
-							+" "+dr["per_no_oth"].ToString().Trim().Replace("_"," ")+"'";
+							+" "+dr["per_no_oth"].ToString().Trim().Replace("_"," ");
 
 						//數量
-						soprnum="'"+dr["MAKE_QTY"].ToString().Trim()
+						soprnum=dr["MAKE_QTY"].ToString().Trim()
 							+""+dr["import_qty"].ToString().Trim()
 							+""+dr["export_qty"].ToString().Trim()
 							+""+dr["sell_qty"].ToString().Trim()
 							+""+dr["use_qty"].ToString().Trim()
 							+""+dr["save_qty"].ToString().Trim()
 							+""+dr["junk_qty"].ToString().Trim()
-							+""+dr["other_qty"].ToString().Trim()+"'";
+							+""+dr["other_qty"].ToString().Trim();
 
 						//庫存&& 系統計算
 						stocknum=dr["store_qty"].ToString().Trim();
@@ -529,13 +530,13 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 					shSendUnit_No="";shsend_Desc="";shsend_Count="";
 					shPleace="";
 					if(Request["rdoOP"+listnum.ToString()]!=null)				shSendUnit_No=Request["rdoOP"+listnum.ToString()];
-					if(Request["selOtherOp"+listnum.ToString()]!=null)			shsend_Desc=Request["selOtherOp"+listnum.ToString()];
+					if(Request["selOtherOp"+listnum.ToString()]!=null && shSendUnit_No=="other")	shsend_Desc=Request["selOtherOp"+listnum.ToString()];
 					if(Request["selOtherCount"+listnum.ToString()]!=null)		shsend_Count=Request["selOtherCount"+listnum.ToString()];
-					sopNoAddr="'"+Request["opNoAddr"+listnum.ToString()]+"'";
-					soprnum="'"+Request["oprnum"+listnum.ToString()]+"'";
-					stocknum="'"+Request["stocknum"+listnum.ToString()]+"'";
-					sysnum="'"+Request["sysnum"+listnum.ToString()]+"'";
-					smem="'"+Request["memo"+listnum.ToString()]+"'";
+					sopNoAddr=Request["opNoAddr"+listnum.ToString()]+"";
+					soprnum=Request["oprnum"+listnum.ToString()]+"";
+					stocknum=Request["stocknum"+listnum.ToString()]+"";
+					sysnum=Request["sysnum"+listnum.ToString()]+"";
+					smem=Request["memo"+listnum.ToString()]+"";
 					if(Request["dlTrplace"+listnum.ToString()]!=null)			shPleace=Request["dlTrplace"+listnum.ToString()];
 
 					chkData(shSendUnit_No,shsend_Desc,shsend_Count,sopNoAddr,soprnum,stocknum,sysnum,smem,listnum,num,shPleace);
@@ -551,6 +552,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 			strR1="";strR2="";strR3="";strR4="";strR5="";strR6="";strR7="";
 			strR8="";strR9="";strR10="";strR11="";strR12="";strR13="";strR14="";strR15="";
 			sOtherCount1="";sOtherCount2="";sOtherCount3="";
+			sOtherOp1="";sOtherOp2="";sOtherOp3="";sOtherOp4="";
 
 			string strOCountChan="";
 			string strU="";
@@ -629,20 +631,20 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 			if(labPerNo.Text=="第四類")	
 			{
 				strOCountChan="strChange(document.all.dlTrplace"+listnum+".value,document.all.opNoAddr"+listnum+",\""+labPerNo.Text+"\","+listnum+")";
-				strTrPNO="<Input name=dlTrplace"+listnum+" id=dlTrplace"+listnum+" readonly value='"+strTrplace+"' >";
+				strTrPNO="<Input name=dlTrplace"+listnum+" id=dlTrplace"+listnum+" readonly value=\""+HttpUtility.HtmlEncode(strTrplace)+"\" >";
 				
 
-				strU="<INPUT size=8 value="+sopNoAddr+ " name=opNoAddr"+listnum+" readonly  style=background:background-color=#E0E0E0>";
+				strU="<INPUT size=8 value=\""+HttpUtility.HtmlEncode(sopNoAddr)+ "\" name=opNoAddr"+listnum+" readonly  style=background:background-color=#E0E0E0>";
 			}
 			else
 			{
 
-				if(Request["opNoAddr"+listnum.ToString()]!="")	strOCountChan="'"+Request["opNoAddr"+listnum.ToString()]+"'";
-					else strOCountChan="'"+Request["dlTrplace"+listnum.ToString()]+"'";
+				if(Request["opNoAddr"+listnum.ToString()]!="")	strOCountChan=HttpUtility.HtmlEncode("'"+HttpUtility.JavaScriptStringEncode(Request["opNoAddr"+listnum.ToString()])+"'");
+					else strOCountChan=HttpUtility.HtmlEncode("'"+HttpUtility.JavaScriptStringEncode(Request["dlTrplace"+listnum.ToString()])+"'");
 			
-				strTrPNO="<Input name=dlTrplace"+listnum+" id=dlTrplace"+listnum+" readonly value='"+strTrplace+"' >";
+				strTrPNO="<Input name=dlTrplace"+listnum+" id=dlTrplace"+listnum+" readonly value=\""+HttpUtility.HtmlEncode(strTrplace)+"\" >";
 			
-				strU="<INPUT size=8 value="+sopNoAddr+ " name=opNoAddr"+listnum+" readonly  style=background:background-color=#E0E0E0>";
+				strU="<INPUT size=8 value=\""+HttpUtility.HtmlEncode(sopNoAddr)+ "\" name=opNoAddr"+listnum+" readonly  style=background:background-color=#E0E0E0>";
 
 			}
 	
@@ -687,11 +689,11 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 				" <TD vAlign=center align=middle bgColor=#ffcc99><INPUT type=radio "+strR13+" value=turnin name=rdoOP"+listnum+" onClick='QtyCount("+num+","+listnum+");stocknumChange("+listnum+");"+strOCountChan.Trim()+";'></TD> \n" +
 				" <TD vAlign=center align=middle bgColor=#ffcc99><INPUT type=radio "+strR14+" value=turnout name=rdoOP"+listnum+" onClick='QtyCount("+num+","+listnum+");stocknumChange("+listnum+");"+strOCountChan.Trim()+";'></TD> \n" +
 				" <TD vAlign=center align=middle bgColor=#ffcc99><INPUT type=radio "+strR15+" value=other name=rdoOP"+listnum+" onClick='QtyCount("+num+","+listnum+");stocknumChange("+listnum+");"+strOCountChan.Trim()+";'><BR>"+strOop+strOCount+"</TD> \n" +
-				" <TD vAlign=center align=middle bgColor=#ffff99><INPUT size=5 MaxLength=13 value="+soprnum+" name=oprnum"+listnum+"   onBlur='return QtyCount("+num+","+listnum+")'></TD> \n" +
-				" <TD vAlign=center align=middle bgColor=#c1e0ff><INPUT size=5 value="+stocknum+" name=stocknum"+listnum+" onBlur='return stocknumChange("+listnum+")'><INPUT type=hidden size=5 name=sysnum"+listnum+" value="+sysnum+"></TD> \n" +
+				" <TD vAlign=center align=middle bgColor=#ffff99><INPUT size=5 MaxLength=13 value=\""+HttpUtility.HtmlEncode(soprnum)+"\" name=oprnum"+listnum+"   onBlur='return QtyCount("+num+","+listnum+")'></TD> \n" +
+				" <TD vAlign=center align=middle bgColor=#c1e0ff><INPUT size=5 value=\""+HttpUtility.HtmlEncode(stocknum)+"\" name=stocknum"+listnum+" onBlur='return stocknumChange("+listnum+")'><INPUT type=hidden size=5 name=sysnum"+listnum+" value=\""+HttpUtility.HtmlEncode(sysnum)+"\"></TD> \n" +
 				" <TD vAlign=center align=middle bgColor=#ffe8f3> "+strTrPNO.Trim()+"<BR><A onclick=\"noquery(this.href,'RemoteWindow','550','500');return false;\" href="+UPURL+">(點選帶入)</A> </TD> \n" +
 				" <TD vAlign=center align=middle bgColor=#ffe8f3>"+strU+"</TD> \n" +
-				" <TD vAlign=center align=middle bgColor=#c0e0e0><INPUT size=10 MaxLength=200 name=memo"+listnum+" value="+smem+"></TD> \n" +
+				" <TD vAlign=center align=middle bgColor=#c0e0e0><INPUT size=10 MaxLength=200 name=memo"+listnum+" value=\""+HttpUtility.HtmlEncode(smem)+"\"></TD> \n" +
 				" <TD vAlign=center align=middle bgColor=#e2c7c7><INPUT type=button value=清除 name=clear onclick='clsData("+listnum+")')> </TD></TR> \n"; 
 
 			PanApply.Controls.Add(new LiteralControl(strTable));
@@ -900,7 +902,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 				strQ=strQ+" and (HD_USE_NO="+AddParam(com,use_no)+") ";
 				
 		if(labStatus.Text.Trim()!="") strQ = strQ + " And Status=" + AddParam(com,labStatus.Text.Trim()) + " ";
-		if(labC.Text.Trim()!="") strQ = strQ + " and consistenc=" + AddParam(com,labC.Text.Trim()) + " ";
+		if(labC.Text.Trim()!="") strQ = strQ + " and consistenc=" + AddParam(com,HttpUtility.HtmlDecode(labC.Text.Trim())) + " ";
 		if(i!=3) strQ = strQ + " and month=" + AddParam(com,labMonth.Text.Trim()) + " "+strQ1;
 
 			return strQ;
@@ -1022,13 +1024,13 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 
 		
 			if(labC.Text!="")
-			mac=labC.Text;
+			mac=HttpUtility.HtmlDecode(labC.Text);
 			else
 			mac="";
 			s= " Where c_no=" + AddParam(com,labCNO.Text)
 				+ " and place_no=" + AddParam(com,labPlace.Text.Substring(0,8))
 				+ "    and Year=" + AddParam(com,labYear.Text) + " and season=" + AddParam(com,labSeason.Text)
-				+ "    And toxic_no=" + AddParam(com,labToxicNO.Text.ToString()) + " ";
+				+ "    And toxic_no=" + AddParam(com,labToxicNO.Text.Substring(0,5)) + " ";
 
 			if(strPerno!="")
 			{
@@ -1053,6 +1055,8 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 
 			if(mac!="")
 				s=s+" And consistenc="+AddParam(com,mac)+" ";
+			if(mastaus!="")
+				s=s+" And Status="+AddParam(com,mastaus)+" ";
 
 			sSQLd=s.Replace(" HD_PER_NO"," PER_NO").Replace("HD_PER1_NO"," PER_NO1").Replace(" HD_USE_NO"," USE_NO");
 
@@ -1107,7 +1111,9 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 			dr=com.ExecuteReader();
 			if(dr.Read())
 			{
-				sSQLd="UC31-11.aspx?Aplace="+labPlace.Text.Trim()+"&Aper_no="+labPerNo.Text.Trim()+"&Mode=mod&Pkid="+dr["Pkid"].ToString();
+				sSQLd="UC31-11.aspx?Aplace="+HttpUtility.HtmlDecode(labPlace.Text.Trim())+"&Aper_no="+labPerNo.Text.Trim()+"&Mode=mod&Pkid="+dr["Pkid"].ToString();
+				dr.Close();
+				con.Close();
 				Response.Redirect(sSQLd);
 			}
 			dr.Close();

@@ -401,6 +401,8 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 									sqlText=sqlText+"   and HD_PER1_NO_1="+P11NO+" ";
 								if(CNO!="")
 									sqlText=sqlText+"   and consistenc="+CNO+" ";
+								if(aRead1["Status"].ToString()!="")
+									sqlText=sqlText+"   and Status='"+SqlValue(aRead1["Status"].ToString())+"' ";
 
 								sqlDelete=sqlDelete+sqlT+"  "+sqlText;
 							}
@@ -412,7 +414,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 					sqlDelete=sqlDelete.Replace("Select *","Delete");
 					
 					cmd.CommandText=sqlDelete;
-					cmd.ExecuteNonQuery();
+					if(sqlDelete!="") cmd.ExecuteNonQuery();
 					
 					BindQuery(Session["strQuery"].ToString()+Session["strOrder"].ToString());
 					break;
@@ -430,11 +432,17 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 					cmd.CommandText=sqlT;
 					SqlDataReader aRead=cmd.ExecuteReader();
 					if(aRead.Read())
-						Response.Redirect("UC31-11.aspx?Aplace="+aRead["Place_no"].ToString()+"&APer_no="+"&Mode="+"mod"+"&Pkid="+Pkid.Text.Trim());
+					{
+						sqlT="UC31-11.aspx?Aplace="+aRead["Place_no"].ToString()+"&APer_no="+"&Mode="+"mod"+"&Pkid="+Pkid.Text.Trim();
+						aRead.Close();
+						aSqlConn.Close();
+						Response.Redirect(sqlT);
+					}
 					aRead.Close();
 					break;
 				case "Print":
 					Pkid=(Label)dgQuery.Items[e.Item.ItemIndex].Cells[10].FindControl("labPkid");
+					aSqlConn.Close();
 					Response.Redirect("UC31-Print.aspx?Pkid="+Pkid.Text);
 					break;
 			}

@@ -46,7 +46,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 			cmd.Connection=cn;
 			cmd.Connection.Open();
 
-			if (Request["Pkid"]!="")
+			if (Request["Pkid"]!=null && Request["Pkid"]!="")
 			{
 				string Hd1="";
 				string Hd2="";
@@ -79,6 +79,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 						if (Hd4!="")   strD  = strD + " and HD_PER1_NO="+Hd4+" ";
 						if (Hd5!="")   strD  = strD + " and HD_PER1_NO_1="+Hd5+" ";
 						if (Hd6!="")   strD  = strD + " and consistenc="+Hd6+" ";
+						if (dr["Status"].ToString()!="")   strD  = strD + " and Status='"+SqlText(dr["Status"].ToString())+"' ";
 						strD  = strD +" Order by year,season,month,serial_no ";
 
 					
@@ -87,9 +88,12 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 			}
 			else
 			{
-				strT= " Select * From t_r_handle_new where "+
-					  "c_no='"+SqlText(Request["c_no"])+"'"+
-					  " and place_no='"+SqlText(Request["place_no"])+"'  ";
+				strT= " Select a.*,b.cname_u,c.comp_name CName,d.comp_name PName From t_r_handle_new a " +
+					  " Left Join c_toxic b on a.toxic_no=b.toxic_no " +
+					  " Left Join op_company c on a.c_no=c.c_no " +
+					  " Left Join op_place d on a.place_no=d.place_no where "+
+					  "a.c_no='"+SqlText(Request["c_no"])+"'"+
+					  " and a.place_no='"+SqlText(Request["place_no"])+"'  ";
 				strD= " Select * From t_r_summary_new where "+
 					  "c_no='"+SqlText(Request["c_no"])+"'"+
 					  " and place_no='"+SqlText(Request["place_no"])+"'  ";
@@ -143,7 +147,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 				//申請日期
 				labAppDate.Text="民國"+dr["APP_DATE"].ToString().Substring(0,3)+"年"+dr["APP_DATE"].ToString().Substring(3,2)+"月"+dr["APP_DATE"].ToString().Substring(5,2)+"日";
 				//應回報免辦登記毒性化學物質名稱
-				labToxicNo.Text=dr["toxic_no"].ToString()+" - "+dr["cname_u"].ToString()+"（"+dr["Status"].ToString()+"）"+dr["consistenc"].ToString();
+				labToxicNo.Text=HttpUtility.HtmlEncode(dr["toxic_no"].ToString()+" - "+dr["cname_u"].ToString()+"（"+dr["Status"].ToString()+"）"+dr["consistenc"].ToString());
 				//事業單位基本資料
 				SqlDataReader drOP=Public.DropDownListData(dr["C_no"].ToString(),"","21");
 				labOP.Text=dr["C_no"].ToString()+" - "+dr["CName"].ToString();
@@ -157,10 +161,10 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 					labAddr.Text="";
 					labTel.Text="";
 				}
-				if (dr["Boss"].ToString()!="") labBoss.Text=dr["Boss"].ToString();
+				if (dr["Boss"].ToString()!="") labBoss.Text=HttpUtility.HtmlEncode(dr["Boss"].ToString());
 				labopPlace.Text=dr["place_no"].ToString()+" - "+dr["PName"].ToString();
 				labCompany.Text="";
-				labApplyer.Text=dr["wname"].ToString();
+				labApplyer.Text=HttpUtility.HtmlEncode(dr["wname"].ToString());
 				//回報單位&累積量
 				labUnit.Text=dr["last_unit"].ToString();
 				labLastMonth.Text=dr["last_Month"].ToString();
@@ -253,26 +257,26 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 						dr["junk_qty"].ToString().Trim()+dr["other_qty"].ToString().Trim()	;
 				
 				AQty=dr["store_qty"].ToString().Trim();	
-				strPerNO=dr["per_no_mak"].ToString().Trim().Replace("_"," ;")+" "+
+				strPerNO=HttpUtility.HtmlEncode(dr["per_no_mak"].ToString().Trim().Replace("_"," ;")+" "+
 						 dr["per_no_imp"].ToString().Trim().Replace("_"," ")+" "+
 						 dr["per_no_sel"].ToString().Trim().Replace("_"," ")+" "+
 						 dr["use_goal_c"].ToString().Trim().Replace("_"," ")+" "+
 						 dr["per_no_exp"].ToString().Trim().Replace("_"," ")+" "+
 						 dr["per_no_sav"].ToString().Trim().Replace("_"," ")+" "+
 						 dr["per_no_oth"].ToString().Trim().Replace("_"," ")+" "+
-						 dr["use_desc"].ToString().Trim().Replace("_"," ");
+						 dr["use_desc"].ToString().Trim().Replace("_"," "));
 				
 				if (dr["notes"].ToString().Trim()!=dr["other_desc"].ToString().Trim())
-					ANote=dr["notes"].ToString().Trim()+dr["other_desc"].ToString().Trim();
+					ANote=HttpUtility.HtmlEncode(dr["notes"].ToString().Trim()+dr["other_desc"].ToString().Trim());
 				else
-					ANote=dr["other_desc"].ToString().Trim();
+					ANote=HttpUtility.HtmlEncode(dr["other_desc"].ToString().Trim());
 				if (strTotal.Trim()=="") strTotal="&nbsp;";
 				if (AQty.Trim()=="") AQty="&nbsp;";
 				if (strPerNO.Trim()=="") strPerNO="&nbsp;";
 				if (ANote.Trim()=="") ANote="&nbsp;";
 				strTR=strTR+   " <TD width=50px>"+strTotal+"</TD> \n"+
 							   " <TD width=50px>"+AQty+"</TD> \n"+
-							   " <TD width=202px>"+dr["targetplace"].ToString().Trim()+"</TD>\n"+
+							   " <TD width=202px>"+HttpUtility.HtmlEncode(dr["targetplace"].ToString().Trim())+"</TD>\n"+
 							   " <TD width=202px>"+strPerNO+"</TD> \n"+
 							   " <TD width=71px>"+ANote+"</TD> \n"+
 						" </TR> \n";

@@ -66,7 +66,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 			myCmd.Connection = myConn;
 			myCmd.Connection.Open();
 
-			if( Request["Pkid"] != "")
+			if( Request["Pkid"] != null && Request["Pkid"] != "")
 			{
 				string strUseNo=""; 
 				string strPerNo=""; 
@@ -159,6 +159,11 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 						strSQL1 = strSQL1 + " and consistenc=" + strConsistenc + " " ; 
 						strSQL2 = strSQL2 + " and consistenc=" + strConsistenc + " " ; 
 					}
+					if (drTemp["Status"].ToString() != "")
+					{
+						strSQL1 = strSQL1 + " and Status='" + SqlText(drTemp["Status"].ToString()) + "' " ;
+						strSQL2 = strSQL2 + " and Status='" + SqlText(drTemp["Status"].ToString()) + "' " ;
+					}
 
 					strSQL1 += " Order by year,season,month,serial_no ";
 					strSQL2 += " Group by store_qty order by Y desc ,S desc ,M desc ,NO desc " ; 
@@ -169,7 +174,12 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 			}			
 			else
 			{
-				strSQL = " Select * From t_r_handle_new where c_no='" + SqlText(Request["c_no"]) + "' and place_no='" + SqlText(Request["place_no"]) + "'  " ;
+				strSQL = "Select a.*,b.cname_u,c.comp_name CName,d.comp_name PName,d.add3 PAdd,'('+d.contact_tel1+')'+d.contact_tel2+'-'+d.contact_tel3+'#'+d.contact_tel4 PTel " +
+					" From t_r_handle_new a " +
+					" Left Join c_toxic b on a.toxic_no=b.toxic_no " +
+					" Left Join op_company c on a.c_no=c.c_no " +
+					" Left Join op_place d on a.place_no=d.place_no " +
+					" where a.c_no='" + SqlText(Request["c_no"]) + "' and a.place_no='" + SqlText(Request["place_no"]) + "'  " ;
 				strSQL1 = " Select * From t_r_summary_new where c_no='" + SqlText(Request["c_no"]) + "' and place_no='" + SqlText(Request["place_no"]) + "'  ";
 			}
 			myConn.Close();
@@ -244,7 +254,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 				
 				labToxicNo1.Text=drTemp["cname_u"].ToString();
 				labToxicNo2.Text=drTemp["toxic_no"].ToString();
-				labToxicNo3.Text=drTemp["consistenc"].ToString();
+				labToxicNo3.Text=HttpUtility.HtmlEncode(drTemp["consistenc"].ToString());
 				labToxicNo4.Text=drTemp["Status"].ToString();
 
 				//申報人資料
@@ -263,7 +273,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 				}
 
 				if (drTemp["Boss"].ToString()!="")
-					labBoss.Text = drTemp["Boss"].ToString() ;
+					labBoss.Text = HttpUtility.HtmlEncode(drTemp["Boss"].ToString()) ;
 					                    
 				//專責人員資料
 				labopPlace.Text = drTemp["PName"].ToString();
@@ -272,7 +282,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 				labopPlacetel.Text = drTemp["Ptel"].ToString();
 				
 				labCompany.Text = "";
-				labApplyer.Text = drTemp["wname"].ToString();
+				labApplyer.Text = HttpUtility.HtmlEncode(drTemp["wname"].ToString());
 				labUnit.Text = drTemp["last_unit"].ToString();
 
 				labLastMonth.Text = drTemp["last_Month"].ToString();
@@ -496,14 +506,14 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 					drTemp["junk_qty"].ToString().Trim() +
 					drTemp["other_qty"].ToString().Trim();
 
-				strNotes = drTemp["per_no_mak"].ToString().Trim().Replace("_"," ;") + " " + 
+				strNotes = HttpUtility.HtmlEncode(drTemp["per_no_mak"].ToString().Trim().Replace("_"," ;") + " " + 
 					drTemp["per_no_imp"].ToString().Trim().Replace("_"," ") + " " +
 					drTemp["per_no_sel"].ToString().Trim().Replace("_"," ") + " " +
 					drTemp["use_goal_c"].ToString().Trim().Replace("_"," ") + " " +
 					drTemp["per_no_exp"].ToString().Trim().Replace("_"," ") + " " +
 					drTemp["per_no_sav"].ToString().Trim().Replace("_"," ") + " " +
 					drTemp["per_no_oth"].ToString().Trim().Replace("_"," ") + " " +
-					drTemp["use_desc"].ToString().Trim().Replace("_"," ") ;
+					drTemp["use_desc"].ToString().Trim().Replace("_"," ")) ;
 					
 
 				strStoreQty = drTemp["store_qty"].ToString().Trim() ;
@@ -518,9 +528,9 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 				
 				
 					if ( drTemp["notes"].ToString().Trim() != drTemp["other_desc"].ToString().Trim())
-						strExp = drTemp["notes"].ToString().Trim() + drTemp["other_desc"].ToString().Trim() ;
+						strExp = HttpUtility.HtmlEncode(drTemp["notes"].ToString().Trim() + drTemp["other_desc"].ToString().Trim()) ;
 				    else
-						strExp = drTemp["other_desc"].ToString().Trim() ;
+						strExp = HttpUtility.HtmlEncode(drTemp["other_desc"].ToString().Trim()) ;
 				}
 				  else
 					strExp = "" ;
@@ -540,7 +550,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 				strHtml = strHtml  +
 					" <TD width=50px>" + strQtys + "</TD> \n "+
 					"<TD width=50px>" + strStoreQty + "</TD> \n " +
-					"<TD width=202px>" + drTemp["targetplace"].ToString().Trim() + "</TD>\n "+
+					"<TD width=202px>" + HttpUtility.HtmlEncode(drTemp["targetplace"].ToString().Trim()) + "</TD>\n "+
 					"<TD width=202px>" + strNotes + "</TD> \n " +
 					"<TD width=71px>" + strExp + "</TD> \n "+
 					"</TR> \n" ;
