@@ -221,6 +221,63 @@ namespace ToxicWeb.Tests
 		}
 
 		[Fact]
+		public void PrintsShowOnlyTheCompanysOwnDeclarationsAndTheirTextsAsTyped()
+		{
+			Browser browser = Seed("W6000012");
+			string id = Declaration("W6000012", "001", "", "", "00201"), equipment = Declaration("W6000012", "002", "Y", "");
+			string others = Declaration("W6000013", "001", "", "", "00201"), otherEquipment = Declaration("W6000013", "002", "Y", "");
+			site.Sql("update Junk_State set Note=N'含<b>多氯聯苯</b>', SignName=N'李<b>簽署' where C_No='W6000012';"
+				+ "update Junk_State_Detail set Junk_Name=N'燈管<b>', Note=N'破<i>' where id='" + id + "';update Junk_State_001Detail set MakeFac=N'大同<b>' where id='" + equipment + "'");
+			Page page = browser.Get(Dir + "Print_Junk.aspx?T_ID=" + id + "&Sub_State=1");
+			foreach (string text in new[] { "含&lt;b&gt;多氯聯苯&lt;/b&gt;", "李&lt;b&gt;簽署", "燈管&lt;b&gt;", "破&lt;i&gt;" }) Assert.Contains(text, page.Html);
+			page = browser.Get(Dir + "Print_001Junk.aspx?T_ID=" + equipment + "&Sub_State=1");
+			foreach (string text in new[] { "含&lt;b&gt;多氯聯苯&lt;/b&gt;", "大同&lt;b&gt;" }) Assert.Contains(text, page.Html);
+
+			page = browser.Get(Dir + "Print_Junk.aspx?T_ID=" + others + "&Sub_State=Q");
+			Assert.DoesNotContain("廢電容器", page.Html);
+			Assert.DoesNotContain("物品1", page.Html);
+			page = browser.Get(Dir + "Print_001Junk.aspx?T_ID=" + otherEquipment + "&Sub_State=1");
+			Assert.DoesNotContain("廢電容器", page.Html);
+			Assert.DoesNotContain("大同", page.Html);
+
+			foreach (string print in new[] { "Print_Junk.aspx", "Print_001Junk.aspx" })
+				Assert.Contains("noquery('AddShow.aspx?T_ID=" + id + "\\u0027'", browser.Get(Dir + print + "?T_ID=" + id + "'&Sub_State=A").Html);
+			Assert.Contains(">" + id + "&#39;<", browser.Get(Dir + "AddShow.aspx?T_ID=" + id + "'").Html);
+		}
+
+		[Fact]
+		public void EditPagesOpenAndSaveOnlyTheCompanysOwnDeclarationsTakeOnlyPhotosAndKeepTheirRowsWhenTheCountIsCleared()
+		{
+			Browser browser = Seed("W6000014");
+			string id = Declaration("W6000014", "001", "", "", "00201"), equipment = Declaration("W6000014", "002", "Y", "");
+			string others = Declaration("W6000015", "001", "", "", "00201"), otherEquipment = Declaration("W6000015", "002", "Y", "");
+			Page page = browser.Get(Dir + "Junk_Mod.aspx?T_ID=" + others + "&Sub_State=1");
+			Assert.DoesNotContain("物品1", page.Html);
+			Upload(browser, page, "B_Save", "filMyFile", "photo.jpg", new byte[] { 1 }, "T_Note", "新備註", "Junk_Name1", "新物品", "Toxic_Quantity11", "1", "Junk_Amount1", "1");
+			page = browser.Get(Dir + "Junk_001M.aspx?T_ID=" + otherEquipment + "&Sub_State=1");
+			Assert.DoesNotContain("大同", page.Html);
+			browser.Post(page, "BuSave", "C_Behavior$0", "1", "T_Note", "新備註", "Junk_Name1", "變壓器");
+			Assert.Equal(0, site.Query("select * from Junk_State where C_No='W6000015' and Note<>N'舊備註'").Rows.Count);
+			Assert.Equal("物品1", site.Query("select Junk_Name from Junk_State_Detail where id='" + others + "'").Rows[0][0]);
+			Assert.Equal("電容器", site.Query("select Junk_Name from Junk_State_001Detail where id='" + otherEquipment + "'").Rows[0][0]);
+			Assert.Equal(0, site.Query("select * from Junk_State_m where C_No='W6000015'").Rows.Count);
+			Assert.Equal(0, site.Query("select * from Junk_State_Detail where id=''").Rows.Count + site.Query("select * from Junk_State_001Detail where id=''").Rows.Count);
+			Assert.False(File.Exists(Path.Combine(site.Root, "Upload", "Junk", others + ".jpg")));
+
+			page = Upload(browser, browser.Get(Dir + "Junk_Mod.aspx?T_ID=" + id + "&Sub_State=1"), "B_Save", "filMyFile", "相片.aspx", new byte[] { 1, 2, 3 }, "T_Note", "新備註");
+			Assert.Contains("只接受 jpg、jpeg、gif、png、bmp 圖檔", Alert(page));
+			page = Upload(browser, browser.Get(Dir + "Junk_001M.aspx?T_ID=" + equipment + "&Sub_State=1"), "BuSave", "filMyFile", "相片.aspx", new byte[] { 1, 2, 3 }, "T_Note", "新備註");
+			Assert.Contains("只接受 jpg、jpeg、gif、png、bmp 圖檔", Alert(page));
+			Assert.Empty(Directory.GetFiles(Path.Combine(site.Root, "Upload", "Junk"), "W60014PL*"));
+			Assert.Equal(0, site.Query("select * from Junk_State where C_No='W6000014' and Note<>N'舊備註'").Rows.Count);
+
+			Assert.Equal("物品1", browser.Post(browser.Get(Dir + "Junk_Mod.aspx?T_ID=" + id + "&Sub_State=1"), "B_Num", "T_num", "").Fields()["Junk_Name1"]);
+			Assert.Equal("電容器", browser.Post(browser.Get(Dir + "Junk_001M.aspx?T_ID=" + equipment + "&Sub_State=1"), "B_Num", "T_num", "").Fields()["Junk_Name1"]);
+			Assert.Contains(">王&amp;李<", browser.Get(Dir + "Junk_Mod.aspx?T_ID=" + id + "&Sub_State=2&UserName=王%26李").Html);
+			Assert.Contains(">王&amp;李<", browser.Get(Dir + "Junk_001M.aspx?T_ID=" + equipment + "&Sub_State=2&UserName=王%26李").Html);
+		}
+
+		[Fact]
 		public void TestLoginOpensTheMenuAsTheTestCompany()
 		{
 			var browser = new Browser(site);
@@ -364,6 +421,18 @@ namespace ToxicWeb.Tests
 			Assert.Equal("電池*2", page.Fields()[page.NameOf(Items + "Junk_Name2")]);
 			Assert.Equal(0, site.Query("select * from Junk_State where C_No='W6000010'").Rows.Count);
 			Assert.Equal(0, site.Query("select * from Junk_State_Detail where id like '" + Place("W6000010") + "%'").Rows.Count);
+		}
+
+		[Fact]
+		public void FilingRefusesAPhotoThatIsNoPictureAndKeepsTheRowsWhenTheCountIsCleared()
+		{
+			Browser browser = Seed("W6000016");
+			Page page = NewForm(browser, "W6000016");
+			page = Upload(browser, page, "B_Save", page.NameOf(Main + "filMyFile"), "相片.aspx", new byte[] { 1, 2, 3 }, Named(page, Main + "C_Behavior_0", "1"));
+			Assert.Contains("只接受 jpg、jpeg、gif、png、bmp 圖檔", Alert(page));
+			Assert.Empty(Directory.GetFiles(Path.Combine(site.Root, "Upload", "Junk"), Place("W6000016") + "*"));
+			page = browser.Post(page, "B_Num", "T_num", "");
+			Assert.Equal("", page.Fields()[page.NameOf(Items + "Junk_Name1")]);
 		}
 	}
 }

@@ -17,7 +17,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
 
 		private void Page_Load(object sender, System.EventArgs e)
 		{
-			labID.Text=Request["T_ID"].ToString();
+			labID.Text=Server.HtmlEncode(Request["T_ID"]);
 		}
 
 		#region Web Form 設計工具產生的程式碼

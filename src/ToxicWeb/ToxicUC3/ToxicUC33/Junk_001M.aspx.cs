@@ -72,7 +72,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
                     L_LogName.Text = Session["CNO"].ToString();
                 }
                 else
-                    L_LogName.Text = Request["UserName"].ToString();
+                    L_LogName.Text = Server.HtmlEncode(Request["UserName"].ToString());
             }
             else
                 AddCtrl(1);
@@ -84,9 +84,10 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
             string sql = " select a.*,  a.Junk_Toxic + d.cname 'Toxic'  " + 
                          "from Junk_State a left join c_toxic d "+ 
                          "on  a.Junk_Toxic=d.Toxic_no "+
-                         "where a.id=@id";
+                         "where a.id=@id and a.C_No=@CNO";
             SqlCommand cmd = new SqlCommand(sql, conn);
             cmd.Parameters.AddWithValue("@id", L_tempID.Text);
+            cmd.Parameters.AddWithValue("@CNO", Session["CNO"].ToString());
 
             if (conn.State.ToString() != "Open") conn.Open();
             SqlDataReader drState = cmd.ExecuteReader();
@@ -120,6 +121,8 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
                 }
 
             }
+            else
+                L_tempID.Text = "";     //不是本公司的聲明書：明細、照片與存檔都不用它的流水號
             drState.Close();
             conn.Close();
 
@@ -139,7 +142,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
             {
                 L_CNO.Text = drLD["place_no"].ToString();                
                 L_CompName.Text = drState["Comp_Name"].ToString();
-                labCName.Text = drState["Comp_Name"].ToString();
+                labCName.Text = Server.HtmlEncode(drState["Comp_Name"].ToString());
                 L_CAddr.Text = drState["Comp_Addr"].ToString();
                 L_CBoss.Text = drState["Boss"].ToString();
                 T_Boss.Text = drState["SignName"].ToString();
@@ -157,6 +160,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
                 lab_P_EPB.Text = drLD["county_na"].ToString();
                 L_PAddr.Text = drState["CompPlace_Addr"].ToString();
             }
+            drLD.Close();
         }
 
         #region Web Form 設計工具產生的程式碼
@@ -195,6 +199,11 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
                         byte[] FileData = new byte[nFileLen];
                         MyFile.InputStream.Read(FileData, 0, nFileLen);
                         strFileName = Path.GetFileName(MyFile.FileName);
+                        if (!Public.IsPhoto(strFileName))
+                        {
+                            Mess.InnerHtml = "<script>alert('照片上傳失敗：只接受 jpg、jpeg、gif、png、bmp 圖檔。')</script>";
+                            return;
+                        }
                         Int32 idot = strFileName.IndexOf(".");
                         if (idot < 0) idot = strFileName.Length;
                         strFileName = strFileName.Substring(idot, strFileName.Length - idot);
@@ -233,7 +242,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
             //開始新增TextBox
 
             Int32 num = 1, P_num = 0;
-            num = int.Parse(T_num.Text.ToString());
+            if (!int.TryParse(T_num.Text, out num)) num = int.Parse(L_num.Text);     //項數非數字：維持目前的列數
             if (num > 100) num = 100;
 
             string strsql = "select a.* from Junk_State_001Detail a where a.id=@id order by a.autoid";
@@ -523,7 +532,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
             L_num.Visible = false;
             L_tempID.Text = tempID.ToString();
             string c = "", strCREID = "", strDate = "";
-            string strSQL = " BEGIN TRAN ";
+            string strSQL = " SET XACT_ABORT ON IF NOT EXISTS(SELECT id FROM Junk_State WHERE id=@ID AND C_No=@CNO) RETURN BEGIN TRAN ";
 
             for (int i = 0; i < C_Behavior.Items.Count; i++) if (C_Behavior.Items[i].Selected) c = c + C_Behavior.Items[i].Value + ";";
             c = c.Substring(0, c.Length - 1);
@@ -571,6 +580,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
             SqlCommand cmd = new SqlCommand(strSQL, conn);
             double dblQty;
             cmd.Parameters.AddWithValue("@ID", tempID);
+            cmd.Parameters.AddWithValue("@CNO", Session["CNO"].ToString());
             cmd.Parameters.AddWithValue("@Place_Action", c);
             cmd.Parameters.AddWithValue("@Junk_Name", JNAME1);
             cmd.Parameters.AddWithValue("@Junk_Amount", double.TryParse(T_Junk_Qty.Text, out dblQty) ? (object)dblQty : T_Junk_Qty.Text);

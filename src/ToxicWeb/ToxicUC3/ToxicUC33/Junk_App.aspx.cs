@@ -225,6 +225,10 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
 
 						//取得檔名及副檔名	 from 本機端選取位置
 						fileName=Path.GetFileName(myFile.FileName);
+						if (!Public.IsPhoto(fileName)) {
+							this.Mess.InnerHtml = "<script>alert('照片上傳失敗：只接受 jpg、jpeg、gif、png、bmp 圖檔。')</script>";
+							return;
+						}
 
 
 						int aa=fileName.IndexOf(".");
@@ -270,13 +274,13 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
 			int nowNum=1;
 			switch(Session["isFlag"].ToString()) {
 				case "Y":
-					nowNum=int.Parse(T_num.Text.ToString());
+					if (!int.TryParse(T_num.Text, out nowNum)) nowNum=int.Parse(L_num.Text);	//項數非數字：維持目前的列數
 					daFormObjDetail.panDetailSupplier.Visible=false;
 					daFormObjDetail001.panDetail001Supplier.Visible =true;
 					daFormObjClean.panCleanSupplier.Visible =true;
 					break;
 				case "N":
-					nowNum=int.Parse(T_num.Text.ToString());
+					if (!int.TryParse(T_num.Text, out nowNum)) nowNum=int.Parse(L_num.Text);
 					daFormObjDetail.panDetailSupplier.Visible=true;
 					daFormObjDetail001.panDetail001Supplier.Visible =false;
 					daFormObjClean.panCleanSupplier.Visible =true;
@@ -525,7 +529,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
 			double dblQty;
 			if (is001 && M.T_Junk_Name.Text.Trim() != "") strName = M.T_Junk_Name.Text.Trim();
 
-			string tmpMaster = "BEGIN TRAN Insert Junk_State (ID, C_No, Place_No, Place_Action, Junk_Time, Junk_City, Junk_Toxic, Junk_Name, Junk_Amount, Junk_Unit, Photo_Name, Note, SignName, " +
+			string tmpMaster = "SET XACT_ABORT ON BEGIN TRAN Insert Junk_State (ID, C_No, Place_No, Place_Action, Junk_Time, Junk_City, Junk_Toxic, Junk_Name, Junk_Amount, Junk_Unit, Photo_Name, Note, SignName, " +
 				" Boss, BossID, Comp_Name, Comp_Addr, CompPlace_Addr, Toxic001_Flag, Creat_Name, Creat_Date, Edit_Name, Edit_Date) Values (@ID, " +
 				AddParam(sqlParams, "@C_No", Session["CNO"].ToString()) + ", " + AddParam(sqlParams, "@Place_No", strPlace) + ", " + AddParam(sqlParams, "@Place_Action", tmp_Action) + ", " +
 				AddParam(sqlParams, "@Junk_Time", M.labJunkDate.Text) + ", " + AddParam(sqlParams, "@Junk_City", strPlace.Substring(0,1)) + ", " + AddParam(sqlParams, "@Junk_Toxic", strToxic) + ", " +

@@ -61,7 +61,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
 				Response.Redirect("../../Login.aspx");
 			}
 
-			Sub_State.Text = Request["Sub_State"];
+			Sub_State.Text = Server.HtmlEncode(Request["Sub_State"]);
 			if(!IsPostBack) 
 			{ 
 				//毒化物貯存情形新增修改(查詢明細)
@@ -79,7 +79,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
 				}
 				else
 				{
-					L_LogName.Text = Request["UserName"].ToString();
+					L_LogName.Text = Server.HtmlEncode(Request["UserName"].ToString());
 				}
 			} 
 			else 
@@ -100,9 +100,10 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
 			sqlstr = " select a.*, " +
 				" a.Junk_Toxic + d.cname 'Toxic' " +
 				" from Junk_State a left join c_toxic d" +
-				" on  a.Junk_Toxic=d.Toxic_no where a.id=@ID";
+				" on  a.Junk_Toxic=d.Toxic_no where a.id=@ID and a.C_No=@CNO";
 			SqlCommand cmd = new SqlCommand(sqlstr,conn);
 			cmd.Parameters.Add(new SqlParameter("@ID", L_tempID.Text));
+			cmd.Parameters.Add(new SqlParameter("@CNO", Session["CNO"].ToString()));
 			if (conn.State.ToString()!="Open")
 			conn.Open();
 			SqlDataReader dr = cmd.ExecuteReader();
@@ -121,7 +122,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
 				tmp_Action = dr["Place_Action"].ToString();
 				T_Note.Text = dr["Note"].ToString();
 				tmp_City = dr["Junk_City"].ToString();
-				L_JunkName.Text = dr["Junk_Name"].ToString();
+				L_JunkName.Text = Server.HtmlEncode(dr["Junk_Name"].ToString());
 				T_JunkAmount.Text = dr["Junk_Amount"].ToString() + dr["Junk_Unit"].ToString();
 				labAppDate.Text = Public.getDateOld(DateTime.Parse(dr["Creat_Date"].ToString()));
 				if(dr["Photo_Name"].ToString().Length != 0)
@@ -134,6 +135,8 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
 					HL_Photo.Visible = false;
 				}
 			}
+			else
+				L_tempID.Text = "";	//不是本公司的聲明書：明細、照片與存檔都不用它的流水號
 			dr.Close();
 			conn.Close();
 			int n;
@@ -154,7 +157,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
 			{
 				L_CNO.Text = dr["place_no"].ToString();
 				L_CompName.Text = drState["Comp_Name"].ToString();
-				labCName.Text = drState["Comp_Name"].ToString();
+				labCName.Text = Server.HtmlEncode(drState["Comp_Name"].ToString());
 				L_CAddr.Text = drState["Comp_Addr"].ToString();
 				L_CBoss.Text = drState["Boss"].ToString();
 				T_Boss.Text = drState["SignName"].ToString();
@@ -174,6 +177,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
 
 				L_PAddr.Text = drState["CompPlace_Addr"].ToString();
 			}
+			dr.Close();
 		}
 
 		#region Web 表單設計工具產生的程式碼
@@ -215,6 +219,11 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
 						byte[] FileBuffer = new byte[nFileLen]; 
 						posted.InputStream.Read(FileBuffer,0,nFileLen);
 						strFileName = System.IO.Path.GetFileName(posted.FileName); //取得檔名
+						if (!Public.IsPhoto(strFileName))
+						{
+							this.Mess.InnerHtml = "<script>alert('照片上傳失敗：只接受 jpg、jpeg、gif、png、bmp 圖檔。')</script>";
+							return;
+						}
 						int seek = strFileName.IndexOf("."); //seek:".xxx"
 						strFileName = strFileName.Substring(seek,strFileName.Length-seek); //取得副檔名
 						strFileName = tempID + strFileName;
@@ -251,7 +260,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
 
 			int nNum=1;
 			int lastData = 0;
-			nNum = int.Parse(T_num.Text.ToString());
+			if (!int.TryParse(T_num.Text, out nNum)) nNum = int.Parse(L_num.Text);	//項數非數字：維持目前的列數
 			if (nNum >100)
 				nNum = 100;
 
@@ -695,7 +704,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
 			//頁面傳來的資料
 			string tmp_Action="";
 			string tmp_Junk_D2;
-			string tmpSQLData="BEGIN TRAN ";
+			string tmpSQLData="SET XACT_ABORT ON IF NOT EXISTS(SELECT id FROM Junk_State WHERE id=@ID AND C_No=" + AddParam(sqlParams, "@CNO", Session["CNO"].ToString()) + ") RETURN BEGIN TRAN ";
 			int n;
 			for (n=0;n<C_Behavior.Items.Count;n++)
 			{

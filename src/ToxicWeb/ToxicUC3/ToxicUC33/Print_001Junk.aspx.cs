@@ -67,7 +67,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33 {
 					panNote1.Visible=true;
 					panNote2.Visible=true;
 					if(Request["Sub_State"].ToString()=="A")//異動後查詢
-						strAlert = "<Script>noquery('AddShow.aspx?T_ID="+L_ID.Text.Trim()+"','RemoteWindow',500,180)</Script>";
+						strAlert = "<Script>noquery('AddShow.aspx?T_ID="+HttpUtility.JavaScriptStringEncode(L_ID.Text.Trim())+"','RemoteWindow',500,180)</Script>";
 				}
 			}
 			BindData();
@@ -109,10 +109,11 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33 {
 				" a.Junk_Toxic ,  a.Junk_Amount  ,a.Junk_Unit  , e.County_na , a.note";
 			SQL+=" From  Junk_State a left join op_company b on a.C_no=b.C_no "+
 				" left join op_place c on  a.place_No=c.Place_No left join C_county e on a.Junk_City=e.county_Co ";
-			SQL+=" Where a.ID=@ID ";
+			SQL+=" Where a.ID=@ID and a.C_No=@CNO ";
 
 			SqlCommand myCommand = new SqlCommand(SQL, conn);
 			myCommand.Parameters.Add(new SqlParameter("@ID", L_ID.Text));
+			myCommand.Parameters.Add(new SqlParameter("@CNO", Session["CNO"].ToString()));
 			if( conn.State == System.Data.ConnectionState.Closed ) conn.Open();
 
 			SqlDataReader DR;
@@ -121,21 +122,21 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33 {
 			if (DR.Read()){
 				labID.Text = "網路申報流水號：" + DR["ID"].ToString();
 				L_CNO.Text = DR["C_No"].ToString();
-				L_CompName.Text = DR["Comp_Name"].ToString();
-				labCname.Text = DR["Comp_Name"].ToString();
-				L_CAddr.Text = DR["Comp_Addr"].ToString();
-				L_CBoss.Text = DR["boss"].ToString();
-				L_CBossId.Text = DR["Boss_ID"].ToString();
+				L_CompName.Text = Server.HtmlEncode(DR["Comp_Name"].ToString());
+				labCname.Text = Server.HtmlEncode(DR["Comp_Name"].ToString());
+				L_CAddr.Text = Server.HtmlEncode(DR["Comp_Addr"].ToString());
+				L_CBoss.Text = Server.HtmlEncode(DR["boss"].ToString());
+				L_CBossId.Text = Server.HtmlEncode(DR["Boss_ID"].ToString());
 				L_PlaceNo.Text = DR["Place_No"].ToString();
 				L_Behavior.Text= DR["Place_Action"].ToString();
 				L_PCompN.Text = DR["P_Comp_Name"].ToString();
-				L_PAddr.Text = DR["P_Add3"].ToString();
+				L_PAddr.Text = Server.HtmlEncode(DR["P_Add3"].ToString());
 				L_Time.Text = DR["Junk_Time"].ToString();
-				L_Toxic.Text = DR["Junk_Name"].ToString() + "等聲明廢棄物品，詳明細表";
+				L_Toxic.Text = Server.HtmlEncode(DR["Junk_Name"].ToString()) + "等聲明廢棄物品，詳明細表";
 				L_Amount.Text= DR["Junk_Amount"].ToString() + DR["Junk_Unit"].ToString();
 				L_City.Text = DR["County_na"].ToString();
-				L_Note.Text = "<pre>" + DR["Note"].ToString() + "</pre>";
-				labBoss.Text = DR["SignName"].ToString();
+				L_Note.Text = "<pre>" + Server.HtmlEncode(DR["Note"].ToString()) + "</pre>";
+				labBoss.Text = Server.HtmlEncode(DR["SignName"].ToString());
 				labAppDate.Text = Public.getDateOld(DateTime.Parse(DR["Creat_Date"].ToString()));
 				if( DR["Photo_Name"].ToString() != "" && DR["Photo_Name"]!=null ) {
 					Image1.Height = 170;
@@ -147,7 +148,8 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33 {
 					Image1.Width = 50;
 					Image1.ImageUrl =  "white.jpg";
 				}
-			}
+			} else
+				L_ID.Text = "";	//不是本公司的聲明書：明細（BindDetail）也不顯示
 			DR.Close();
 			myCommand.Dispose();
 		}
@@ -167,7 +169,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33 {
 				strTR = "\n<TR align=left >";
 				for (int j=0;j<myDataSet.Tables[0].Columns.Count;j++)
 				{
-					strTR += "<TD><FONT size=2 >" + myDataSet.Tables[0].Rows[i][j].ToString().Trim()   + "</FONT></TD>";
+					strTR += "<TD><FONT size=2 >" + Server.HtmlEncode(myDataSet.Tables[0].Rows[i][j].ToString().Trim())   + "</FONT></TD>";
 				}
 				strTR+= "</TR>"  ;
 				panSupplier1.Controls.Add(new LiteralControl(strTR));

@@ -105,6 +105,13 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33 {
 			}
 			return "";
 		}
+		/// <summary>
+		/// 上傳的照片是否為圖檔（依副檔名）：其他檔案不存入上傳資料夾
+		/// </summary>
+		public static bool IsPhoto(string fileName)
+		{
+			return Array.IndexOf(new string[] {".jpg", ".jpeg", ".gif", ".png", ".bmp"}, System.IO.Path.GetExtension(fileName).ToLower()) >= 0;
+		}
 		public static SqlDataReader DLPlaceDetailData(string PNO) {
 			string SQL="";
 			SqlCommand myCommand = new SqlCommand();
@@ -119,7 +126,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33 {
 			myCommand.Parameters.Add(new SqlParameter("@PNO", PNO));
 
 			SqlDataReader DR;
-			DR = myCommand.ExecuteReader();
+			DR = myCommand.ExecuteReader(CommandBehavior.CloseConnection);
 			return DR;
 		}//DLPlaceDetailData
 		public static string getDataID(string Pno){

@@ -43,6 +43,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
 
 		private void buTest_Click(object sender, System.EventArgs e)
 		{
+			if (!Request.IsLocal) return;
 			Session["PageAction"]="ToxicUC3/UC3-1.aspx";
 			Session["CNO"]="F0000001";
 			Session["CName"]="測試廠商";

@@ -139,6 +139,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33.UC
 				lab_P_EPB.Text= dr["county_na"].ToString();
 				L_PAddr.Text= dr["add3"].ToString();
 			}
+			dr.Close();
 		}
 		private void DateAdd(string strY, string strM, string strD)
 		{
