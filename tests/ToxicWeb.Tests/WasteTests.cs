@@ -424,15 +424,18 @@ namespace ToxicWeb.Tests
 		}
 
 		[Fact]
-		public void FilingRefusesAPhotoThatIsNoPictureAndKeepsTheRowsWhenTheCountIsCleared()
+		public void FilingAsksForThePlaceRefusesAPhotoThatIsNoPictureAndKeepsTheRowsWhenTheCountIsCleared()
 		{
 			Browser browser = Seed("W6000016");
-			Page page = NewForm(browser, "W6000016");
+			Page page = browser.Post(browser.Get(Dir + "Junk_App.aspx"), "B_Num", "T_num", "");
+			page = browser.Post(page, "B_Save", Named(page, Items + "Junk_Name1", "燈管", Items + "Toxic_Quantity11", "1", Items + "Junk_Amount1", "1"));
+			Assert.Equal("請選擇運作場所。", Alert(page));
+			Assert.Equal("燈管", page.Fields()[page.NameOf(Items + "Junk_Name1")]);
+			Assert.Equal(0, site.Query("select * from Junk_State where C_No='W6000016'").Rows.Count);
+			page = NewForm(browser, "W6000016");
 			page = Upload(browser, page, "B_Save", page.NameOf(Main + "filMyFile"), "相片.aspx", new byte[] { 1, 2, 3 }, Named(page, Main + "C_Behavior_0", "1"));
 			Assert.Contains("只接受 jpg、jpeg、gif、png、bmp 圖檔", Alert(page));
 			Assert.Empty(Directory.GetFiles(Path.Combine(site.Root, "Upload", "Junk"), Place("W6000016") + "*"));
-			page = browser.Post(page, "B_Num", "T_num", "");
-			Assert.Equal("", page.Fields()[page.NameOf(Items + "Junk_Name1")]);
 		}
 	}
 }

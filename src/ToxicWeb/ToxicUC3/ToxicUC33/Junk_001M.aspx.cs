@@ -604,6 +604,8 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
                 AddCtrl(2);
                 BuSave.Visible = false;
                 B_GoHome.Visible = true;
+                Response.Redirect("Print_001Junk.aspx?T_ID=" + tempID + "&Sub_State=m");
+                Response.End();
             }
             catch (SqlException e)
             {
@@ -615,8 +617,6 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
             finally
             {
                 conn.Close();
-                Response.Redirect("Print_001Junk.aspx?T_ID=" + tempID + "&Sub_State=m");
-                Response.End();
             }
         }
 

@@ -408,6 +408,10 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
 		#region 存檔
 		private void B_Save_Click(object sender, System.EventArgs e)
 		{
+			if (dlPlaceSel.SelectedValue == "-請選擇運作場所-") {
+				this.Mess.InnerHtml = "<script>alert('請選擇運作場所。')</script>";
+				return;
+			}
 			this.up_pic();
 		}
 

@@ -787,6 +787,8 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
 				//顯示列印及回首頁鈕
 				B_Save.Visible = false;
 				B_GoHome.Visible = true;
+				Response.Redirect("Print_Junk.aspx?T_ID=" + tempID + "&Sub_State=m");
+				Response.End();
 			}		
 			catch(SqlException exc) 
 			{
@@ -798,8 +800,6 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
 			finally 
 			{
 				conn.Close();
-                Response.Redirect("Print_Junk.aspx?T_ID=" + tempID + "&Sub_State=m");
-                Response.End();
 			}
 
 		}
