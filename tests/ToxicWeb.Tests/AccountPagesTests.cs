@@ -47,6 +47,7 @@ namespace ToxicWeb.Tests
 			Assert.Single(row);
 			Assert.Matches("^0Z[0-9]{6}$", row[0]["C_NO"].ToString());
 			Assert.Equal("(02)2311-1234分機", row[0]["CONTACT_TE"]);
+			Assert.EndsWith("/Login.aspx", new Browser(site).Post(page, "buApply").Url.AbsolutePath);	// the page pressed in another session enters no unit
 			page = browser.Post(page, "buApply");
 			Assert.EndsWith("/ToxicUC3/UC3-index.aspx", page.Url.AbsolutePath);
 			Assert.Contains("H5實驗國小，歡迎光臨", page.Html);
@@ -54,6 +55,7 @@ namespace ToxicWeb.Tests
 			page = Register(new Browser(site));
 			Assert.Contains("資料已存在", page.Html);
 			Assert.Single(site.Query("select * from T_COMPANY_NEW where Boss_ID='E123456789'").Rows);
+			Assert.Contains("txtCName", new Browser(site).Get("/ToxicUC1/UC1-2.aspx").Html);	// the form without ?ActMod=
 		}
 
 		[Fact]
@@ -89,6 +91,11 @@ namespace ToxicWeb.Tests
 			Assert.Contains("註冊資料已儲存", page.Html);
 			Assert.Equal("張四", site.Query("select CONTACT_NA from T_COMPANY_NEW where C_NO='H5000001'").Rows[0][0]);
 			Assert.EndsWith("/ToxicUC2/UC2-1.aspx", browser.Post(page, "buBack").Url.AbsolutePath);
+
+			AddRegisteredCompany("H5000007", "H5紡織");	// a form that carries another company's number saves the session's own
+			browser.Post(browser.Get("/ToxicUC1/UC1-2.aspx?ActMod=mod"), "buOK", "txtContant", "張五", "txtTempCNO", "H5000007");
+			Assert.Equal("張五", site.Query("select CONTACT_NA from T_COMPANY_NEW where C_NO='H5000001'").Rows[0][0]);
+			Assert.Equal("張三", site.Query("select CONTACT_NA from T_COMPANY_NEW where C_NO='H5000007'").Rows[0][0]);
 		}
 
 		[Fact]
@@ -109,6 +116,16 @@ namespace ToxicWeb.Tests
 			var row = site.Query("select * from T_COMPANY_NEW where C_NO='H5000002'").Rows[0];
 			Assert.Equal("林總", row["BOSS"]);
 			Assert.Equal("臺北市104中山區南京東路二段8號2樓", row["ADD3"]);
+
+			AddRegisteredCompany("H5000009", "H5造紙");	// another town brings its roads; a form that carries another company's number saves the session's own
+			page = browser.Get("/ToxicUC1/UC1-3.aspx");
+			Assert.Contains("__doPostBack(\\&#39;dlTown", page.Html);
+			page = browser.PostBack(page, "dlTown", "", "dlTown", "106大安區");
+			Assert.Equal("復興南路一段", page.Fields()["dlRoad"]);
+			browser.Post(page, "buOK", "txtBoss", "林總裁", "txtCNO", "H5000009");
+			row = site.Query("select * from T_COMPANY_NEW where C_NO='H5000002'").Rows[0];
+			Assert.Equal(new object[] { "林總裁", "106大安區", "復興南路一段" }, new[] { row["BOSS"], row["Town"], row["Road"] });
+			Assert.Equal("林董", site.Query("select BOSS from T_COMPANY_NEW where C_NO='H5000009'").Rows[0][0]);
 
 			browser = new Browser(site);
 			browser.LogIn("H5000002", "H5000012", "pp");
@@ -184,11 +201,43 @@ namespace ToxicWeb.Tests
 			var rows = site.Query("select Place_No, pwd, Power, EMail, chkFlag, chkNote from Company_PWD where C_No='H5000005' order by Place_No").Rows;
 			Assert.Equal(3, rows.Count);
 			Assert.Equal(new object[] { "H5000005", "newpw", "M", "m@example.com", "Y", "" }, rows[0].ItemArray);
-			Assert.Equal(new object[] { "H5000015", "p1pw", "P", "p1@example.com" }, new[] { rows[1][0], rows[1][1], rows[1][2], rows[1][3] });
+			Assert.Equal(new object[] { "H5000015", "p1pw", "P", "p1@example.com", "Y" }, new[] { rows[1][0], rows[1][1], rows[1][2], rows[1][3], rows[1][4] });
 			Assert.Equal(new object[] { "H5000025", "p2pw", "P", "N", "地址有誤" }, new[] { rows[2][0], rows[2][1], rows[2][2], rows[2][4], rows[2][5] });
 			Assert.Equal("zszhq", site.Query("select password from T_COMPANY_NEW where C_NO='H5000005'").Rows[0][0]);
 			Assert.EndsWith("/ToxicUC3/UC3-1.aspx", new Browser(site).LogIn("H5000005", "", "newpw").Url.AbsolutePath);
 			Assert.Contains("H5石化一廠，歡迎光臨", new Browser(site).LogIn("H5000005", "H5000015", "p1pw").Html);
+
+			site.Sql("insert into op_place (place_no, comp_name, add3) values ('H5000035', N'H5石化 三廠', N'高雄市4號')");
+			site.Sql("insert into permit_doc (per_no, c_no, place_no) values (N'H5許-3', 'H5000005', 'H5000035')");
+			site.AddCompany("H5000005", "H5000035", "p3pw", "H5石化", "H5石化 三廠");
+			site.AddCompany("H5000019", "H5000019", "pw19", "H5玻璃", "H5玻璃");
+			site.Sql("insert into T_COMPANY_NEW (C_NO, COMP_NAME, password) values ('H5000019', N'H5玻璃', 'old19')");
+			string Saved(string cno)
+			{
+				var list = new System.Collections.Generic.List<string>();
+				foreach (System.Data.DataRow r in site.Query("select Place_No, Pcomp_name, pwd, Power, chkFlag from Company_PWD where C_No='" + cno + "' order by Place_No").Rows)
+					list.Add(string.Join("/", r.ItemArray));
+				return string.Join(" ", list);
+			}
+			page = browser.Get("/ToxicUC2/UC2-2.aspx");	// a place left unanswered stays so, and a place name with a space stays whole
+			browser.Post(page, "buOK", "PlaceEmail3", "p3@example.com");
+			string places = "H5000005/H5石化/newpw/M/Y H5000015/H5石化一廠/p1pw/P/Y H5000025/H5石化二廠/p2pw/P/N H5000035/H5石化 三廠/p3pw/P/";
+			Assert.Equal(places, Saved("H5000005"));
+
+			page = browser.Get("/ToxicUC2/UC2-2.aspx");	// a form that carries another company's keys changes none of its rows
+			string pkid = site.Query("select pkid from Company_PWD where C_No='H5000019'").Rows[0][0].ToString();
+			browser.Post(page, "buOK", "txtPkidM", pkid, "txtCCNO", "H5000019", "txtPkid1", pkid, "txtTempPNO3", "H5000019", "txtPassword", "pw5");
+			Assert.Equal("H5000019/H5玻璃/pw19/M/", Saved("H5000019"));
+			Assert.Equal("old19", site.Query("select password from T_COMPANY_NEW where C_NO='H5000019'").Rows[0][0]);
+
+			browser = new Browser(site);	// a place account's page holds its own password only, and its save keeps the others
+			browser.LogIn("H5000005", "H5000015", "p1pw");
+			page = browser.Get("/ToxicUC2/UC2-2.aspx");
+			Assert.Contains("value=\"p1pw\"", page.Html);
+			Assert.DoesNotContain("newpw", page.Html);
+			Assert.DoesNotContain("p2pw", page.Html);
+			browser.Post(page, "buOK", "PlaceChk3", "PlaceChkN3", "PlaceNote3", "電話有誤");
+			Assert.Equal(places + "N", Saved("H5000005"));
 		}
 	}
 }

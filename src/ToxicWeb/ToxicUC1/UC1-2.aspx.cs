@@ -75,7 +75,7 @@ namespace ToxicWeb.ToxicUC1
 				string Town = null;
 				string Road = null;
 				
-				if (Request["ActMod"].Trim() == "mod")
+				if ((Request["ActMod"] + "").Trim() == "mod")
 				{
 					modData();
 				}
@@ -469,6 +469,7 @@ namespace ToxicWeb.ToxicUC1
 						"@ChgDate, @CompID,@BossID ) ";
 					break;
 				case"Update":
+					txtTempCNO.Text = Session["CNO"].ToString();
 					strSQLCmd = " Update T_COMPANY_NEW set COMP_NAME=@CompName,ADD1=@Add1,  ADD2=@Add2,Road=@Road, ADD3=@Add3" +
 						",BOSS=@Boss,CONTACT_TE=@Tel,CONTACT_Fa=@Fax,CONTACT_NA=@ContactName,  EMAIL=" +
 						"@Email,Kind=@Kind,question=@Question,answer=@Answer,  A1=@A1,A2=@A2,A3=@A3,A4=@A4,A5=@A5,  A6=@A6,A7=@A7,City=" +
@@ -640,7 +641,7 @@ namespace ToxicWeb.ToxicUC1
 		if(txtCno.Text.Trim() == "")
 			strKind = "UnNo";
 		
-		if (Request["ActMod"].Trim() != "mod")
+		if ((Request["ActMod"] + "").Trim() != "mod")
 		{
 			if(txtCno.Text.Trim() == "")
 				isEx = IsExist("UnNo");
@@ -650,9 +651,9 @@ namespace ToxicWeb.ToxicUC1
 		SqlConnection objConn = new SqlConnection(System.Configuration.ConfigurationSettings.AppSettings["tox_99"]);
 			
 		chkFields(strKind);
-		if (isEx == "N" && Request["ActMod"].Trim() != "mod")
+		if (isEx == "N" && (Request["ActMod"] + "").Trim() != "mod")
 			strSQLCmd = strSQLCom("Insert");
-		else if (Request["ActMod"].Trim() == "mod")
+		else if ((Request["ActMod"] + "").Trim() == "mod")
 			strSQLCmd = strSQLCom("Update");
 		if(strSQLCmd != "")
 		{
@@ -686,6 +687,7 @@ namespace ToxicWeb.ToxicUC1
 		{
 			buBack.Visible = false;
 			buApply.Visible = true;
+			Session["ApplyCNO"] = txtTempCNO.Text.Trim();
 		}
 		else
 		{
@@ -697,7 +699,7 @@ namespace ToxicWeb.ToxicUC1
 
 	private void buBack_Click(object sender, System.EventArgs e)
 	{
-		if (Request["ActMod"].Trim() != "mod")
+		if ((Request["ActMod"] + "").Trim() != "mod")
 		{
 			Response.Redirect("UC1-1.aspx");
 		}
@@ -709,7 +711,7 @@ namespace ToxicWeb.ToxicUC1
 
 	private void buApply_Click(object sender, System.EventArgs e)
 	{
-		Session["CNO"] = txtTempCNO.Text.Trim();
+		Session["CNO"] = Session["ApplyCNO"];
 		Session["CName"] = txtCName.Text.Trim();
 		Session["PName"] = txtCompanyNo.Text.Trim();
 		Session["Power"] = txtBossID.Text.Trim();

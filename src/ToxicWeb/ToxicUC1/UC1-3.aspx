@@ -15,7 +15,7 @@
 					<tr><td>運作人名稱</td><td><asp:TextBox id="txtCName" runat="server" Width="400px"></asp:TextBox></td></tr>
 					<tr><td>運作人地址</td><td>
 						<asp:DropDownList id="dlCity" runat="server" AutoPostBack="True"></asp:DropDownList>
-						<asp:DropDownList id="dlTown" runat="server"></asp:DropDownList>
+						<asp:DropDownList id="dlTown" runat="server" AutoPostBack="True"></asp:DropDownList>
 						<asp:DropDownList id="dlRoad" runat="server"></asp:DropDownList><br>
 						<asp:TextBox id="txtA1" runat="server" Width="40px"></asp:TextBox>巷
 						<asp:TextBox id="txtA2" runat="server" Width="40px"></asp:TextBox>弄

@@ -73,6 +73,7 @@ namespace ToxicWeb.ToxicUC1
 		private void InitializeComponent()
 		{
 			this.dlCity.SelectedIndexChanged += new System.EventHandler(this.dlCity_SelectedIndexChanged);
+			this.dlTown.SelectedIndexChanged += new System.EventHandler(this.dlTown_SelectedIndexChanged);
 			this.buOK.Click += new System.EventHandler(this.buOK_Click);
 			this.Load += new System.EventHandler(this.Page_Load);
 		}
@@ -198,6 +199,8 @@ namespace ToxicWeb.ToxicUC1
 				Session["Title"] = "廠家註冊資料修改";
 				Session["Msg"] = "找不到相關廠家資料．\n\n請聯絡系統相關負責人(02)5550-0100．";
 				Session["PageAction"] = "../ToxicUC1/UC1-1.aspx";
+				rd.Close();
+				objConn.Close();
 				Response.Redirect("../IncFile/ShowMsg.aspx");
 			}
 			rd.Close();
@@ -269,7 +272,7 @@ namespace ToxicWeb.ToxicUC1
 			objCmd.Connection.Open();
 			objCmd.CommandText = "Select * from T_COMPANY_NEW where C_NO=@C_NO";
 			objCmd.Parameters.Clear();
-			objCmd.Parameters.Add(new SqlParameter("@C_NO",txtCNO.Text));
+			objCmd.Parameters.Add(new SqlParameter("@C_NO",Session["CNO"].ToString()));
 			objDataReader = objCmd.ExecuteReader();
 			if(objDataReader.Read())
 			{

@@ -95,6 +95,8 @@ namespace ToxicWeb.ToxicUC1
 					Session["Title"] = "廠家密碼查詢";
 					Session["Msg"] = "查無相關資料!<br><br>請確認問題與回答．";
 					Session["PageAction"] = "../ToxicUC1/UC1-4.aspx";
+					rd.Close();
+					objConn.Close();
 					Response.Redirect("../IncFile/ShowMsg.aspx");
 				}
 				rd.Close();

@@ -31,6 +31,7 @@ namespace ToxicWeb.ToxicUC2
 		protected System.Web.UI.WebControls.RadioButton rdoChkN;
 		protected System.Web.UI.WebControls.TextBox txtNote;
 		protected System.Web.UI.WebControls.TextBox txtPkidM;
+		private System.Collections.ArrayList arrPNO=new System.Collections.ArrayList();	//本公司之運作場所編號(依畫面順序)
 
 		private void Page_Load(object sender, System.EventArgs e)
 		{
@@ -79,6 +80,7 @@ namespace ToxicWeb.ToxicUC2
 						txtCompID.BackColor = Color.Silver;
 						txtPassword.ReadOnly = true;
 						txtPassword.BackColor = Color.Silver;
+						txtPassword.Attributes.Remove("value");
 					}
 				}
 				dr.Close();
@@ -214,7 +216,8 @@ namespace ToxicWeb.ToxicUC2
 				strid="<Input Type=hidden name=txtPkid" +Totalcnt.ToString()+ " value="  +myReader["pkid"].ToString()+ "> " ;
 				strpath="<Input Type=hidden name=txtTempPowerP" +Totalcnt.ToString()+ " value=P > ";
 				strnum="<Input Type=hidden name=txtTempPNO" +Totalcnt.ToString()+ " value="  +myReader["Aplace_no"].ToString()+ "> " ;
-				strname="<Input Type=hidden name=txtTempPNAME" +Totalcnt.ToString()+ " value="  +myReader["comp_name"].ToString()+ "> " ;
+				strname="<Input Type=hidden name=txtTempPNAME" +Totalcnt.ToString()+ " value=\""  +HttpUtility.HtmlEncode(myReader["comp_name"].ToString())+ "\"> " ;
+				arrPNO.Add(myReader["Aplace_no"].ToString());
 				TextBox tx3;
 				tx3 = new TextBox();
 				tx3.TextMode=TextBoxMode.Password;
@@ -263,6 +266,7 @@ namespace ToxicWeb.ToxicUC2
 					if (myReader["Aplace_no"].ToString()!=Session["PlaceNo"].ToString()){		//場所編號非登入場所編號-->不能修改.
 						tx3.ReadOnly = true;
 						tx4.ReadOnly = true;
+						tx3.Attributes.Remove("value");
 						tx3.BackColor = Color.Silver;
 						tx4.BackColor = Color.Silver;
 					}
@@ -367,7 +371,7 @@ namespace ToxicWeb.ToxicUC2
 			oCmd.Connection=myConnection;
 			oCmd.CommandText=strOut;
 			oCmd.Parameters.Add(new SqlParameter("@placeNo",NullToEmpty(No)));
-			oCmd.Parameters.Add(new SqlParameter("@cno",txtCCNO.Text.ToString()));
+			oCmd.Parameters.Add(new SqlParameter("@cno",Session["CNO"].ToString()));
 			oCmd.Parameters.Add(new SqlParameter("@power",NullToEmpty(Power)));
 			SqlDataReader myReader =oCmd.ExecuteReader();		//將RecordSet指標設於Select Recordset的第一個
 			if (myReader.Read()){
@@ -392,7 +396,7 @@ namespace ToxicWeb.ToxicUC2
 			oCmd.Connection=myConnection;
 			oCmd.CommandText=strOut;
 			oCmd.Parameters.Add(new SqlParameter("@placeNo",NullToEmpty(No)));
-			oCmd.Parameters.Add(new SqlParameter("@cno",txtCCNO.Text.ToString()));
+			oCmd.Parameters.Add(new SqlParameter("@cno",Session["CNO"].ToString()));
 			SqlDataReader myReader =oCmd.ExecuteReader();		//將RecordSet指標設於Select Recordset的第一個
 			if (myReader.Read()){
 				myReader.Close();
@@ -440,12 +444,12 @@ namespace ToxicWeb.ToxicUC2
 						",Ccomp_name=@ccname" +
 						",Pcomp_name=@pname" +n+
 						",  Email=@email" +n+
-						",pwd=@pwd" +n+
+						",pwd=" +(PWD==null ? "pwd" : "@pwd" +n)+
 						",[power]=@power" +n+
 						",chkFlag=@flag" +n+
 						",chkNote=@note" +n+
-						"  Where pkid=@pkid" +n;
-					if (!chkExistCompany(Pno,Pname)){								    //檢查該場所是否存在管理者身分帳號
+						"  Where pkid=@pkid" +n+ " and c_no=@cno";
+					if (PWD!=null && !chkExistCompany(Pno,Pname)){								    //檢查該場所是否存在管理者身分帳號
 						string strtemp="",tmp_newstr="";
 						tmp_newstr=chPassword(strtemp,PWD);
 						oCmd.Parameters.Add(new SqlParameter("@secret" +n,tmp_newstr));
@@ -453,7 +457,9 @@ namespace ToxicWeb.ToxicUC2
 					}
 				}
 				else{
-					strRMK=" INSERT INTO Company_PWD( C_No, Ccomp_name, Place_No, Pcomp_name, EMail, CId, pwd, power) " +
+					oCmd.Parameters.Add(new SqlParameter("@flag" +n,NullToEmpty(strchkFlag)));
+					oCmd.Parameters.Add(new SqlParameter("@note" +n,NullToEmpty(strNote)));
+					strRMK=" INSERT INTO Company_PWD( C_No, Ccomp_name, Place_No, Pcomp_name, EMail, CId, pwd, power, chkFlag, chkNote) " +
                         " VALUES(@cno," +
 						"@ccname," +
 						"@pno" +n+ ", " +
@@ -461,8 +467,8 @@ namespace ToxicWeb.ToxicUC2
 						"@email" +n+ "," +
 						"null,"+
 						"@pwd" +n+ "," +
-						"@power" +n+ ")";
-						if (!chkExistCompany(Pno,Pname)){								    //檢查該場所是否存在管理者身分帳號
+						"@power" +n+ ",@flag" +n+ ",@note" +n+ ")";
+						if (PWD!=null && !chkExistCompany(Pno,Pname)){								    //檢查該場所是否存在管理者身分帳號
 						string strtemp="",tmp_newstr="";
 						tmp_newstr=chPassword(strtemp,PWD);
 						oCmd.Parameters.Add(new SqlParameter("@secret" +n,tmp_newstr));
@@ -485,7 +491,7 @@ namespace ToxicWeb.ToxicUC2
 				strFlag="N";
 			else if (this.rdoChkY.Checked==true)
 					strFlag="Y";
-			oCmd.Parameters.Add(new SqlParameter("@cno",txtCCNO.Text.ToString()));
+			oCmd.Parameters.Add(new SqlParameter("@cno",Session["CNO"].ToString()));
 			oCmd.Parameters.Add(new SqlParameter("@ccname",txtCCName.Text.ToString()));
 			switch (Session["Power"].ToString()) {
 				case "M":                           //以轄區測管理部門進入
@@ -503,7 +509,7 @@ namespace ToxicWeb.ToxicUC2
 							",[power]='M',CID=@cidM"+
 							",chkFlag=@flagM"+
 							",chkNote=@noteM"+
-							"  Where pkid=@pkidM";
+							"  Where pkid=@pkidM and c_no=@cno";
 					strsql=strsql + " Update t_company_new set password=@secretM where c_no=@cno ";
 					break;
 				case "P":                           //以運作場所進入
@@ -513,7 +519,7 @@ namespace ToxicWeb.ToxicUC2
 						oCmd.Parameters.Add(new SqlParameter("@pkidM",txtPkidM.Text.ToString()));
 						strsql=strsql + " Update Company_PWD Set chkFlag=@flagM" +
 							",chkNote=@noteM"+
-							"  Where pkid=@pkidM";
+							"  Where pkid=@pkidM and c_no=@cno";
 					}
 					break;
 			}
@@ -523,8 +529,11 @@ namespace ToxicWeb.ToxicUC2
 					strPFlag="Y";
 				else if (Request["PlaceChk" + i]=="PlaceChkN" + i)
 					strPFlag="N";
+				else
+					strPFlag="";
 				
-				strsql+=strSQL(oCmd,i,Request["txtTempPNO" + i],Request["txtTempPNAME" + i],Request["PlaceEmail" + i],Request["PlacePWD" + i],Request["txtTempPowerP" + i],Request["txtPkid" + i],strPFlag,Request["PlaceNote" + i]);
+				strsql+=strSQL(oCmd,i,arrPNO[i-1].ToString(),Request["txtTempPNAME" + i],Request["PlaceEmail" + i],
+					((TextBox)PanPlaceData.FindControl("PlacePWD" + i)).ReadOnly ? null : Request["PlacePWD" + i],"P",Request["txtPkid" + i],strPFlag,Request["PlaceNote" + i]);	//不能修改之密碼不變
 			}
 			Session["Msg"]="";
 			try{
