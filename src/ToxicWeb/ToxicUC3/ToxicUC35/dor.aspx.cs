@@ -19,6 +19,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 		
 		private void Page_Load(object sender, System.EventArgs e)
 		{
+			if (IsPostBack && !Request.IsLocal) Response.End();	//測試用按鈕（假登入）只在伺服器本機有效
 		}
 
 		protected override void OnInit(EventArgs e)
@@ -60,7 +61,6 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 		
 		private void Button1_Click(object sender, System.EventArgs e)
 		{   
-			if (!Request.IsLocal) return;
 			Session["CNO"]="A3800000";
 			Session["CName"]="測試企業社";
 			Session["PlaceNo"]="A3800000";
@@ -72,7 +72,6 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 
 		private void Button2_Click(object sender, System.EventArgs e)
 		{   
-			if (!Request.IsLocal) return;
 			Session["CNO"]="A3800000";
 			Session["CName"]="測試企業社";
 			Session["PlaceNo"]="A3800000";
@@ -84,7 +83,6 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 
 		private void Button3_Click(object sender, System.EventArgs e)
 		{   
-			if (!Request.IsLocal) return;
 			Session["CNO"]="A3800000";
 			Session["CName"]="測試企業社";
 			Session["PlaceNo"]="A3800000";
@@ -109,7 +107,6 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 
 		private void Button10_Click(object sender, System.EventArgs e)
 		{   
-			if (!Request.IsLocal) return;
 			Session["CNO"]="A3800000";
 			Session["CName"]="測試企業社";
 			Session["PlaceNo"]="A3800000";
@@ -120,7 +117,6 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 
 		private void Button11_Click(object sender, System.EventArgs e)
 		{   
-			if (!Request.IsLocal) return;
 			Session["CNO"]="A3800000";
 			Session["CName"]="測試企業社";
 			Session["PlaceNo"]="A3800000";
@@ -130,7 +126,6 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 
 		private void Button12_Click(object sender, System.EventArgs e)
 		{  
-			if (!Request.IsLocal) return;
 			Session["CNO"]="A3800000";
 			Session["CName"]="測試企業社";
 			Session["PlaceNo"]="A3800000";
@@ -142,7 +137,6 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 
 		private void Button13_Click(object sender, System.EventArgs e)
 		{   
-			if (!Request.IsLocal) return;
 			Session["CNO"]="A3800000";
 			Session["CName"]="測試企業社";
 			Session["PlaceNo"]="A3800000";
@@ -153,7 +147,6 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 
 		private void Button14_Click(object sender, System.EventArgs e)
 		{   
-			if (!Request.IsLocal) return;
 			Session["CNO"]="A3800000";
 			Session["CName"]="測試企業社";
 			Session["PlaceNo"]="A3800000";
@@ -164,7 +157,6 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 
 		private void Button15_Click(object sender, System.EventArgs e)
 		{   
-			if (!Request.IsLocal) return;
 			Session["CNO"]="A3800000";
 			Session["CName"]="測試企業社";
 			Session["PlaceNo"]="A3800000";
@@ -175,7 +167,6 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 
 		private void Button16_Click(object sender, System.EventArgs e)
 		{   
-			if (!Request.IsLocal) return;
 			Session["CNO"]="A3800000";
 			Session["CName"]="測試企業社";
 			Session["PlaceNo"]="A3800000";
