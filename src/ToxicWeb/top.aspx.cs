@@ -52,7 +52,6 @@ namespace ToxicWeb
 			if(Session["PlaceNo"]!= null && Session["PlaceNo"].ToString()!="")
 			{
 				ToxicWeb.EmsService.WSStringExchange objEmss = new ToxicWeb.EmsService.WSStringExchange();
-				string aa = Server.UrlEncode(objEmss.Encrypt("T" + Session["PlaceNo"].ToString()));
 				Response.Write("<script>top.location.href='https://ems.epa.gov.tw/Anonymous/XsystemLogin.aspx?EUIC_no=" + Server.UrlEncode(objEmss.Encrypt("T" + Session["PlaceNo"].ToString())) + "';</script>");
 			}
 		}
