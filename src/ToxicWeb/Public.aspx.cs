@@ -53,7 +53,6 @@ namespace ToxicWeb
 	   {
 		   string StrIdChk="";
 		   string Kind="P";
-		   Public PubProc=new Public(); //變數宣告
 		   System.Data.SqlClient.SqlConnection MyDbConn=new System.Data.SqlClient.SqlConnection(ConfigurationSettings.AppSettings["tox_99"]);
 		    MyDbConn.Open();
 			string MyCommand="";
@@ -397,7 +396,6 @@ namespace ToxicWeb
 		public static DateTime SelSeason(string strDate)
 		{
 			DateTime Ret;
-			Ret=new DateTime();
 			Ret=DateTime.Parse(strDate);
 			if(DateTime.Parse(strDate).DayOfWeek==DayOfWeek.Sunday || (DateTime.Parse(strDate).Month.ToString()=="10" && DateTime.Parse(strDate).Day.ToString()=="10"))  
 				Ret=DateTime.Parse(strDate).AddDays(1);
