@@ -43,8 +43,8 @@ namespace ToxicWeb
 			bool blnFlag = false;
 			try
 			{
-				StringReader stram = new StringReader(CheckResult);
-				dsTrade.ReadXml(stram);
+				StringReader stream = new StringReader(CheckResult);
+				dsTrade.ReadXml(stream);
 				blnFlag = db_Process_X801(dsTrade);
 				
 				if(blnFlag)
@@ -53,12 +53,8 @@ namespace ToxicWeb
 					classTrade.ClientAction_log("1","EpsEAWebService:回傳單證比對訊息無法存入." + blnFlag,"失敗");
 				return blnFlag;
 			}
-			catch(HttpException Exp)
+			catch(HttpException)
 			{
-				string strMessage ="";
-				if(Exp.Message.ToString()!="")
-					strMessage = Exp.Message ;
-				
 				classTrade.ClientAction_log("1","EpsEAWebService:回傳單證比對訊息,程式發生異常.","失敗");
 				return false;
 			}
