@@ -86,7 +86,7 @@ namespace ToxicWeb
 			return reader;
 
 		}
-		public void ClientAction_log(string typeNO,string ClentAction,string STATE)
+		public void ClientAction_log(string typeNO,string ClientAction,string STATE)
 
 		{
 			try
@@ -96,7 +96,7 @@ namespace ToxicWeb
 							  " Values(getdate(),@LoginIP,@ActionMessge,@Memo,@Type)";
 				SqlCommand cmd = new SqlCommand(str,conTrade);
 				cmd.Parameters.Add(new SqlParameter("@LoginIP", "" + strIP));
-				cmd.Parameters.Add(new SqlParameter("@ActionMessge", "" + ClentAction));
+				cmd.Parameters.Add(new SqlParameter("@ActionMessge", "" + ClientAction));
 				cmd.Parameters.Add(new SqlParameter("@Memo", "" + STATE));
 				cmd.Parameters.Add(new SqlParameter("@Type", "" + typeNO));
 				conTrade.Open();

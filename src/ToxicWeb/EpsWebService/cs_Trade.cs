@@ -44,9 +44,9 @@ public class cs_Trade
     /// ClientAction_log DB連線、斷線紀錄
     /// </summary>
     /// <param name="typeNO">紀錄類型</param>
-    /// <param name="ClentAction">客戶動作訊息</param>
+    /// <param name="ClientAction">客戶動作訊息</param>
     /// <param name="STATE">連入DB狀態</param>
-    public void ClientAction_log(string typeNO, string ClentAction, string STATE)
+    public void ClientAction_log(string typeNO, string ClientAction, string STATE)
     {
         try
         {
@@ -55,7 +55,7 @@ public class cs_Trade
                 " Values(getdate(),@LoginIP,@ActionMessge,@Memo,@Type)";
             SqlCommand cmd2 = new SqlCommand(strSQL, conn);
             cmd2.Parameters.AddWithValue("@LoginIP", strAction ?? "");
-            cmd2.Parameters.AddWithValue("@ActionMessge", ClentAction ?? "");
+            cmd2.Parameters.AddWithValue("@ActionMessge", ClientAction ?? "");
             cmd2.Parameters.AddWithValue("@Memo", STATE ?? "");
             cmd2.Parameters.AddWithValue("@Type", typeNO ?? "");
             conn.Open();
