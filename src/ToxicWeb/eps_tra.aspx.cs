@@ -111,7 +111,6 @@ namespace ToxicWeb
 			SqlDataAdapter cmd = new SqlDataAdapter(strSQL1,conn);
 			//建立dataset
 			DataSet ds = new DataSet();
-			cmd = new SqlDataAdapter(strSQL1,conn);
 			cmd.Fill(ds,"HeaderSection");
 			cmd = new SqlDataAdapter(strSQL2,conn);
 			cmd.Fill(ds,"DetailSection");
