@@ -251,15 +251,15 @@ namespace ToxicWeb.ToxicUC1
 					string[] aTel2  = null;
 					string[] aTel3  = null;
 					aTel = objDataReader["contact_Te"].ToString().Split('-');
-					aTel1 = aTel[0].ToString().Split(')');
-					aTel2 = aTel1[0].ToString().Split('(');
-					txtTel1.Text = aTel2[1].ToString();
-					txtTel2.Text = aTel1[1].ToString();
+					aTel1 = aTel[0].Split(')');
+					aTel2 = aTel1[0].Split('(');
+					txtTel1.Text = aTel2[1];
+					txtTel2.Text = aTel1[1];
 					if(aTel[1].IndexOf("分")>=0)
 					{
 						aTel3 = aTel[1].Split('分');
-						txtTel3.Text = aTel3[0].ToString();
-						txtTel4.Text = aTel3[1].ToString().Replace("機","");
+						txtTel3.Text = aTel3[0];
+						txtTel4.Text = aTel3[1].Replace("機","");
 					}
 					else
 					{
@@ -276,15 +276,15 @@ namespace ToxicWeb.ToxicUC1
 					string[] aFax2  = null;
 					string[] aFax3  = null;
 					aFax = objDataReader["contact_fa"].ToString().Split('-');
-					aFax1 = aFax[0].ToString().Split(')');
-					aFax2 = aFax1[0].ToString().Split('(');
-					txtFax1.Text = aFax2[1].ToString();
-					txtFax2.Text = aFax1[1].ToString();
+					aFax1 = aFax[0].Split(')');
+					aFax2 = aFax1[0].Split('(');
+					txtFax1.Text = aFax2[1];
+					txtFax2.Text = aFax1[1];
 					if(aFax[1].IndexOf("分")>=0)
 					{
 						aFax3 = aFax[1].Split('分');
-						txtFax3.Text = aFax3[0].ToString();
-						txtFax4.Text = aFax3[1].ToString().Replace("機","");
+						txtFax3.Text = aFax3[0];
+						txtFax4.Text = aFax3[1].Replace("機","");
 					}
 					else
 					{

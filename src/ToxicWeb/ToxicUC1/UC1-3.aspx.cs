@@ -151,13 +151,13 @@ namespace ToxicWeb.ToxicUC1
 					string[] ss1,ss2,ss3,ss4;
 					ss1=null ; ss2=null; ss3=null; ss4=null;
 					ss1 = rd["Tel"].ToString().Split('-');
-					ss2 = ss1[0].ToString().Split(')');
-					ss3 =ss2[0].ToString().Split('(');
-					txtTel1.Text =ss3[1].ToString();
-					txtTel2.Text =ss2[1].ToString();
+					ss2 = ss1[0].Split(')');
+					ss3 =ss2[0].Split('(');
+					txtTel1.Text =ss3[1];
+					txtTel2.Text =ss2[1];
 					ss4=ss1[1].Split('分');
-					txtTel3.Text=ss4[0].ToString();
-					txtTel4.Text=ss4[1].ToString().Replace("機","");
+					txtTel3.Text=ss4[0];
+					txtTel4.Text=ss4[1].Replace("機","");
 				}
 
 				if(rd["fax"].ToString().Trim() !="" && rd["fax"].ToString().IndexOf("(")==0)
@@ -165,13 +165,13 @@ namespace ToxicWeb.ToxicUC1
 					string[] ss1,ss2,ss3,ss4;
 					ss1=null ; ss2=null; ss3=null; ss4=null;
 					ss1 = rd["fax"].ToString().Split('-');
-					ss2 = ss1[0].ToString().Split(')');
-					ss3 =ss2[0].ToString().Split('(');
-					txtFax1.Text =ss3[1].ToString();
-					txtFax2.Text =ss2[1].ToString();
+					ss2 = ss1[0].Split(')');
+					ss3 =ss2[0].Split('(');
+					txtFax1.Text =ss3[1];
+					txtFax2.Text =ss2[1];
 					ss4=ss1[1].Split('分');
-					txtFax3.Text=ss4[0].ToString();
-					txtFax4.Text=ss4[1].ToString().Replace("機","");
+					txtFax3.Text=ss4[0];
+					txtFax4.Text=ss4[1].Replace("機","");
 					}
 					
 				txtCompanyNo.Text = rd["COMP_ID"].ToString();

@@ -273,9 +273,9 @@ namespace ToxicWeb.ToxicUC2
 				}
 				if (getPaht==2){
 					if (Request["PlacePWD" + Totalcnt]!=null)
-						tx3.Text=Request["PlacePWD" + Totalcnt].ToString();							//運作場所密碼
+						tx3.Text=Request["PlacePWD" + Totalcnt];							//運作場所密碼
 					if (Request["PlaceEmail" + Totalcnt]!=null)
-						tx4.Text=Request["PlaceEmail" + Totalcnt].ToString();						//運作場所E-Mail
+						tx4.Text=Request["PlaceEmail" + Totalcnt];						//運作場所E-Mail
 				}
 
 					strOut="<span id=Out" + Totalcnt.ToString()+
@@ -492,7 +492,7 @@ namespace ToxicWeb.ToxicUC2
 			else if (this.rdoChkY.Checked==true)
 					strFlag="Y";
 			oCmd.Parameters.Add(new SqlParameter("@cno",Session["CNO"].ToString()));
-			oCmd.Parameters.Add(new SqlParameter("@ccname",txtCCName.Text.ToString()));
+			oCmd.Parameters.Add(new SqlParameter("@ccname",txtCCName.Text));
 			switch (Session["Power"].ToString()) {
 				case "M":                           //以轄區測管理部門進入
 					oCmd.Parameters.Add(new SqlParameter("@pwdM",txtPassword.Text.Trim()));
@@ -500,7 +500,7 @@ namespace ToxicWeb.ToxicUC2
 					oCmd.Parameters.Add(new SqlParameter("@cidM",txtCompID.Text.Trim()));
 					oCmd.Parameters.Add(new SqlParameter("@flagM",strFlag));
 					oCmd.Parameters.Add(new SqlParameter("@noteM",this.txtNote.Text.Trim()));
-					oCmd.Parameters.Add(new SqlParameter("@pkidM",txtPkidM.Text.ToString()));
+					oCmd.Parameters.Add(new SqlParameter("@pkidM",txtPkidM.Text));
 					oCmd.Parameters.Add(new SqlParameter("@secretM",strSecret));
 					strsql=strsql +  " Update Company_PWD Set c_no=@cno" +
 							",Ccomp_name=@ccname, pwd=@pwdM" +
@@ -516,7 +516,7 @@ namespace ToxicWeb.ToxicUC2
 					if (strFlag!="") {   
 						oCmd.Parameters.Add(new SqlParameter("@flagM",strFlag));
 						oCmd.Parameters.Add(new SqlParameter("@noteM",this.txtNote.Text.Trim()));
-						oCmd.Parameters.Add(new SqlParameter("@pkidM",txtPkidM.Text.ToString()));
+						oCmd.Parameters.Add(new SqlParameter("@pkidM",txtPkidM.Text));
 						strsql=strsql + " Update Company_PWD Set chkFlag=@flagM" +
 							",chkNote=@noteM"+
 							"  Where pkid=@pkidM and c_no=@cno";
@@ -524,7 +524,7 @@ namespace ToxicWeb.ToxicUC2
 					break;
 			}
 
-			for (int i=1;i<= int.Parse(txtTempNUM.Text.ToString());i++){
+			for (int i=1;i<= int.Parse(txtTempNUM.Text);i++){
 				if (Request["PlaceChk" + i]=="PlaceChkY" + i)
 					strPFlag="Y";
 				else if (Request["PlaceChk" + i]=="PlaceChkN" + i)
