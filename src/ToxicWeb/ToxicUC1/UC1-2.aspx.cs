@@ -210,8 +210,7 @@ namespace ToxicWeb.ToxicUC1
 					objDataReader["Town"].ToString() != "" &&
 					objDataReader["Road"].ToString() != "")
 				{
-					string City = null;
-					BindCity(City);
+					BindCity(null);
 					dlCity.SelectedValue = objDataReader["City"].ToString();
 					BindArea(dlCity.SelectedValue,null);
 					dlTown.SelectedValue = objDataReader["Town"].ToString();
@@ -247,9 +246,9 @@ namespace ToxicWeb.ToxicUC1
 				if (objDataReader["contact_Te"].ToString().Trim() != "" && objDataReader["contact_Te"].ToString().IndexOf("(") == 0)
 				{
 					string[] aTel;
-					string[] aTel1  = null;
-					string[] aTel2  = null;
-					string[] aTel3  = null;
+					string[] aTel1;
+					string[] aTel2;
+					string[] aTel3;
 					aTel = objDataReader["contact_Te"].ToString().Split('-');
 					aTel1 = aTel[0].Split(')');
 					aTel2 = aTel1[0].Split('(');
@@ -272,9 +271,9 @@ namespace ToxicWeb.ToxicUC1
 				if (objDataReader["contact_fa"].ToString().Trim() != "" && objDataReader["contact_fa"].ToString().IndexOf("(") == 0)
 				{
 					string[] aFax;
-					string[] aFax1  = null;
-					string[] aFax2  = null;
-					string[] aFax3  = null;
+					string[] aFax1;
+					string[] aFax2;
+					string[] aFax3;
 					aFax = objDataReader["contact_fa"].ToString().Split('-');
 					aFax1 = aFax[0].Split(')');
 					aFax2 = aFax1[0].Split('(');
@@ -443,7 +442,7 @@ namespace ToxicWeb.ToxicUC1
 			if(rdoType1.Checked) strKind = "1";
 			else if(rdoType2.Checked) strKind = "2";
 			else if(rdoType3.Checked) strKind = "3";
-			int year = int.Parse(DateTime.Now.Year.ToString()) - 1911;
+			int year = DateTime.Now.Year - 1911;
 			string strYear = year.ToString();
 			if(strYear.Length == 2) strYear = "0" + strYear;
 			string strMonth = DateTime.Now.Month.ToString();

@@ -127,10 +127,9 @@ namespace ToxicWeb.ToxicUC1
 			SqlDataReader rd=objCmd.ExecuteReader();
 			if(rd.Read())
 			{
-				String Town =null;
 				txtCNO.Text =rd["C_NO"].ToString();
 				txtCName.Text =rd["COMP_NAME"].ToString();
-				BindCity(Town);
+				BindCity(null);
 				if(rd["City"].ToString()!=null && rd["City"].ToString() != "")
 					dlCity.SelectedValue=rd["City"].ToString();
 				BindArea(dlCity.SelectedValue,null);
@@ -149,7 +148,6 @@ namespace ToxicWeb.ToxicUC1
 				if(rd["Tel"].ToString().Trim() !="" && rd["Tel"].ToString().IndexOf("(")==0)
 				{
 					string[] ss1,ss2,ss3,ss4;
-					ss1=null ; ss2=null; ss3=null; ss4=null;
 					ss1 = rd["Tel"].ToString().Split('-');
 					ss2 = ss1[0].Split(')');
 					ss3 =ss2[0].Split('(');
@@ -163,7 +161,6 @@ namespace ToxicWeb.ToxicUC1
 				if(rd["fax"].ToString().Trim() !="" && rd["fax"].ToString().IndexOf("(")==0)
 				{
 					string[] ss1,ss2,ss3,ss4;
-					ss1=null ; ss2=null; ss3=null; ss4=null;
 					ss1 = rd["fax"].ToString().Split('-');
 					ss2 = ss1[0].Split(')');
 					ss3 =ss2[0].Split('(');

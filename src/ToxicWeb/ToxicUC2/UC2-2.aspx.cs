@@ -450,8 +450,7 @@ namespace ToxicWeb.ToxicUC2
 						",chkNote=@note" +n+
 						"  Where pkid=@pkid" +n+ " and c_no=@cno";
 					if (PWD!=null && !chkExistCompany(Pno,Pname)){								    //檢查該場所是否存在管理者身分帳號
-						string strtemp="",tmp_newstr="";
-						tmp_newstr=chPassword(strtemp,PWD);
+						string tmp_newstr=chPassword("",PWD);
 						oCmd.Parameters.Add(new SqlParameter("@secret" +n,tmp_newstr));
 						strRMK=strRMK + " Update t_company_new set password=@secret" +n+ " where c_no=@pno" +n+ " ";
 					}
@@ -469,8 +468,7 @@ namespace ToxicWeb.ToxicUC2
 						"@pwd" +n+ "," +
 						"@power" +n+ ",@flag" +n+ ",@note" +n+ ")";
 						if (PWD!=null && !chkExistCompany(Pno,Pname)){								    //檢查該場所是否存在管理者身分帳號
-						string strtemp="",tmp_newstr="";
-						tmp_newstr=chPassword(strtemp,PWD);
+						string tmp_newstr=chPassword("",PWD);
 						oCmd.Parameters.Add(new SqlParameter("@secret" +n,tmp_newstr));
 						strRMK=strRMK + " Update t_company_new set password=@secret" +n+ " where c_no=@pno" +n+ " ";
 					}
