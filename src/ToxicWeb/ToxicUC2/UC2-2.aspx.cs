@@ -115,7 +115,7 @@ namespace ToxicWeb.ToxicUC2
 
 		private void AddCtrl(int getPaht){
 			string strOut="",sqls="",strid="",strnum="",strt="",strTemp="",strSerial="",strname="";
-			string strpath="";
+			string strpower="";
 
 			PanPlaceData.Visible=true;
 
@@ -214,7 +214,7 @@ namespace ToxicWeb.ToxicUC2
 				myReader1.Close();
 				oCmd1.Dispose();
 				strid="<Input Type=hidden name=txtPkid" +Totalcnt.ToString()+ " value="  +myReader["pkid"].ToString()+ "> " ;
-				strpath="<Input Type=hidden name=txtTempPowerP" +Totalcnt.ToString()+ " value=P > ";
+				strpower="<Input Type=hidden name=txtTempPowerP" +Totalcnt.ToString()+ " value=P > ";
 				strnum="<Input Type=hidden name=txtTempPNO" +Totalcnt.ToString()+ " value="  +myReader["Aplace_no"].ToString()+ "> " ;
 				strname="<Input Type=hidden name=txtTempPNAME" +Totalcnt.ToString()+ " value=\""  +HttpUtility.HtmlEncode(myReader["comp_name"].ToString())+ "\"> " ;
 				arrPNO.Add(myReader["Aplace_no"].ToString());
@@ -319,7 +319,7 @@ namespace ToxicWeb.ToxicUC2
 					"    <td width=35%>";
 				PanPlaceData.Controls.Add(new LiteralControl(strOut));
 				PanPlaceData.Controls.Add(tx3);
-				PanPlaceData.Controls.Add(new LiteralControl(strid + strpath + strnum + strname));
+				PanPlaceData.Controls.Add(new LiteralControl(strid + strpower + strnum + strname));
 				strOut="&nbsp;</td>               </tr>                                                              \n" +
 					"  <tr>                                                               \n" +
 					"    <td width=15% align=right bgcolor=#D0E8FF>登記備查：</td>        \n" +
