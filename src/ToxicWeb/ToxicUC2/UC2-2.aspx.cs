@@ -115,7 +115,7 @@ namespace ToxicWeb.ToxicUC2
 
 		private void AddCtrl(int getPaht){
 			string strOut="",sqls="",strid="",strnum="",strt="",strTemp="",strSerial="",strname="";
-			string strpath="";
+			string strpower="";
 
 			PanPlaceData.Visible=true;
 
@@ -214,7 +214,7 @@ namespace ToxicWeb.ToxicUC2
 				myReader1.Close();
 				oCmd1.Dispose();
 				strid="<Input Type=hidden name=txtPkid" +Totalcnt.ToString()+ " value="  +myReader["pkid"].ToString()+ "> " ;
-				strpath="<Input Type=hidden name=txtTempPowerP" +Totalcnt.ToString()+ " value=P > ";
+				strpower="<Input Type=hidden name=txtTempPowerP" +Totalcnt.ToString()+ " value=P > ";
 				strnum="<Input Type=hidden name=txtTempPNO" +Totalcnt.ToString()+ " value="  +myReader["Aplace_no"].ToString()+ "> " ;
 				strname="<Input Type=hidden name=txtTempPNAME" +Totalcnt.ToString()+ " value=\""  +HttpUtility.HtmlEncode(myReader["comp_name"].ToString())+ "\"> " ;
 				arrPNO.Add(myReader["Aplace_no"].ToString());
@@ -273,9 +273,9 @@ namespace ToxicWeb.ToxicUC2
 				}
 				if (getPaht==2){
 					if (Request["PlacePWD" + Totalcnt]!=null)
-						tx3.Text=Request["PlacePWD" + Totalcnt].ToString();							//運作場所密碼
+						tx3.Text=Request["PlacePWD" + Totalcnt];							//運作場所密碼
 					if (Request["PlaceEmail" + Totalcnt]!=null)
-						tx4.Text=Request["PlaceEmail" + Totalcnt].ToString();						//運作場所E-Mail
+						tx4.Text=Request["PlaceEmail" + Totalcnt];						//運作場所E-Mail
 				}
 
 					strOut="<span id=Out" + Totalcnt.ToString()+
@@ -319,7 +319,7 @@ namespace ToxicWeb.ToxicUC2
 					"    <td width=35%>";
 				PanPlaceData.Controls.Add(new LiteralControl(strOut));
 				PanPlaceData.Controls.Add(tx3);
-				PanPlaceData.Controls.Add(new LiteralControl(strid + strpath + strnum + strname));
+				PanPlaceData.Controls.Add(new LiteralControl(strid + strpower + strnum + strname));
 				strOut="&nbsp;</td>               </tr>                                                              \n" +
 					"  <tr>                                                               \n" +
 					"    <td width=15% align=right bgcolor=#D0E8FF>登記備查：</td>        \n" +
@@ -450,8 +450,7 @@ namespace ToxicWeb.ToxicUC2
 						",chkNote=@note" +n+
 						"  Where pkid=@pkid" +n+ " and c_no=@cno";
 					if (PWD!=null && !chkExistCompany(Pno,Pname)){								    //檢查該場所是否存在管理者身分帳號
-						string strtemp="",tmp_newstr="";
-						tmp_newstr=chPassword(strtemp,PWD);
+						string tmp_newstr=chPassword("",PWD);
 						oCmd.Parameters.Add(new SqlParameter("@secret" +n,tmp_newstr));
 						strRMK=strRMK + " Update t_company_new set password=@secret" +n+ " where c_no=@pno" +n+ " ";
 					}
@@ -469,8 +468,7 @@ namespace ToxicWeb.ToxicUC2
 						"@pwd" +n+ "," +
 						"@power" +n+ ",@flag" +n+ ",@note" +n+ ")";
 						if (PWD!=null && !chkExistCompany(Pno,Pname)){								    //檢查該場所是否存在管理者身分帳號
-						string strtemp="",tmp_newstr="";
-						tmp_newstr=chPassword(strtemp,PWD);
+						string tmp_newstr=chPassword("",PWD);
 						oCmd.Parameters.Add(new SqlParameter("@secret" +n,tmp_newstr));
 						strRMK=strRMK + " Update t_company_new set password=@secret" +n+ " where c_no=@pno" +n+ " ";
 					}
@@ -492,7 +490,7 @@ namespace ToxicWeb.ToxicUC2
 			else if (this.rdoChkY.Checked==true)
 					strFlag="Y";
 			oCmd.Parameters.Add(new SqlParameter("@cno",Session["CNO"].ToString()));
-			oCmd.Parameters.Add(new SqlParameter("@ccname",txtCCName.Text.ToString()));
+			oCmd.Parameters.Add(new SqlParameter("@ccname",txtCCName.Text));
 			switch (Session["Power"].ToString()) {
 				case "M":                           //以轄區測管理部門進入
 					oCmd.Parameters.Add(new SqlParameter("@pwdM",txtPassword.Text.Trim()));
@@ -500,7 +498,7 @@ namespace ToxicWeb.ToxicUC2
 					oCmd.Parameters.Add(new SqlParameter("@cidM",txtCompID.Text.Trim()));
 					oCmd.Parameters.Add(new SqlParameter("@flagM",strFlag));
 					oCmd.Parameters.Add(new SqlParameter("@noteM",this.txtNote.Text.Trim()));
-					oCmd.Parameters.Add(new SqlParameter("@pkidM",txtPkidM.Text.ToString()));
+					oCmd.Parameters.Add(new SqlParameter("@pkidM",txtPkidM.Text));
 					oCmd.Parameters.Add(new SqlParameter("@secretM",strSecret));
 					strsql=strsql +  " Update Company_PWD Set c_no=@cno" +
 							",Ccomp_name=@ccname, pwd=@pwdM" +
@@ -516,7 +514,7 @@ namespace ToxicWeb.ToxicUC2
 					if (strFlag!="") {   
 						oCmd.Parameters.Add(new SqlParameter("@flagM",strFlag));
 						oCmd.Parameters.Add(new SqlParameter("@noteM",this.txtNote.Text.Trim()));
-						oCmd.Parameters.Add(new SqlParameter("@pkidM",txtPkidM.Text.ToString()));
+						oCmd.Parameters.Add(new SqlParameter("@pkidM",txtPkidM.Text));
 						strsql=strsql + " Update Company_PWD Set chkFlag=@flagM" +
 							",chkNote=@noteM"+
 							"  Where pkid=@pkidM and c_no=@cno";
@@ -524,7 +522,7 @@ namespace ToxicWeb.ToxicUC2
 					break;
 			}
 
-			for (int i=1;i<= int.Parse(txtTempNUM.Text.ToString());i++){
+			for (int i=1;i<= int.Parse(txtTempNUM.Text);i++){
 				if (Request["PlaceChk" + i]=="PlaceChkY" + i)
 					strPFlag="Y";
 				else if (Request["PlaceChk" + i]=="PlaceChkN" + i)
