@@ -92,9 +92,9 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
 		private void databind()
 		{
 			string tmp_Action="";
-			string tmp_Date="";
 			string tmp_Date_y="";
 			string tmp_Date_m="";
+			string tmp_Date_d="";
 			string tmp_City="";
 			string sqlstr;
 			sqlstr = " select a.*, " +
@@ -115,10 +115,10 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
 				//取出廠區資料
 				this.GetPlaceData(dr["Place_No"].ToString(),dr);
 
-				tmp_Date = dr["Junk_Time"].ToString().Substring(0,3);
-				tmp_Date_y = dr["Junk_Time"].ToString().Substring(3,2);
-				tmp_Date_m = dr["Junk_Time"].ToString().Substring(5,2);
-				labJunkDate.Text = tmp_Date + "/" + tmp_Date_y +"/"+ tmp_Date_m;
+				tmp_Date_y = dr["Junk_Time"].ToString().Substring(0,3);
+				tmp_Date_m = dr["Junk_Time"].ToString().Substring(3,2);
+				tmp_Date_d = dr["Junk_Time"].ToString().Substring(5,2);
+				labJunkDate.Text = tmp_Date_y + "/" + tmp_Date_m +"/"+ tmp_Date_d;
 				tmp_Action = dr["Place_Action"].ToString();
 				T_Note.Text = dr["Note"].ToString();
 				tmp_City = dr["Junk_City"].ToString();
@@ -714,7 +714,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
 			if (tmp_Action.Length > 0)
 				tmp_Action = tmp_Action.Substring(0,tmp_Action.Length-1);
 			tmp_Junk_D2 = labJunkDate.Text;
-			string L_Cname1 = this.L_CNO.Text;
+			string strEditName = this.L_CNO.Text;
 			
 				
 
@@ -751,14 +751,14 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
 
 			if (strFileName!="")
 				strFileName=" Photo_Name=" + AddParam(sqlParams, "@Photo_Name", strFileName) + ", "  ;	
-			string tmpMasterName;
-			tmpMasterName = "update Junk_State set Place_Action=" + AddParam(sqlParams, "@Place_Action", tmp_Action)   +
+			string tmpMasterSQL;
+			tmpMasterSQL = "update Junk_State set Place_Action=" + AddParam(sqlParams, "@Place_Action", tmp_Action)   +
 				",  Junk_Toxic=" + AddParam(sqlParams, "@Junk_Toxic", this.Request["Toxic_No11"]) +  
 				",Junk_Name=" + AddParam(sqlParams, "@Junk_Name", this.Request["Junk_Name1"]) +  
 				",  Junk_Amount=" + sum_amount  + ", Junk_Unit='公斤',  " +   
 				"" + strFileName + " Note=" + AddParam(sqlParams, "@Note", T_Note.Text) +  
 				",  SignName=" + AddParam(sqlParams, "@SignName", T_Boss.Text) +    
-				",Edit_Name=" + AddParam(sqlParams, "@Edit_Name", L_Cname1) +  
+				",Edit_Name=" + AddParam(sqlParams, "@Edit_Name", strEditName) +  
 				",Edit_Date=getdate(), BossID=" + AddParam(sqlParams, "@BossID", this.L_CBossId.Text.Trim())   +
 				" ,  Boss=" + AddParam(sqlParams, "@Boss", this.L_CBoss.Text.Trim())    +
 				" ,CompPlace_Addr=" + AddParam(sqlParams, "@CompPlace_Addr", this.L_PAddr.Text.Trim())    +
@@ -766,7 +766,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
 				" ,Comp_Addr=" + AddParam(sqlParams, "@Comp_Addr", this.L_CAddr.Text.Trim())    +
 				"  where id =@ID " ;		
 
-			tmpSQLData = tmpSQLData + tmpMemster + tmpMasterName + sql;
+			tmpSQLData = tmpSQLData + tmpMemster + tmpMasterSQL + sql;
 
 
 			SqlCommand myCommandDetail = new SqlCommand(tmpSQLData,this.conn);
