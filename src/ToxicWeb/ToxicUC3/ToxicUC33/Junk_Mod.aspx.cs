@@ -95,7 +95,6 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
 			string tmp_Date_y="";
 			string tmp_Date_m="";
 			string tmp_Date_d="";
-			string tmp_City="";
 			string sqlstr;
 			sqlstr = " select a.*, " +
 				" a.Junk_Toxic + d.cname 'Toxic' " +
@@ -121,14 +120,13 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
 				labJunkDate.Text = tmp_Date_y + "/" + tmp_Date_m +"/"+ tmp_Date_d;
 				tmp_Action = dr["Place_Action"].ToString();
 				T_Note.Text = dr["Note"].ToString();
-				tmp_City = dr["Junk_City"].ToString();
 				L_JunkName.Text = Server.HtmlEncode(dr["Junk_Name"].ToString());
 				T_JunkAmount.Text = dr["Junk_Amount"].ToString() + dr["Junk_Unit"].ToString();
 				labAppDate.Text = Public.getDateOld(DateTime.Parse(dr["Creat_Date"].ToString()));
 				if(dr["Photo_Name"].ToString().Length != 0)
 				{
 					HL_Photo.Visible = true;
-					HL_Photo.NavigateUrl = (@System.Configuration.ConfigurationSettings.AppSettings["upSPath"] + @"/Junk/" + dr["Photo_Name"].ToString());
+					HL_Photo.NavigateUrl = (System.Configuration.ConfigurationSettings.AppSettings["upSPath"] + @"/Junk/" + dr["Photo_Name"].ToString());
 				}
 				else
 				{
@@ -236,7 +234,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
 			}
 			catch(SqlException ex)
 			{
-				Response.Write("<script>alert('照片上傳失敗。代碼：" + ex.Number.ToString() + "  " + ex.Message.ToString() + "');</script>");
+				Response.Write("<script>alert('照片上傳失敗。代碼：" + ex.Number.ToString() + "  " + ex.Message + "');</script>");
 			}
 
 			this.saveDetail(tempID, strFileName);
@@ -557,7 +555,6 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
 
 		private void saveDetail(string tempID, string strFileName)
 		{
-			string Toxic_quantity="0";
 			string Junk_Amount="0";	//物品數量
 			//insert detail
 			string Sql;
@@ -578,10 +575,6 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
 				if(Request["chkDel"+n]==null)
 				{
 					sepSql=sepSql+1;
-					if(Request["Toxic_Quantity1" + n]!=null)
-					{
-						Toxic_quantity=Public.IsNum(Request["Toxic_Quantity1" +n].ToString(),"0",4);
-					}
 					if(Request["Junk_Amount" + n]!=null)
 						Junk_Amount=Public.IsNum(Request["Junk_Amount" +n].ToString(),"0",4);
 					
@@ -650,17 +643,17 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
 						switch (Request["Junk_Unit"+n].ToString()) 
 						{
                         case "公斤":
-							sum_amount +=double.Parse(Junk_Amount.ToString());
+							sum_amount +=double.Parse(Junk_Amount);
 							break;
 						case "公噸":
-							sum_amount +=double.Parse(Junk_Amount.ToString())*1000;
+							sum_amount +=double.Parse(Junk_Amount)*1000;
 							break;
 						case "公克":
-							sum_amount +=double.Parse(Junk_Amount.ToString())/1000; 
+							sum_amount +=double.Parse(Junk_Amount)/1000; 
 							break;
 						}
 				
-						Sql = Sql + ","+ AddParam(sqlParams, "@Junk_Amount_" + n, Junk_Amount.ToString()) ;
+						Sql = Sql + ","+ AddParam(sqlParams, "@Junk_Amount_" + n, Junk_Amount) ;
 				
 					}
 					else
@@ -700,10 +693,9 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
 			//insert
 			this.L_tempID.Visible = false;
 			this.L_num.Visible = false;
-			this.L_tempID.Text = tempID.ToString();
+			this.L_tempID.Text = tempID;
 			//頁面傳來的資料
 			string tmp_Action="";
-			string tmp_Junk_D2;
 			string tmpSQLData="SET XACT_ABORT ON IF NOT EXISTS(SELECT id FROM Junk_State WHERE id=@ID AND C_No=" + AddParam(sqlParams, "@CNO", Session["CNO"].ToString()) + ") RETURN BEGIN TRAN ";
 			int n;
 			for (n=0;n<C_Behavior.Items.Count;n++)
@@ -713,7 +705,6 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
 			}
 			if (tmp_Action.Length > 0)
 				tmp_Action = tmp_Action.Substring(0,tmp_Action.Length-1);
-			tmp_Junk_D2 = labJunkDate.Text;
 			string strEditName = this.L_CNO.Text;
 			
 				
@@ -779,9 +770,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
 				conn.Open();
 				myCommandDetail.ExecuteNonQuery();
 
-				string strMess;
-				strMess = "資料處理完成。";
-                this.Mess.InnerHtml = "<script>alert('" + strMess.ToString() + "')</script>";
+                this.Mess.InnerHtml = "<script>alert('資料處理完成。')</script>";
 				AddCtrl(2);
 
 				//顯示列印及回首頁鈕
