@@ -80,7 +80,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
 
         private void databind()
         {
-            string strUnitNo = "", strEPNo = "", y = "", M = "", d = "";
+            string strUnitNo = "", y = "", M = "", d = "";
             string sql = " select a.*,  a.Junk_Toxic + d.cname 'Toxic'  " + 
                          "from Junk_State a left join c_toxic d "+ 
                          "on  a.Junk_Toxic=d.Toxic_no "+
@@ -101,7 +101,6 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
                 labJunkDate.Text =y + "/" + M + "/" + d;
                 strUnitNo = drState["Place_Action"].ToString();
                 T_Note.Text = drState["Note"].ToString();
-                strEPNo = drState["Junk_City"].ToString();
                 T_Junk_Name.Text = drState["Junk_Name"].ToString();
                 T_Junk_Qty.Text = drState["Junk_Amount"].ToString();
 
@@ -216,7 +215,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
             catch (SqlException err)
             {
                 Response.Write("<script>alert('照片上傳失敗。代碼："
-                                + err.Number.ToString() + "  " + err.Message.ToString() + "');</script>");
+                                + err.Number.ToString() + "  " + err.Message + "');</script>");
             }
 
             saveDetail(tempID, strFileName);
@@ -235,7 +234,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
         private void AddCtrl(Int32 getPaht)
         {
             panSupplier1.Visible = true;
-            String fontStrat = "<font size=2>";
+            String fontStart = "<font size=2>";
             String tdStart = "<td align=middle>";
             String tdEnd = "</td>";
 
@@ -312,7 +311,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
                 y.Items.Insert(0, "");
                 for (int Y = 4; Y >= 0; Y--)
                 {
-                    int Year = int.Parse(DateTime.Now.Year.ToString()) - 1911 - Y;
+                    int Year = DateTime.Now.Year - 1911 - Y;
                     string xYear = Year.ToString();
                     if (xYear.Length == 2) xYear = "0" + xYear;
                     y.Items.Insert(1, xYear);
@@ -335,7 +334,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
                 StopDy.Items.Insert(0, "");
                 for (int Y = 1; Y >= 0; Y--)
                 {
-                    int Year = int.Parse(DateTime.Now.Year.ToString()) - 1911 - Y;
+                    int Year = DateTime.Now.Year - 1911 - Y;
                     string xYear = Year.ToString();
                     if (xYear.Length == 2) xYear = "0" + xYear;
                     StopDy.Items.Insert(1, xYear);
@@ -422,7 +421,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
                                                              "onmouseover=highlight(this,'#FFE6F4')>\n"));
                 //項次
                 panSupplier1.Controls.Add(new LiteralControl(tdStart));
-                panSupplier1.Controls.Add(new LiteralControl(fontStrat + i.ToString()));
+                panSupplier1.Controls.Add(new LiteralControl(fontStart + i.ToString()));
                 panSupplier1.Controls.Add(new LiteralControl(tdEnd));
                 //刪除                
                 panSupplier1.Controls.Add(new LiteralControl(tdStart + "<input type=checkbox value=Y id=chkDel" + i + 
@@ -530,13 +529,12 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
 
             L_tempID.Visible = false;
             L_num.Visible = false;
-            L_tempID.Text = tempID.ToString();
-            string c = "", strCREID = "", strDate = "";
+            L_tempID.Text = tempID;
+            string c = "", strCREID = "";
             string strSQL = " SET XACT_ABORT ON IF NOT EXISTS(SELECT id FROM Junk_State WHERE id=@ID AND C_No=@CNO) RETURN BEGIN TRAN ";
 
             for (int i = 0; i < C_Behavior.Items.Count; i++) if (C_Behavior.Items[i].Selected) c = c + C_Behavior.Items[i].Value + ";";
             c = c.Substring(0, c.Length - 1);
-            strDate = labJunkDate.Text;
             strCREID = L_CNO.Text;
 
             strSQL = strSQL + " Insert Into Junk_State_m (  Toxic001_Flag , SignName , Place_No , Place_Action , " + 
@@ -599,8 +597,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
             {
                 conn.Open();
                 cmd.ExecuteNonQuery();
-                string strMess = "資料處理完成。";
-                Mess.InnerHtml = "<script>alert('" + strMess.ToString() + "')</script>";
+                Mess.InnerHtml = "<script>alert('資料處理完成。')</script>";
                 AddCtrl(2);
                 BuSave.Visible = false;
                 B_GoHome.Visible = true;
