@@ -231,9 +231,9 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
 						}
 
 
-						int aa=fileName.IndexOf(".");
-						if (aa < 0) aa = fileName.Length;
-						fileName=fileName.Substring(aa,fileName.Length-aa);
+						int idot=fileName.IndexOf(".");
+						if (idot < 0) idot = fileName.Length;
+						fileName=fileName.Substring(idot,fileName.Length-idot);
 						fileName= strDID + fileName;
 
 			
@@ -249,7 +249,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
 				}
 			}
 			catch (System.Data.SqlClient.SqlException Sqlerror) {
-				Response.Write("<script>alert('照片上傳失敗。代碼："+Sqlerror.Number.ToString()+"  "+Sqlerror.Message.ToString()+"');</script>");
+				Response.Write("<script>alert('照片上傳失敗。代碼："+Sqlerror.Number.ToString()+"  "+Sqlerror.Message+"');</script>");
 			}
 
 			this.saveDetail(strDID, fileName);
