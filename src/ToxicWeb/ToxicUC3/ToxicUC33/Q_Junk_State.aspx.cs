@@ -128,10 +128,10 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
 					tstrDate = tstrDate.Substring(tstrDate.Length - 3, 3);
 
 				dlSYear.Items.Add(tstrDate);
-				dlSYear.Items[j].Value = string.Format(tstrDate);
+				dlSYear.Items[j].Value = tstrDate;
 			
 				dlEYear.Items.Add(tstrDate);
-				dlEYear.Items[j].Value = string.Format(tstrDate);
+				dlEYear.Items[j].Value = tstrDate;
 				j++;
 			}
 
@@ -167,7 +167,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
 		private void B_Query_Click(object sender, System.EventArgs e)
 		{
 			string[] code={dlPlace.SelectedValue.Substring(0,8),"",T_ID.Text};//加入傳入的參數值
-			string strCi =Public.CheckString(code).ToString();
+			string strCi =Public.CheckString(code);
 			if(strCi!="")
 				Response.Write("<script>alert('程序中斷訊息：\\n您所輸入的字串中包含不被系統接受的字元，請修正！');</script>");
 			else
@@ -272,10 +272,10 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
 				mySqlCommand.Parameters.Add("@ID",SqlDbType.VarChar).Value=T_ID.Text;
 				tstrQuery = tstrQuery + "  聲明書流水號："+HttpUtility.HtmlEncode(T_ID.Text) +"  ";
 			}
-			if(dlToxicNo.SelectedValue.ToString()!="" && dlToxicNo.SelectedValue.Trim()!="-請選擇毒性化學物質-")
+			if(dlToxicNo.SelectedValue!="" && dlToxicNo.SelectedValue.Trim()!="-請選擇毒性化學物質-")
 			{
 				sql = sql + " and a.Junk_Toxic=@ToxicNo ";
-				mySqlCommand.Parameters.Add("@ToxicNo",SqlDbType.VarChar).Value=dlToxicNo.SelectedValue.ToString().Substring(0,5);
+				mySqlCommand.Parameters.Add("@ToxicNo",SqlDbType.VarChar).Value=dlToxicNo.SelectedValue.Substring(0,5);
 				tstrQuery = tstrQuery + " 毒性化學物質列管編號及名稱："+HttpUtility.HtmlEncode(dlToxicNo.SelectedValue.Trim())+"  ";
 			}
 			
@@ -360,7 +360,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
 						tstrCNO =Session["PlaceNo"].ToString();
 					}
 					//查詢狀態檔，若狀態為審查通過（已通知）（state=1）則不允許刪除	
-					if(((TableCell)e.Item.Cells[9]).Enabled==true)
+					if(e.Item.Cells[9].Enabled==true)
 					{	
 						#region 刪除前，先將此筆刪除之資料記錄下來
 						//事件開始前，先判斷是否為，舊貯存檔，若是，刪除時，舊貯存明細檔也必須刪除
