@@ -37,7 +37,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33 {
 		#endregion
 
 		public static string getDate(){
-			int iY=int.Parse(DateTime.Now.Year.ToString())-1911;
+			int iY=DateTime.Now.Year-1911;
 			string strY = iY.ToString();
 			string strM=DateTime.Now.Month.ToString();
 			string strD=DateTime.Now.Day.ToString();
@@ -49,7 +49,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33 {
 		}
 
 		public static string getDateOld(DateTime D1){
-			int iY=int.Parse(D1.Year.ToString())-1911;
+			int iY=D1.Year-1911;
 			string strY =iY.ToString();
 			string strM=D1.Month.ToString();
 			string strD=D1.Day.ToString();
@@ -130,9 +130,9 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33 {
 			return DR;
 		}//DLPlaceDetailData
 		public static string getDataID(string Pno){
-			string  strYearMonth= getDate();
+			string  strToday= getDate();
 			string  strSQL="";
-			string strDRo="";
+			string strDataID="";
 			SqlCommand myCommand = new SqlCommand();
 			strSQL=" Select max(right(ID,3)) AID "+
 				" From Junk_State " +
@@ -141,24 +141,24 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33 {
 			conn.Open();
 			myCommand.Connection = conn;
 			myCommand.CommandText= strSQL;
-			myCommand.Parameters.Add(new SqlParameter("@PrefixID", Pno + strYearMonth));
+			myCommand.Parameters.Add(new SqlParameter("@PrefixID", Pno + strToday));
 
 			SqlDataReader DR;
 			DR = myCommand.ExecuteReader();
 			if (DR.Read()){
 				if(DR["AID"]!=null && DR["AID"].ToString()!="")
 				{
-					int QQ=int.Parse(DR["AID"].ToString().Trim() )+1;
-					string RRR="000"+QQ.ToString();
-					strDRo=Pno+strYearMonth+RRR.Substring(RRR.Length-3,3);
+					int iNextNo=int.Parse(DR["AID"].ToString().Trim() )+1;
+					string strNextNo="000"+iNextNo.ToString();
+					strDataID=Pno+strToday+strNextNo.Substring(strNextNo.Length-3,3);
 				}
 				else
-					strDRo=Pno+strYearMonth+"001";
+					strDataID=Pno+strToday+"001";
 
 			}
 			DR.Close();
 			conn.Close();
-			return strDRo;
+			return strDataID;
 		}
 	}
 }
