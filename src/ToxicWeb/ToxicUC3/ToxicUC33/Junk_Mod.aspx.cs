@@ -92,10 +92,9 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
 		private void databind()
 		{
 			string tmp_Action="";
-			string tmp_Date="";
 			string tmp_Date_y="";
 			string tmp_Date_m="";
-			string tmp_City="";
+			string tmp_Date_d="";
 			string sqlstr;
 			sqlstr = " select a.*, " +
 				" a.Junk_Toxic + d.cname 'Toxic' " +
@@ -115,20 +114,19 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
 				//取出廠區資料
 				this.GetPlaceData(dr["Place_No"].ToString(),dr);
 
-				tmp_Date = dr["Junk_Time"].ToString().Substring(0,3);
-				tmp_Date_y = dr["Junk_Time"].ToString().Substring(3,2);
-				tmp_Date_m = dr["Junk_Time"].ToString().Substring(5,2);
-				labJunkDate.Text = tmp_Date + "/" + tmp_Date_y +"/"+ tmp_Date_m;
+				tmp_Date_y = dr["Junk_Time"].ToString().Substring(0,3);
+				tmp_Date_m = dr["Junk_Time"].ToString().Substring(3,2);
+				tmp_Date_d = dr["Junk_Time"].ToString().Substring(5,2);
+				labJunkDate.Text = tmp_Date_y + "/" + tmp_Date_m +"/"+ tmp_Date_d;
 				tmp_Action = dr["Place_Action"].ToString();
 				T_Note.Text = dr["Note"].ToString();
-				tmp_City = dr["Junk_City"].ToString();
 				L_JunkName.Text = Server.HtmlEncode(dr["Junk_Name"].ToString());
 				T_JunkAmount.Text = dr["Junk_Amount"].ToString() + dr["Junk_Unit"].ToString();
 				labAppDate.Text = Public.getDateOld(DateTime.Parse(dr["Creat_Date"].ToString()));
 				if(dr["Photo_Name"].ToString().Length != 0)
 				{
 					HL_Photo.Visible = true;
-					HL_Photo.NavigateUrl = (@System.Configuration.ConfigurationSettings.AppSettings["upSPath"] + @"/Junk/" + dr["Photo_Name"].ToString());
+					HL_Photo.NavigateUrl = (System.Configuration.ConfigurationSettings.AppSettings["upSPath"] + @"/Junk/" + dr["Photo_Name"].ToString());
 				}
 				else
 				{
@@ -236,7 +234,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
 			}
 			catch(SqlException ex)
 			{
-				Response.Write("<script>alert('照片上傳失敗。代碼：" + ex.Number.ToString() + "  " + ex.Message.ToString() + "');</script>");
+				Response.Write("<script>alert('照片上傳失敗。代碼：" + ex.Number.ToString() + "  " + ex.Message + "');</script>");
 			}
 
 			this.saveDetail(tempID, strFileName);
@@ -557,7 +555,6 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
 
 		private void saveDetail(string tempID, string strFileName)
 		{
-			string Toxic_quantity="0";
 			string Junk_Amount="0";	//物品數量
 			//insert detail
 			string Sql;
@@ -578,10 +575,6 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
 				if(Request["chkDel"+n]==null)
 				{
 					sepSql=sepSql+1;
-					if(Request["Toxic_Quantity1" + n]!=null)
-					{
-						Toxic_quantity=Public.IsNum(Request["Toxic_Quantity1" +n].ToString(),"0",4);
-					}
 					if(Request["Junk_Amount" + n]!=null)
 						Junk_Amount=Public.IsNum(Request["Junk_Amount" +n].ToString(),"0",4);
 					
@@ -650,17 +643,17 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
 						switch (Request["Junk_Unit"+n].ToString()) 
 						{
                         case "公斤":
-							sum_amount +=double.Parse(Junk_Amount.ToString());
+							sum_amount +=double.Parse(Junk_Amount);
 							break;
 						case "公噸":
-							sum_amount +=double.Parse(Junk_Amount.ToString())*1000;
+							sum_amount +=double.Parse(Junk_Amount)*1000;
 							break;
 						case "公克":
-							sum_amount +=double.Parse(Junk_Amount.ToString())/1000; 
+							sum_amount +=double.Parse(Junk_Amount)/1000; 
 							break;
 						}
 				
-						Sql = Sql + ","+ AddParam(sqlParams, "@Junk_Amount_" + n, Junk_Amount.ToString()) ;
+						Sql = Sql + ","+ AddParam(sqlParams, "@Junk_Amount_" + n, Junk_Amount) ;
 				
 					}
 					else
@@ -700,10 +693,9 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
 			//insert
 			this.L_tempID.Visible = false;
 			this.L_num.Visible = false;
-			this.L_tempID.Text = tempID.ToString();
+			this.L_tempID.Text = tempID;
 			//頁面傳來的資料
 			string tmp_Action="";
-			string tmp_Junk_D2;
 			string tmpSQLData="SET XACT_ABORT ON IF NOT EXISTS(SELECT id FROM Junk_State WHERE id=@ID AND C_No=" + AddParam(sqlParams, "@CNO", Session["CNO"].ToString()) + ") RETURN BEGIN TRAN ";
 			int n;
 			for (n=0;n<C_Behavior.Items.Count;n++)
@@ -713,8 +705,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
 			}
 			if (tmp_Action.Length > 0)
 				tmp_Action = tmp_Action.Substring(0,tmp_Action.Length-1);
-			tmp_Junk_D2 = labJunkDate.Text;
-			string L_Cname1 = this.L_CNO.Text;
+			string strEditName = this.L_CNO.Text;
 			
 				
 
@@ -751,14 +742,14 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
 
 			if (strFileName!="")
 				strFileName=" Photo_Name=" + AddParam(sqlParams, "@Photo_Name", strFileName) + ", "  ;	
-			string tmpMasterName;
-			tmpMasterName = "update Junk_State set Place_Action=" + AddParam(sqlParams, "@Place_Action", tmp_Action)   +
+			string tmpMasterSQL;
+			tmpMasterSQL = "update Junk_State set Place_Action=" + AddParam(sqlParams, "@Place_Action", tmp_Action)   +
 				",  Junk_Toxic=" + AddParam(sqlParams, "@Junk_Toxic", this.Request["Toxic_No11"]) +  
 				",Junk_Name=" + AddParam(sqlParams, "@Junk_Name", this.Request["Junk_Name1"]) +  
 				",  Junk_Amount=" + sum_amount  + ", Junk_Unit='公斤',  " +   
 				"" + strFileName + " Note=" + AddParam(sqlParams, "@Note", T_Note.Text) +  
 				",  SignName=" + AddParam(sqlParams, "@SignName", T_Boss.Text) +    
-				",Edit_Name=" + AddParam(sqlParams, "@Edit_Name", L_Cname1) +  
+				",Edit_Name=" + AddParam(sqlParams, "@Edit_Name", strEditName) +  
 				",Edit_Date=getdate(), BossID=" + AddParam(sqlParams, "@BossID", this.L_CBossId.Text.Trim())   +
 				" ,  Boss=" + AddParam(sqlParams, "@Boss", this.L_CBoss.Text.Trim())    +
 				" ,CompPlace_Addr=" + AddParam(sqlParams, "@CompPlace_Addr", this.L_PAddr.Text.Trim())    +
@@ -766,7 +757,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
 				" ,Comp_Addr=" + AddParam(sqlParams, "@Comp_Addr", this.L_CAddr.Text.Trim())    +
 				"  where id =@ID " ;		
 
-			tmpSQLData = tmpSQLData + tmpMemster + tmpMasterName + sql;
+			tmpSQLData = tmpSQLData + tmpMemster + tmpMasterSQL + sql;
 
 
 			SqlCommand myCommandDetail = new SqlCommand(tmpSQLData,this.conn);
@@ -779,9 +770,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC33
 				conn.Open();
 				myCommandDetail.ExecuteNonQuery();
 
-				string strMess;
-				strMess = "資料處理完成。";
-                this.Mess.InnerHtml = "<script>alert('" + strMess.ToString() + "')</script>";
+                this.Mess.InnerHtml = "<script>alert('資料處理完成。')</script>";
 				AddCtrl(2);
 
 				//顯示列印及回首頁鈕
