@@ -1812,9 +1812,9 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35 {
 
                     Session["opncw"] = "0";
                     Session["lfu"] = "true";
-                    cb("yl", true);
-                    cb("ivz", true);
-                    cb("ncw", true);
+                    EnableGroup("StP", true);
+                    EnableGroup("End", true);
+                    EnableGroup("M", true);
                     Label6.Text = dtgMoveData.Items.Count.ToString();
 
                     Mod();
@@ -1955,7 +1955,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35 {
 
                 //此為判斷更改次數超過三次及其他
                 if (StrCo >= 3) {
-                    cb("ncw", false);
+                    EnableGroup("M", false);
                     ModobjVisionControl(false);
                     ObjPlaceCheckControl(false, System.Drawing.Color.White, "O");
                     ObjPlaceCheckControl(false, System.Drawing.Color.White, "A");
@@ -2188,9 +2188,9 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35 {
 
         } //public void ModData()
 
-        public void cb(string a, bool TF) {
-            switch (a) {
-                case "fki":
+        public void EnableGroup(string Place, bool TF) {
+            switch (Place) {
+                case "O":
                     rbltOPerType.Enabled = TF;
                     tbOPerNo.Enabled = TF;
                     tbOC_No.Enabled = TF;
@@ -2204,7 +2204,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35 {
                     tbOTLExit.Enabled = TF;
                     break;
 
-                case "enu":
+                case "A":
                     rbltAPerType.Enabled = TF;
                     tbAPerNo.Enabled = TF;
                     tbAC_No.Enabled = TF;
@@ -2216,17 +2216,17 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35 {
                     tbATLExit.Enabled = TF;
                     break;
 
-                case "ivz":
+                case "End":
                     tbEndC_No.Enabled = TF;
                     rbltEndPCheck.Enabled = TF;
                     tbEndPCName.Enabled = TF;
                     break;
 
-                case "yl":
+                case "StP":
                     tbStartC_No.Enabled = TF;
                     break;
 
-                case "ncw":
+                case "M":
                     rbltMoveType.Enabled = TF;
                     tbMCName.Enabled = TF;
                     ddltMCity.Enabled = TF;
@@ -2784,7 +2784,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35 {
                     rbltAPerType.Visible = true;
                     rbltAPerType.SelectedIndex = 1;
                     rbltEndPCheck.SelectedIndex = 1;
-                    cb("enu", true);
+                    EnableGroup("A", true);
                     tbACName.ReadOnly = true;
                     pnlOCIP.Visible = true;
                     tbAAddr.ReadOnly = true;
