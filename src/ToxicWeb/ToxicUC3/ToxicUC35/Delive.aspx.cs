@@ -1443,7 +1443,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35 {
             string listnovalue = "";
             string typeflow = "";
             string listieNoValue = "";
-            string languagenumber = "";
+            string oValue = "";
             string stateValue = "";
 
             switch (strcont) {
@@ -1451,7 +1451,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35 {
                     Exec();
                     typeflow = "S";
                     if (ckbAppType.Checked) {
-                        languagenumber = tbOldAppNo.Text;
+                        oValue = tbOldAppNo.Text;
                         listnovalue = tbOldAppNo.Text;
                         typeflow = "S";
                     } else {
@@ -1488,7 +1488,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35 {
                         FileListNo = FileListNo + AppData2.Rows[i]["Mno"].ToString() + ",";
                     }
                     listnovalue = FileListNo;
-                    languagenumber = FileListNo;
+                    oValue = FileListNo;
                     listieNoValue = tempListieNo;
                     break;
             }
@@ -1497,7 +1497,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35 {
                 stateValue = Session["ListState"].ToString();
             }
 
-            Response.Redirect("ResponseInfo.aspx?o=" + languagenumber + "&Lno=" + listnovalue + "&Lieno=" + listieNoValue + "&LnoType=" + typeflow + "&State=" + stateValue);
+            Response.Redirect("ResponseInfo.aspx?o=" + oValue + "&Lno=" + listnovalue + "&Lieno=" + listieNoValue + "&LnoType=" + typeflow + "&State=" + stateValue);
         }
 
         private void Exec() {
@@ -1908,7 +1908,6 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35 {
                     strSql += "	And (ListNo1+ListNo2+ListNo3+ListNo4+ListNo5) = @OldAppNo ";
                 }
 
-                DataSet ds1 = new DataSet();
                 SqlDataAdapter myCommand = new SqlDataAdapter(strSql, ToxicConn);
                 myCommand.SelectCommand.Parameters.Add(new SqlParameter("@KeyinName", Session["PlaceNo"].ToString().Trim()));
                 myCommand.SelectCommand.Parameters.Add(new SqlParameter("@OldAppNo", strOldAppNo));
@@ -1937,7 +1936,6 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35 {
                 } else {
                     strSql = "select OldListNo,PackType from List6App_1 where (ListNo1+ListNo2+ListNo3+ListNo4+ListNo5)=@OldAppNo or (listieno1+listieno2+listieno3)=@OldAppNo";
                 }
-                SqlCommand cmd = new SqlCommand(strSql);
                 SqlDataAdapter myCommand = new SqlDataAdapter(strSql, ToxicConn);
                 myCommand.SelectCommand.Parameters.Add(new SqlParameter("@ListNo", tbOldAppNo.Text));
                 myCommand.SelectCommand.Parameters.Add(new SqlParameter("@OldAppNo", tbOldAppNo.Text.Trim()));
