@@ -227,7 +227,6 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
                 int year = DateTime.Parse(tbAppDate.Text).Year - 1911;
                 int month = DateTime.Parse(tbAppDate.Text).Month;
                 int day = DateTime.Parse(tbAppDate.Text).Day;
-                string time = DateTime.Now.TimeOfDay.ToString().Substring(0, 2) + "時" + DateTime.Now.TimeOfDay.ToString().Substring(3, 2) + "分";
                 uc.lbAppDate.Text = year.ToString() + "年" + month.ToString() + "月" + day.ToString() + "日";
                 
                 if (ckbAppType.Checked)
@@ -372,7 +371,6 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
                 int year = DateTime.Parse(tbAppDate.Text).Year - 1911;
                 int month = DateTime.Parse(tbAppDate.Text).Month;
                 int day = DateTime.Parse(tbAppDate.Text).Day;
-                string time = DateTime.Now.TimeOfDay.ToString().Substring(0, 2) + "時" + DateTime.Now.TimeOfDay.ToString().Substring(3, 2) + "分";
                 mt.lbAppDate.Text = year.ToString() + "年" + month.ToString() + "月" + day.ToString() + "日";
                 if (ckbAppType.Checked)
                     mt.lbAppType.Text = "變更申報(原聯單核章號碼:" + tbOldAppNo.Text + ")";
@@ -903,8 +901,8 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 
              
             string sqlCmd = "";
-            string ctt= tbOldAppNo.Text.Trim();
-            if (System.Text.RegularExpressions.Regex.IsMatch(ctt, @"^([0-9A-Z]{22}|EPJ[A-Z0-9]{11})$"))
+            string strOldAppNo= tbOldAppNo.Text.Trim();
+            if (System.Text.RegularExpressions.Regex.IsMatch(strOldAppNo, @"^([0-9A-Z]{22}|EPJ[A-Z0-9]{11})$"))
             {
                 sqlCmd += "Insert Into List6App_2_log (  " +
                     "	AutoNumber, ListNo1, ListNo2, ListNo3, ListNo4, ListNo5,  " +
@@ -913,10 +911,10 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
                     "	A.WtUnit, A.MoveCarNo, GETDATE(), A.ModItem From List6App_2 A Join List6App_1 B On  " +
                     "	A.ListNo1 = B.ListNo1 And A.ListNo2 = B.ListNo2 And A.ListNo3 = B.ListNo3 And  " +
                     "	A.ListNo4 = B.ListNo4 And A.ListNo5 = B.ListNo5 ";
-                if (System.Text.RegularExpressions.Regex.IsMatch(ctt, "^EPJ[A-Z0-9]{11}$"))
-                    sqlCmd +=" Where B.ListIENo1 + B.ListIENo2 + B.ListIENo3 = '" + ctt + "'; ";
+                if (System.Text.RegularExpressions.Regex.IsMatch(strOldAppNo, "^EPJ[A-Z0-9]{11}$"))
+                    sqlCmd +=" Where B.ListIENo1 + B.ListIENo2 + B.ListIENo3 = '" + strOldAppNo + "'; ";
                 else
-                    sqlCmd +=" Where B.ListNo1 + B.ListNo2 + B.ListNo3 + B.ListNo4 + B.ListNo5	= '" + ctt + "'; ";
+                    sqlCmd +=" Where B.ListNo1 + B.ListNo2 + B.ListNo3 + B.ListNo4 + B.ListNo5	= '" + strOldAppNo + "'; ";
             }
             if (stract == "N" || stract=="S" )
             {
@@ -1034,7 +1032,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
         {
             PageInit();
             string GovNo = "";
-            string strFacNo = "";
+            string strCounty = "";
             string toxiccont = "";
             DataTable dt = new DataTable();
             string strCmd = "";
@@ -1043,11 +1041,11 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
             switch (rbltStartPCheck.SelectedIndex )
             {
                 case 0:
-                    strFacNo = tbOAddr.Text.Trim();
+                    strCounty = tbOAddr.Text.Trim();
                     break;
                 case 1:
                 case 2:
-                    strFacNo = tbStartAddr.Text.Trim();
+                    strCounty = tbStartAddr.Text.Trim();
                     break;
             }
             r1 = new System.Text.RegularExpressions.Regex("^(台北縣|宜蘭縣|桃園縣|新竹縣|苗栗縣|台中縣|高雄市|彰化縣|南投縣|雲林縣|嘉義縣|台南縣|高雄縣|屏東縣|台東縣|花蓮縣|澎湖縣"
@@ -1055,23 +1053,23 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 
             try
             {
-                strFacNo = r1.Match(strFacNo).Result("$1");
+                strCounty = r1.Match(strCounty).Result("$1");
             }
             catch
             {
                 throw new Exception("請輸入起運地點縣市");
             }
-            if (strFacNo == "")
+            if (strCounty == "")
                 throw new Exception("請輸入起運地點縣市");
             strCmd = "Select GOVNO , GOVNAME , GOVABR FROM GOVT Where GOVABR=@GovAbr ";
             SqlDataAdapter myda = new SqlDataAdapter(strCmd, ToxicConn);
-            myda.SelectCommand.Parameters.Add("@GovAbr", SqlDbType.NVarChar).Value = strFacNo;
+            myda.SelectCommand.Parameters.Add("@GovAbr", SqlDbType.NVarChar).Value = strCounty;
             myda.Fill(dt);
 
             GovNo = dt.Rows[0]["GOVNO"].ToString();
             ViewState["GovNo"] = GovNo;
             string FacNo = "";
-            if (((RadioButtonList)rbltOPerType).SelectedIndex == 0)
+            if (rbltOPerType.SelectedIndex == 0)
                 FacNo = Session["FacNo"].ToString();
             else
                 FacNo = Session["OFacNo"].ToString();
@@ -1154,8 +1152,8 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
                     da.Fill(dt);
                     string LIN = dt.Rows[1]["New_ID"].ToString().Trim();
                     string ChkIDNumber = ChkID(EPJ2,Conty,ImportOrExport,ToxicNo,LIN);
-                    string sqlstr = EPJ2 + Conty + ImportOrExport +ToxicNo;
-                    string[] strReturn = new string[] { sqlstr, LIN, ChkIDNumber };
+                    string ListIENo1 = EPJ2 + Conty + ImportOrExport +ToxicNo;
+                    string[] strReturn = new string[] { ListIENo1, LIN, ChkIDNumber };
                     this.FileListIENo = strReturn[0]+ strReturn[1]+ strReturn[2];
                     if (FileListIENo.Length  != 14)
                         throw new Exception("給號過程發生系統意外");
@@ -1294,11 +1292,9 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 
             string strPerNo = "" ;
             string strPerType = "";
-            string[] strPer;
             if (!System.Text.RegularExpressions.Regex.IsMatch(PerType,"^[許登核].{5}"))
             {
-                string[] strPer1 = new string[] { "", ""};
-                return strPer1;
+                return new string[] { "", ""};
             }
             else
             {
@@ -1317,9 +1313,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
                         strPerType += "3";
                         break;
                 }
-                string[] strPer1 = new string[] { strPerNo.Trim(), strPerType.Trim() };
-                strPer = strPer1;
-                return  strPer;
+                return new string[] { strPerNo.Trim(), strPerType.Trim() };
             }
         }
         #endregion
@@ -1520,11 +1514,11 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
             strNewData += Session["GoodsName"].ToString();
             strNewData += Session["Unit"].ToString();
             strNewData += ViewState["ToxCont1"].ToString();
-            strNewData += ((decimal)decimal.Parse(ViewState["ToxValue1"].ToString())).ToString();
+            strNewData += decimal.Parse(ViewState["ToxValue1"].ToString()).ToString();
             strNewData += ViewState["ToxCont2"].ToString();
-            strNewData += ((decimal)decimal.Parse(ViewState["ToxValue2"].ToString())).ToString();
+            strNewData += decimal.Parse(ViewState["ToxValue2"].ToString()).ToString();
             strNewData += ViewState["ToxCont3"].ToString();
-            strNewData += ((decimal)decimal.Parse(ViewState["ToxValue3"].ToString())).ToString();
+            strNewData += decimal.Parse(ViewState["ToxValue3"].ToString()).ToString();
             if (tbOPerNo.Text != "")
             {
                 strNewData += GetPerno(tbOPerNo.Text)[1];
