@@ -160,8 +160,8 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 
 				if(dSCount > 0)
 				{
-					string strMoveType=dsMod.Tables["Mod1"].Rows[0].ItemArray[1].ToString().Trim();
-					if(strMoveType=="SM")
+					string strPackType=dsMod.Tables["Mod1"].Rows[0].ItemArray[1].ToString().Trim();
+					if(strPackType=="SM")
 					{
 						if(dSCount <= 3)
 							ViewState["ModState"]="M1";
@@ -569,7 +569,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 					result=false;
 				}
 				rb5=(RadioButton)this.rptModData.Items[i].FindControl("rb5");
-				if (((System.Web.UI.WebControls.CheckBox) rb5).Checked==true)
+				if (rb5.Checked==true)
 					cntCancel+=1;
 			}
 			//cntCancel介於0~Items.count間，代表需至少執行一項變更
@@ -650,11 +650,11 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 				{
 					string strouid="";
 					char[] splitter = {','};
-					string ZZZA=FileListNoAll.Substring(0,FileListNoAll.Length-1);
-					string[] strz = ZZZA.Split(splitter);
-					for (int i=0;i<(strz.Length-1);i++)
+					string strListNos=FileListNoAll.Substring(0,FileListNoAll.Length-1);
+					string[] arrListNo = strListNos.Split(splitter);
+					for (int i=0;i<(arrListNo.Length-1);i++)
 					{
-							string strsql1=" Select onumber from List6App_2 where (listno1+listno2+listno3+listno4+listno5)='" + strz[i].ToString().Trim().Replace("'","''") + "'";
+							string strsql1=" Select onumber from List6App_2 where (listno1+listno2+listno3+listno4+listno5)='" + arrListNo[i].Trim().Replace("'","''") + "'";
 							SqlDataReader rd1=Public.DataRd(strsql1);
 							while (rd1.Read()) strouid=strouid + rd1["onumber"].ToString().Trim() + ",";
 							rd1.Close();
@@ -663,12 +663,11 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 				}
 				else
 				{
-					string strzo="",strsql=" Select (listieno1+listieno2+listieno3) ListIENo from List6App_1 where (listno1+listno2+listno3+listno4+listno5)='" +
+					string strsql=" Select (listieno1+listieno2+listieno3) ListIENo from List6App_1 where (listno1+listno2+listno3+listno4+listno5)='" +
 										   FileListNoAll.Substring(0,FileListNoAll.Length-1).Replace("'","''") + "'";
 					SqlDataReader rd=Public.DataRd(strsql);
 					while (rd.Read()) 
 					{
-						strzo=rd["ListIENo"].ToString();
 						Session["zoa"]=rd["ListIENo"].ToString();
 					}
 					rd.Close();
