@@ -562,12 +562,12 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 
             //年份
             string Year = "";
-            int yea = System.DateTime.Now.Year;
-            int yer = yea - 1911;
-            if (yea < 2011)
-                Year = "0" + yer.ToString();
+            int intYear = System.DateTime.Now.Year;
+            int iYear = intYear - 1911;
+            if (intYear < 2011)
+                Year = "0" + iYear.ToString();
             else
-                Year = yer.ToString();
+                Year = iYear.ToString();
 
             //取得自動編號
             string AutoNumber = "";
