@@ -586,10 +586,10 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35 {
         private void SingListNote() {
             ViewState["SltNote"] = "";
             if (ViewState["SMDate"].ToString() != tbMDate.Text) {
-                ViewState["SltNote"] = ViewState["SltNote"] + "日期變更:[由" + ViewState["SMDate"].ToString() + "改為" + DateTime.Parse(tbMDate.Text + " " + ddlMHourTime.SelectedItem.Value.ToString().Trim() + ":" + ddlMMinuteTime.SelectedItem.Value + ":00") + "];";
+                ViewState["SltNote"] = ViewState["SltNote"] + "日期變更:[由" + ViewState["SMDate"].ToString() + "改為" + DateTime.Parse(tbMDate.Text + " " + ddlMHourTime.SelectedItem.Value.Trim() + ":" + ddlMMinuteTime.SelectedItem.Value + ":00") + "];";
             }
             if (ViewState["SMoveW"].ToString() != tbMoveW.Text) {
-                ViewState["SltNote"] = ViewState["SltNote"] + "數量變更:[由" + ViewState["SMoveW"].ToString().Trim().ToString() + ViewState["SMUnit"].ToString() + "改為" + tbMoveW.Text + ddltUnit.SelectedItem.Text + "];";
+                ViewState["SltNote"] = ViewState["SltNote"] + "數量變更:[由" + ViewState["SMoveW"].ToString().Trim() + ViewState["SMUnit"].ToString() + "改為" + tbMoveW.Text + ddltUnit.SelectedItem.Text + "];";
             }
         }
 
@@ -1196,18 +1196,18 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35 {
 
                     //去掉毒化物編號
                     if (e.Item.FindControl("txtValue1").Visible) {
-                        strToxInf = strToxInf + "含" + ToxicCont(e.Item.Cells[2].Text.Substring(5, e.Item.Cells[2].Text.Length - 5).ToString(), e.Item.Cells[2].Text.Substring(0, 5).ToString(), ((TextBox)e.Item.FindControl("txtValue1")).Text, e.Item.Cells[8].Text, "一");
+                        strToxInf = strToxInf + "含" + ToxicCont(e.Item.Cells[2].Text.Substring(5, e.Item.Cells[2].Text.Length - 5), e.Item.Cells[2].Text.Substring(0, 5), ((TextBox)e.Item.FindControl("txtValue1")).Text, e.Item.Cells[8].Text, "一");
                     } else {
-                        strToxInf = strToxInf + "含" + ToxicCont(e.Item.Cells[2].Text.Substring(5, e.Item.Cells[2].Text.Length - 5).ToString(), e.Item.Cells[2].Text.Substring(0, 5).ToString(), ((Label)e.Item.FindControl("lblValue1")).Text, e.Item.Cells[8].Text, "一");
+                        strToxInf = strToxInf + "含" + ToxicCont(e.Item.Cells[2].Text.Substring(5, e.Item.Cells[2].Text.Length - 5), e.Item.Cells[2].Text.Substring(0, 5), ((Label)e.Item.FindControl("lblValue1")).Text, e.Item.Cells[8].Text, "一");
                     }
 
                     if (e.Item.Cells[4].Text != "" && e.Item.Cells[4].Text != "&nbsp;") {
-                        strToxInf += ToxicCont(e.Item.Cells[4].Text.Substring(5, e.Item.Cells[4].Text.Length - 5), e.Item.Cells[4].Text.Substring(0, 5).ToString(), (e.Item.FindControl("txtValue2").Visible ? ((TextBox)e.Item.FindControl("txtValue2")).Text : ((Label)e.Item.FindControl("lblValue2")).Text), e.Item.Cells[8].Text, "二");
+                        strToxInf += ToxicCont(e.Item.Cells[4].Text.Substring(5, e.Item.Cells[4].Text.Length - 5), e.Item.Cells[4].Text.Substring(0, 5), (e.Item.FindControl("txtValue2").Visible ? ((TextBox)e.Item.FindControl("txtValue2")).Text : ((Label)e.Item.FindControl("lblValue2")).Text), e.Item.Cells[8].Text, "二");
                     } else {
                         setToxViewState("二", "", "0");
                     }
                     if (e.Item.Cells[6].Text != "" && e.Item.Cells[6].Text != "&nbsp;") {
-                        strToxInf += ToxicCont(e.Item.Cells[6].Text.Substring(5, e.Item.Cells[6].Text.Length - 5), e.Item.Cells[6].Text.Substring(0, 5).ToString(), (e.Item.FindControl("txtValue3").Visible ? ((TextBox)e.Item.FindControl("txtValue3")).Text : ((Label)e.Item.FindControl("lblValue3")).Text), e.Item.Cells[8].Text, "三");
+                        strToxInf += ToxicCont(e.Item.Cells[6].Text.Substring(5, e.Item.Cells[6].Text.Length - 5), e.Item.Cells[6].Text.Substring(0, 5), (e.Item.FindControl("txtValue3").Visible ? ((TextBox)e.Item.FindControl("txtValue3")).Text : ((Label)e.Item.FindControl("lblValue3")).Text), e.Item.Cells[8].Text, "三");
                     } else {
                         setToxViewState("三", "", "0");
                     }
@@ -1217,7 +1217,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35 {
                     lbToxCont.Visible = true;
                     string strsql1 = " select * from CCC_Code where ccc_name = @ccc_name ";
                     SqlCommand cmdCCC = new SqlCommand(strsql1, new SqlConnection(ConfigurationSettings.AppSettings["tox_99"]));
-                    cmdCCC.Parameters.Add(new SqlParameter("@ccc_name", e.Item.Cells[2].Text.Substring(5, e.Item.Cells[2].Text.Length - 5).ToString()));
+                    cmdCCC.Parameters.Add(new SqlParameter("@ccc_name", e.Item.Cells[2].Text.Substring(5, e.Item.Cells[2].Text.Length - 5)));
                     cmdCCC.Connection.Open();
                     SqlDataReader dr = cmdCCC.ExecuteReader(CommandBehavior.CloseConnection);
                     if (dr.Read()) {
@@ -1239,7 +1239,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35 {
             string strToxVal = "";
             string Toxunit = "";
             if (unit != "") {
-                switch (unit.ToLower().ToString()) {
+                switch (unit.ToLower()) {
                     case "%w/w":
                         ViewState["Toxunit"] = "%w/w";
                         Toxunit = "%w/w";
@@ -1303,7 +1303,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35 {
             if (rbltOPerType.SelectedIndex == 0) {
                 tbOPerNo.Text = tbWdPerno.Text;
                 if (ckbAppType.Checked && tbOldAppNo.Text != "") {
-                    Session["FacNo"] = tbOldAppNo.Text.Substring(2, 8).ToString();
+                    Session["FacNo"] = tbOldAppNo.Text.Substring(2, 8);
                 }
                 BindAddrData(tbOC_No, tbOCName, tbOAddr, tbOEmConP, tbOEmail, tbOTelLNo, tbOTNo, tbOTLExit, tbOCIP);
 
@@ -1462,8 +1462,8 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35 {
                     Exec();
                     typeflow = "N";
                     if (ckbAppType.Checked) {
-                        listnovalue = lino.Text.ToString();
-                        listieNoValue = lieno.Text.ToString();
+                        listnovalue = lino.Text;
+                        listieNoValue = lieno.Text;
                     } else {
                         listnovalue = FileListNo;
                     }
@@ -1740,7 +1740,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35 {
                             strTxtCt += OutPutToxicCont(ddltToxic1, tbpartN, "一", strSUnit);
                             strTxtCt += OutPutToxicCont(ddltToxic2, tbMixSecond, "二", strSUnit);
                             strTxtCt += OutPutToxicCont(ddltToxic3, tbMixThird, "三", strSUnit);
-                            strTxtCt = strTxtCt.Substring(0, strTxtCt.Length - 1).ToString() + ")";
+                            strTxtCt = strTxtCt.Substring(0, strTxtCt.Length - 1) + ")";
                             string strTox1 = ViewState["ToxValue1"].ToString();
                             string strTox2 = ViewState["ToxValue2"].ToString();
                             string strTox3 = ViewState["ToxValue3"].ToString();
@@ -1762,17 +1762,17 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35 {
         private string OutPutToxicCont(DropDownList objddt, TextBox objtxt, string stri, string Unit) {
             string strTxtCt = "";
             if (objddt.SelectedIndex == 0) {
-                setToxViewState(stri.ToString(), "", "0");
+                setToxViewState(stri, "", "0");
                 if (objtxt.Text.Length > 0) {
                     Response.Write("<script>alert('請輸入成分" + stri + "成分，謝謝!!')</script>");
                 }
             } else {
                 if (objtxt.Text.Length == 0) {
                     Response.Write("<script>alert('請輸入成分" + stri + "百分比值，謝謝!!')</script>");
-                    setToxViewState(stri.ToString(), "", "0");
+                    setToxViewState(stri, "", "0");
                 } else {
-                    strTxtCt += objddt.SelectedItem.Text.Substring(8, objddt.SelectedItem.Text.Length - 8).ToString() + "，" + objtxt.Text + Unit + "、";
-                    setToxViewState(stri.ToString(), objddt.SelectedItem.Text.Substring(0, 5).ToString(), objtxt.Text);
+                    strTxtCt += objddt.SelectedItem.Text.Substring(8, objddt.SelectedItem.Text.Length - 8) + "，" + objtxt.Text + Unit + "、";
+                    setToxViewState(stri, objddt.SelectedItem.Text.Substring(0, 5), objtxt.Text);
                 }
             }
             return strTxtCt;
@@ -1900,7 +1900,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35 {
             } else {
                 strSql = "Select * From List6app_1 Where state='G' And KeyinName = @KeyinName ";
                 if (Regex.IsMatch(strOldAppNo, @"^EPJ[A-Z0-9]{11}$")) {
-                    strOF = strOldAppNo.Substring(5, 1).ToString();
+                    strOF = strOldAppNo.Substring(5, 1);
                     strSql += "	And (Listieno1+Listieno2+Listieno3) = @OldAppNo; ";
                 } else {
                     //輸出
@@ -1946,7 +1946,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35 {
                 int StrCo = 0;
 
                 for (int i = 0; i < StrLen; i++) {
-                    if (myDataSet.Tables["Modable"].Rows[0].ItemArray[0].ToString().Substring(i, 1).ToString() == "*") {
+                    if (myDataSet.Tables["Modable"].Rows[0].ItemArray[0].ToString().Substring(i, 1) == "*") {
                         StrCo++;
                     }//if (myDataSet.Tables["Modable"].Rows[0].ItemArray[0].ToString().Substring(i,1).ToString()=="*")
                 }//for(int i=0;i<StrLen;i++)
@@ -2081,11 +2081,11 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35 {
                 dtgMoveData.DataBind();
 
                 if (rbltOPerType.SelectedIndex == 0) {
-                    Session["OFacNo"] = tbOldAppNo.Text.Substring(2, 8).ToString();
-                    Session["FacNo"] = tbOldAppNo.Text.Substring(2, 8).ToString();
+                    Session["OFacNo"] = tbOldAppNo.Text.Substring(2, 8);
+                    Session["FacNo"] = tbOldAppNo.Text.Substring(2, 8);
                 }//見是否為所有人自行填寫
                 else {
-                    Session["OFacNo"] = tbOldAppNo.Text.Substring(2, 8).ToString();
+                    Session["OFacNo"] = tbOldAppNo.Text.Substring(2, 8);
                     Session["FacNo"] = FacSession(tbWdPerno.Text);
                 }
             } else if (lbAppType.Text == "單") {
@@ -2140,7 +2140,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35 {
                        " from List6App_1 A Join List6App_2 B On " +
                        "		A.ListNo1 = B.ListNo1 And A.ListNo2 = B.ListNo2 And A.ListNo3 = B.ListNo3 And " +
                        "		A.ListNo4 = B.ListNo4 And A.ListNo5 = B.ListNo5 ";
-            if (tbOldAppNo.Text.Substring(0, 3).ToString() != "EPJ") {
+            if (tbOldAppNo.Text.Substring(0, 3) != "EPJ") {
                 strsql1 += " Where (ListNo1+ListNo2+ListNo3+ListNo4+ListNo5)=@OldAppNo";
                 strsql2 += " Where (A.ListNo1+A.ListNo2+A.ListNo3+A.ListNo4+A.ListNo5)=@OldAppNo";
             } else {
@@ -2153,8 +2153,8 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35 {
             strsql2 += " order by MoveDate desc ";
             SqlDataAdapter myCommand = new SqlDataAdapter(strsql1, ToxicConn);
             SqlDataAdapter myCommand2 = new SqlDataAdapter(strsql2, ToxicConn);
-            myCommand.SelectCommand.Parameters.Add(new SqlParameter("@OldAppNo", tbOldAppNo.Text.Trim().ToString()));
-            myCommand2.SelectCommand.Parameters.Add(new SqlParameter("@OldAppNo", tbOldAppNo.Text.Trim().ToString()));
+            myCommand.SelectCommand.Parameters.Add(new SqlParameter("@OldAppNo", tbOldAppNo.Text.Trim()));
+            myCommand2.SelectCommand.Parameters.Add(new SqlParameter("@OldAppNo", tbOldAppNo.Text.Trim()));
             myCommand.Fill(dsMod, "Mod1");
             myCommand2.Fill(dsMod, "Mod2");
             if (dsMod.Tables["Mod1"] != null && dsMod.Tables["Mod1"].Rows.Count > 0) {
@@ -2258,7 +2258,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35 {
                 TimeSpan ts = dtThis - dtIns;
                 int intTotal = ts.Days;
                 if (intTotal > 0) {
-                    int intSelectInde2 = rdbSelectIndex(rbnlPack, dsMod.Tables["Mod1"].Rows[0].ItemArray[1].ToString().Trim().ToString(), "Value");
+                    int intSelectInde2 = rdbSelectIndex(rbnlPack, dsMod.Tables["Mod1"].Rows[0].ItemArray[1].ToString().Trim(), "Value");
                     if (intSelectInde2 == 1) {
                         if (intTotal <= 3) {
                             ViewState["ModState"] = "M1";
@@ -2466,7 +2466,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35 {
             switch (strType) {
                 case "Text":
                     for (int i = 0; i < objrdb.Items.Count; i++) {
-                        if (objrdb.Items[i].Text.Trim().ToString() == strSelectData) {
+                        if (objrdb.Items[i].Text.Trim() == strSelectData) {
                             LocationNo = i;
                         }
                     }
@@ -2474,7 +2474,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35 {
 
                 case "Value":
                     for (int i = 0; i < objrdb.Items.Count; i++) {
-                        if (objrdb.Items[i].Value.Trim().ToString() == strSelectData) {
+                        if (objrdb.Items[i].Value.Trim() == strSelectData) {
                             LocationNo = i;
                         }
                     }
@@ -2488,7 +2488,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35 {
             switch (strType) {
                 case "Text":
                     for (int i = 0; i < objrdb.Items.Count; i++) {
-                        if (objrdb.Items[i].Text.Trim().ToString() == strSelectData) {
+                        if (objrdb.Items[i].Text.Trim() == strSelectData) {
                             LocationNo = i;
                         }
                     }
@@ -2496,7 +2496,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35 {
 
                 case "Value":
                     for (int i = 0; i < objrdb.Items.Count; i++) {
-                        if (objrdb.Items[i].Value.Trim().ToString() == strSelectData) {
+                        if (objrdb.Items[i].Value.Trim() == strSelectData) {
                             LocationNo = i;
                         }
                     }

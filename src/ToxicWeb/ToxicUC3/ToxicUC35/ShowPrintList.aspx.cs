@@ -256,7 +256,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
                         uc.lbMEmConP.Text = uc.lbOEmConP.Text;
                         break;
                     case "3": //自行運送
-                        uc.lbMCName.Text = "(" + rbltMoveType.SelectedItem.Text.Substring(0, 4).ToString() + ")";
+                        uc.lbMCName.Text = "(" + rbltMoveType.SelectedItem.Text.Substring(0, 4) + ")";
                          
                         uc.lbMAddr.Text = "";
                         uc.lbMTel.Text = "";
@@ -278,7 +278,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
                         uc.lbMAddr.Text = GMaddr;
                         uc.lbMCName.Text = tbMCName.Text;
                         uc.lbMEmConP.Text = tbMEmConP.Text;
-                        uc.lbMType.Text = rbltMoveType.SelectedItem.Value.ToString();
+                        uc.lbMType.Text = rbltMoveType.SelectedItem.Value;
                         if (tbMTLExit.Text != "")
                             uc.lbMTel.Text = "(" + tbMTelLNo.Text + ")" + tbMTNo.Text + "#" + tbMTLExit.Text;
                         else
@@ -402,7 +402,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
                         mt.lbMEmConP.Text = mt.lbOEmConP.Text;
                         break;
                     case "3": //自行運送
-                        mt.lbMCName.Text = rbltMoveType.SelectedItem.Text.Substring(0, 4).ToString();
+                        mt.lbMCName.Text = rbltMoveType.SelectedItem.Text.Substring(0, 4);
                         mt.lbMAddr.Text = "";
                         mt.lbMTel.Text = "";
                         mt.lbMEmConP.Text = "";
@@ -551,8 +551,8 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
         {
             #region
             PageInit();
-            string listNoNo = ((System.Web.UI.WebControls.Label)FindControl("lino")).Text.ToString().Trim(); 
-            string listNoIENo = ((System.Web.UI.WebControls.Label)FindControl("lieno")).Text.ToString().Trim();
+            string listNoNo = ((System.Web.UI.WebControls.Label)FindControl("lino")).Text.Trim(); 
+            string listNoIENo = ((System.Web.UI.WebControls.Label)FindControl("lieno")).Text.Trim();
 
             string sqlCmd = "";
             DataTable _Dt_AppData2 = (DataTable)Session["Dt_AppData2"];
@@ -589,8 +589,8 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
             cmd.Parameters.Add ("@MTime", SqlDbType.Char, 1).Value =  ViewState["MTime"].ToString().Trim();
             cmd.Parameters.Add ("@SelfDesNo", SqlDbType.NVarChar, 50).Value =  tbCSetNo.Text.Trim ();
             cmd.Parameters.Add ("@AppType", SqlDbType.Char, 2).Value =  AppType ();
-            cmd.Parameters.Add ("@WayType", SqlDbType.VarChar, 50).Value =  rbnlCommu.SelectedValue.ToString().Trim ();
-            cmd.Parameters.Add ("@PackType", SqlDbType.Char, 4).Value =  rbnlPack.SelectedValue.ToString().Trim ();
+            cmd.Parameters.Add ("@WayType", SqlDbType.VarChar, 50).Value =  rbnlCommu.SelectedValue.Trim ();
+            cmd.Parameters.Add ("@PackType", SqlDbType.Char, 4).Value =  rbnlPack.SelectedValue.Trim ();
             if (tbWdPerno.Text != "")
             {
                 cmd.Parameters.Add ("@GSPType", SqlDbType.Char, 1).Value = GetPerno(tbWdPerno.Text)[1].Trim();
@@ -622,7 +622,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
             cmd.Parameters.Add ("@GOC_No", SqlDbType.Char, 8).Value = tbOC_No.Text.Trim();
             cmd.Parameters.Add ("@GOName", SqlDbType.NVarChar, 50).Value = tbOCName.Text.Trim();
             cmd.Parameters.Add ("@GOAddr", SqlDbType.NVarChar, 100).Value = tbOAddr.Text.Trim();
-            cmd.Parameters.Add ("@GOCIP", SqlDbType.Char, 8).Value = tbOCIP.Text.ToString().Trim();
+            cmd.Parameters.Add ("@GOCIP", SqlDbType.Char, 8).Value = tbOCIP.Text.Trim();
             cmd.Parameters.Add ("@GOEc", SqlDbType.NVarChar, 50).Value = tbOEmConP.Text.Trim();
             cmd.Parameters.Add("@GOETel_Area", SqlDbType.NVarChar, 3).Value = tbOTelLNo.Text.Trim();
             cmd.Parameters.Add("@GOETel_No", SqlDbType.NVarChar, 8).Value = tbOTNo.Text.Trim();
@@ -639,20 +639,20 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
                 cmd.Parameters.Add("@MoveType", SqlDbType.NVarChar, 4).Value = "AD";
             else if (rbnlCommu.SelectedIndex == 4)
                 cmd.Parameters.Add("@MoveType", SqlDbType.NVarChar, 4).Value = "ZNB";
-            cmd.Parameters.Add("@GMName", SqlDbType.NVarChar, 50).Value = GetGMAddrTel(rbltMoveType)[0].ToString().Trim();
-            cmd.Parameters.Add("@GMAddr_City", SqlDbType.NVarChar, 6).Value = GetGMAddrTel(rbltMoveType)[1].ToString().Trim();
-            cmd.Parameters.Add("@GMAddr_Town", SqlDbType.NVarChar, 12).Value = GetGMAddrTel(rbltMoveType)[2].ToString().Trim(); //運送人 行政區
-            cmd.Parameters.Add("@GMAddr_Road", SqlDbType.NVarChar, 50).Value = GetGMAddrTel(rbltMoveType)[3].ToString().Trim(); //運送人 路 
-            cmd.Parameters.Add("@GMAddr_Village", SqlDbType.NVarChar, 50).Value = GetGMAddrTel(rbltMoveType)[4].ToString().Trim(); //運送人 村 
-            cmd.Parameters.Add("@GMAddr_Neighbor", SqlDbType.VarChar, 5).Value = GetGMAddrTel(rbltMoveType)[5].ToString().Trim(); //運送人 鄰 
-            cmd.Parameters.Add("@GMAddr_Lane", SqlDbType.VarChar, 5).Value = GetGMAddrTel(rbltMoveType)[6].ToString().Trim(); //運送人 巷 
-            cmd.Parameters.Add("@GMAddr_No", SqlDbType.VarChar, 5).Value = GetGMAddrTel(rbltMoveType)[7].ToString().Trim(); //運送人 之 
-            cmd.Parameters.Add("@GMAddr_Floor", SqlDbType.VarChar, 5).Value = GetGMAddrTel(rbltMoveType)[8].ToString().Trim(); //運送人 樓 
-            cmd.Parameters.Add("@GMAddr_Room", SqlDbType.VarChar, 5).Value = GetGMAddrTel(rbltMoveType)[9].ToString().Trim(); //運送人 室 
-            cmd.Parameters.Add("@GMEc", SqlDbType.NVarChar, 50).Value = GetGMAddrTel(rbltMoveType)[10].ToString().Trim();
-            cmd.Parameters.Add("@GMETel_Area", SqlDbType.VarChar, 3).Value = GetGMAddrTel(rbltMoveType)[11].ToString().Trim();
-            cmd.Parameters.Add("@GMETel_No", SqlDbType.VarChar, 8).Value = GetGMAddrTel(rbltMoveType)[12].ToString().Trim();
-            cmd.Parameters.Add("@GMETel_Exit", SqlDbType.VarChar , 8).Value= GetGMAddrTel(rbltMoveType)[13].ToString().Trim();
+            cmd.Parameters.Add("@GMName", SqlDbType.NVarChar, 50).Value = GetGMAddrTel(rbltMoveType)[0].Trim();
+            cmd.Parameters.Add("@GMAddr_City", SqlDbType.NVarChar, 6).Value = GetGMAddrTel(rbltMoveType)[1].Trim();
+            cmd.Parameters.Add("@GMAddr_Town", SqlDbType.NVarChar, 12).Value = GetGMAddrTel(rbltMoveType)[2].Trim(); //運送人 行政區
+            cmd.Parameters.Add("@GMAddr_Road", SqlDbType.NVarChar, 50).Value = GetGMAddrTel(rbltMoveType)[3].Trim(); //運送人 路 
+            cmd.Parameters.Add("@GMAddr_Village", SqlDbType.NVarChar, 50).Value = GetGMAddrTel(rbltMoveType)[4].Trim(); //運送人 村 
+            cmd.Parameters.Add("@GMAddr_Neighbor", SqlDbType.VarChar, 5).Value = GetGMAddrTel(rbltMoveType)[5].Trim(); //運送人 鄰 
+            cmd.Parameters.Add("@GMAddr_Lane", SqlDbType.VarChar, 5).Value = GetGMAddrTel(rbltMoveType)[6].Trim(); //運送人 巷 
+            cmd.Parameters.Add("@GMAddr_No", SqlDbType.VarChar, 5).Value = GetGMAddrTel(rbltMoveType)[7].Trim(); //運送人 之 
+            cmd.Parameters.Add("@GMAddr_Floor", SqlDbType.VarChar, 5).Value = GetGMAddrTel(rbltMoveType)[8].Trim(); //運送人 樓 
+            cmd.Parameters.Add("@GMAddr_Room", SqlDbType.VarChar, 5).Value = GetGMAddrTel(rbltMoveType)[9].Trim(); //運送人 室 
+            cmd.Parameters.Add("@GMEc", SqlDbType.NVarChar, 50).Value = GetGMAddrTel(rbltMoveType)[10].Trim();
+            cmd.Parameters.Add("@GMETel_Area", SqlDbType.VarChar, 3).Value = GetGMAddrTel(rbltMoveType)[11].Trim();
+            cmd.Parameters.Add("@GMETel_No", SqlDbType.VarChar, 8).Value = GetGMAddrTel(rbltMoveType)[12].Trim();
+            cmd.Parameters.Add("@GMETel_Exit", SqlDbType.VarChar , 8).Value= GetGMAddrTel(rbltMoveType)[13].Trim();
             if (tbAPerNo.Text != "")
             {
                 cmd.Parameters.Add ("@GAPType", SqlDbType.Char, 1).Value = GetPerno(tbAPerNo.Text)[1].Trim();
@@ -672,11 +672,11 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
             cmd.Parameters.Add("@GACTel_Exit", SqlDbType.VarChar, 8).Value = tbATLExit.Text.Trim();
             cmd.Parameters.Add ("@GAEmail", SqlDbType.NVarChar, 50).Value = tbAEmail.Text.Trim();
             cmd.Parameters.Add ("@StartPtC_No", SqlDbType.Char, 8).Value = tbStartC_No.Text.Trim();
-            cmd.Parameters.Add ("@StartPtName", SqlDbType.NVarChar, 50).Value = GetStartEndAddrTel(rbltStartPCheck)[0].ToString().Trim();
-            cmd.Parameters.Add ("@StartPtAddr", SqlDbType.NVarChar, 150).Value = GetStartEndAddrTel(rbltStartPCheck)[1].ToString().Trim();
+            cmd.Parameters.Add ("@StartPtName", SqlDbType.NVarChar, 50).Value = GetStartEndAddrTel(rbltStartPCheck)[0].Trim();
+            cmd.Parameters.Add ("@StartPtAddr", SqlDbType.NVarChar, 150).Value = GetStartEndAddrTel(rbltStartPCheck)[1].Trim();
             cmd.Parameters.Add("@EndPtC_No", SqlDbType.Char, 8).Value = tbEndC_No.Text.Trim();
-            cmd.Parameters.Add("@EndPtName", SqlDbType.NVarChar, 50).Value = GetStartEndAddrTel(rbltEndPCheck)[0].ToString().Trim();
-            cmd.Parameters.Add("@EndPtAddr", SqlDbType.NVarChar, 150).Value = GetStartEndAddrTel(rbltEndPCheck)[1].ToString().Trim();
+            cmd.Parameters.Add("@EndPtName", SqlDbType.NVarChar, 50).Value = GetStartEndAddrTel(rbltEndPCheck)[0].Trim();
+            cmd.Parameters.Add("@EndPtAddr", SqlDbType.NVarChar, 150).Value = GetStartEndAddrTel(rbltEndPCheck)[1].Trim();
             cmd.Parameters.Add ("@ApplyName", SqlDbType.NVarChar, 50).Value = tbKeyinName.Text.Trim();
             cmd.Parameters.Add ("@AppDate", SqlDbType.SmallDateTime).Value = DateTime.Now.ToString().Trim();
             cmd.Parameters.Add ("@KeyinName", SqlDbType.NVarChar, 50).Value = Session["PlaceNo"].ToString().Trim();
@@ -689,18 +689,18 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
                 cmd.Parameters.Add("@DvePnBkWay", SqlDbType.VarChar, 10).Value = "電子檔";
             else
                 cmd.Parameters.Add("@DvePnBkWay", SqlDbType.VarChar, 10).Value = "電子檔";
-            cmd.Parameters.Add("@State", SqlDbType.Char, 1).Value = GrantState(GetPerno(tbWdPerno.Text)[0], GetPerno(tbOPerNo.Text)[0])[0].ToString().Trim();
+            cmd.Parameters.Add("@State", SqlDbType.Char, 1).Value = GrantState(GetPerno(tbWdPerno.Text)[0], GetPerno(tbOPerNo.Text)[0])[0].Trim();
             if (Session["Dt_AppData1"] != null && ((DataTable)Session["Dt_AppData1"]).Rows.Count > 0)
                 Session["ListState"] = ((DataTable)Session["Dt_AppData1"]).Rows[0]["State"].ToString();
             else
                 Session["ListState"] = cmd.Parameters["@State"].Value.ToString();
-            cmd.Parameters.Add("@Handler", SqlDbType.VarChar, 50).Value = GrantState(GetPerno(tbWdPerno.Text)[0], GetPerno(tbOPerNo.Text)[0])[1].ToString().Trim();
+            cmd.Parameters.Add("@Handler", SqlDbType.VarChar, 50).Value = GrantState(GetPerno(tbWdPerno.Text)[0], GetPerno(tbOPerNo.Text)[0])[1].Trim();
             cmd.Parameters.Add("@HandleDate", SqlDbType.DateTime).Value = DateTime.Now.ToString().Trim();
             if (ckbAppType.Checked)
                 if (CheckbasedataModtime())
-                    cmd.Parameters.Add("@OldListNo", SqlDbType.VarChar, 500).Value = tbOldAppNo.Text.Trim().ToString() + "*" + ViewState["OldListNo"].ToString().Trim();
+                    cmd.Parameters.Add("@OldListNo", SqlDbType.VarChar, 500).Value = tbOldAppNo.Text.Trim() + "*" + ViewState["OldListNo"].ToString().Trim();
                 else
-                    cmd.Parameters.Add("@OldListNo", SqlDbType.VarChar, 500).Value = tbOldAppNo.Text.Trim().ToString() + ";" + ViewState["OldListNo"].ToString().Trim();
+                    cmd.Parameters.Add("@OldListNo", SqlDbType.VarChar, 500).Value = tbOldAppNo.Text.Trim() + ";" + ViewState["OldListNo"].ToString().Trim();
 
             ToxicConn.Open ();
             cmd.Parameters.Add("@ListIENo1", SqlDbType.Char, 9).Value = "";
@@ -1298,18 +1298,18 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
             }
             else
             {
-                switch (PerType.Substring(0,1).ToString())
+                switch (PerType.Substring(0,1))
                 {
                     case "許":
-                        strPerNo = PerType.Substring(4, PerType.Length - 4).ToString();
+                        strPerNo = PerType.Substring(4, PerType.Length - 4);
                         strPerType += "1";
                         break;
                     case "登":
-                        strPerNo = PerType.Substring(5, PerType.Length - 5).ToString();
+                        strPerNo = PerType.Substring(5, PerType.Length - 5);
                         strPerType += "2";
                         break;
                     case "核":
-                        strPerNo = PerType.Substring(5, PerType.Length - 5).ToString();
+                        strPerNo = PerType.Substring(5, PerType.Length - 5);
                         strPerType += "3";
                         break;
                 }
@@ -1493,7 +1493,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
                 strSql += " where (ListIENo1+ListIENo2+ListIENo3)=@OldAppNo";
             }
             System.Data.SqlClient.SqlDataAdapter myda = new System.Data.SqlClient.SqlDataAdapter(strSql, ToxicConn);
-            myda.SelectCommand.Parameters.Add("@OldAppNo", SqlDbType.NVarChar).Value = tbOldAppNo.Text.Trim().ToString();
+            myda.SelectCommand.Parameters.Add("@OldAppNo", SqlDbType.NVarChar).Value = tbOldAppNo.Text.Trim();
             System.Data.DataSet ds = new DataSet();
             myda.Fill(ds, "OldData");
             string strOldData = "";
@@ -1504,8 +1504,8 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
             //判斷是否有異動
             
             strNewData += AppType(); // 一般申報：2008/9/10修改成不從畫面取得
-            strNewData += rbnlCommu.SelectedValue.ToString();
-            strNewData += rbnlPack.SelectedValue.ToString();
+            strNewData += rbnlCommu.SelectedValue;
+            strNewData += rbnlPack.SelectedValue;
             if (tbWdPerno.Text != "")
             {
                 strNewData += GetPerno(tbWdPerno.Text)[1];
@@ -1534,7 +1534,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
             strNewData += rbltMoveType.SelectedValue;
             
             for (int i = 0; i < 14; i++)
-                strNewData += GetGMAddrTel(rbltMoveType)[i].ToString();
+                strNewData += GetGMAddrTel(rbltMoveType)[i];
             if (tbAPerNo.Text != "")
             {
                 strNewData += GetPerno(tbAPerNo.Text)[1];
@@ -1549,9 +1549,9 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
             strNewData += tbAEmail.Text;
             //起訖運地
             for (int i = 0; i < 2; i++)
-                strNewData += GetStartEndAddrTel(rbltStartPCheck)[i].ToString();
+                strNewData += GetStartEndAddrTel(rbltStartPCheck)[i];
             for (int i = 0; i < 2; i++)
-                strNewData += GetStartEndAddrTel(rbltEndPCheck)[i].ToString();
+                strNewData += GetStartEndAddrTel(rbltEndPCheck)[i];
             
 
             if (strOldData != strNewData)
