@@ -387,9 +387,9 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 			}
 			strsql2=strsql2 + " order by MoveDate";
 			oda=new SqlDataAdapter(strsql1,ToxicConn);
-			oda.SelectCommand.Parameters.Add("@No",tbOldAppNo.Text.Trim().ToString());
+			oda.SelectCommand.Parameters.Add("@No",tbOldAppNo.Text.Trim());
 			oda2=new SqlDataAdapter(strsql2,ToxicConn);
-			oda2.SelectCommand.Parameters.Add("@No",tbOldAppNo.Text.Trim().ToString());
+			oda2.SelectCommand.Parameters.Add("@No",tbOldAppNo.Text.Trim());
 			oda.Fill(dsMod,"Mod1");
 			oda2.Fill(dsMod,"Mod2");
 			oda.Dispose();
@@ -550,8 +550,8 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 				tbMDate=(TextBox)this.rptModData.Items[i].FindControl("tbMDate");		//變更日期
 				tbMoveW=(TextBox)this.rptModData.Items[i].FindControl("tbMoveW");		//變更數量
 				
-				if(tbMDate.Text.ToString()!="")
-					dSDateM=System.DateTime.Parse(tbMDate.Text.ToString());
+				if(tbMDate.Text!="")
+					dSDateM=System.DateTime.Parse(tbMDate.Text);
 				else
 					dSDateM=dSDateS;
 
@@ -634,7 +634,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 			{
 				string strOrderNumber="";
 				if (tbOldAppNo.Text.Substring(0,3)=="EPJ")
-					strOrderNumber=tbOldAppNo.Text.ToString().Trim();
+					strOrderNumber=tbOldAppNo.Text.Trim();
 				else
 				{
 					string strsql2=" Select (listieno1+listieno2+listieno3) ListIENo from List6App_1 where (listno1+listno2+listno3+listno4+listno5)='" + tbOldAppNo.Text.Replace("'","''") + "'";
@@ -723,7 +723,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 			strSQL+="  update list6app_1 set EPSState='"+chkEPSState("G",tbOldAppNo.Text,SumMoveWtVol)+"' where MTime='V' and listieno1+listieno2+listieno3=@ListIENo ";
 		
 			SqlCommand myCommand = new SqlCommand(strSQL,myConnection);
-			myCommand.Parameters.Add("@ListIENo",tbOldAppNo.Text.ToString().Trim());
+			myCommand.Parameters.Add("@ListIENo",tbOldAppNo.Text.Trim());
 			myConnection.Open();
 			myCommand.ExecuteNonQuery();
 			myConnection.Close();
@@ -830,24 +830,24 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 		    PageInit();
 			string strGovNo="";
 			if(lbAppType.Text!="V")
-				strGovNo=tbOldAppNo.Text.ToString().Substring(0,2);
+				strGovNo=tbOldAppNo.Text.Substring(0,2);
 			else
-				strGovNo=((Label)this.rptModData.Items[index].FindControl("lbListNo")).Text.ToString().Substring(0,2);
+				strGovNo=((Label)this.rptModData.Items[index].FindControl("lbListNo")).Text.Substring(0,2);
 			ViewState["GovNo"]=strGovNo ;
 			if (strGovNo=="")
 				Response.Redirect("DeliveFList.aspx");
 
 			string strFac_No="" ;
 			if(lbAppType.Text!="V")
-				strFac_No=tbOldAppNo.Text.ToString().Substring(2,8);
+				strFac_No=tbOldAppNo.Text.Substring(2,8);
 			else
-				strFac_No=((Label)this.rptModData.Items[index].FindControl("lbListNo")).Text.ToString().Substring(2,8);
+				strFac_No=((Label)this.rptModData.Items[index].FindControl("lbListNo")).Text.Substring(2,8);
 
 			string strToxicNo="" ;
 			if(lbAppType.Text!="V")
-				strToxicNo=tbOldAppNo.Text.ToString().Substring(10,5);
+				strToxicNo=tbOldAppNo.Text.Substring(10,5);
 			else
-				strToxicNo=((Label)this.rptModData.Items[index].FindControl("lbListNo")).Text.ToString().Substring(10,5);
+				strToxicNo=((Label)this.rptModData.Items[index].FindControl("lbListNo")).Text.Substring(10,5);
 
 			string strYear="" ;
 			int intYear=System.DateTime.Now.Year;

@@ -332,7 +332,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 				if(ddlAppType.SelectedValue!="-----不分類-----")
 					myCommand.Parameters.Add(new SqlParameter("@AppType", ddlAppType.SelectedItem.Text));
 				myCommand.Parameters.Add(new SqlParameter("@Gov", ddlGov.SelectedItem.Text));
-				myCommand.Parameters.Add(new SqlParameter("@State", ddlState.SelectedValue.ToString().Trim()));
+				myCommand.Parameters.Add(new SqlParameter("@State", ddlState.SelectedValue.Trim()));
 
 			}			
 
@@ -377,7 +377,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 				if(ddlAppType.SelectedValue!="-----不分類-----")
 					myCommand.Parameters.Add(new SqlParameter("@AppType", ddlAppType.SelectedItem.Text));
 				myCommand.Parameters.Add(new SqlParameter("@Gov", ddlGov.SelectedItem.Text));
-				myCommand.Parameters.Add(new SqlParameter("@State", ddlState.SelectedValue.ToString().Trim()));
+				myCommand.Parameters.Add(new SqlParameter("@State", ddlState.SelectedValue.Trim()));
 			}
 			//副聯-------------------------------------------
 			if((Request.QueryString["Tms"] !=null)&&(Request.QueryString["Tms"]=="A"))
@@ -451,7 +451,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 				if(ddlAppType.SelectedValue!="-----不分類-----")
 					myCommand.Parameters.Add(new SqlParameter("@AppType", ddlAppType.SelectedItem.Text));
 				myCommand.Parameters.Add(new SqlParameter("@Gov", ddlGov.SelectedItem.Text));
-				myCommand.Parameters.Add(new SqlParameter("@State", ddlState.SelectedValue.ToString().Trim()));
+				myCommand.Parameters.Add(new SqlParameter("@State", ddlState.SelectedValue.Trim()));
 			}
 
 			//所有副聯查詢---------------------------------------
@@ -511,7 +511,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 				//副聯
 				if(Request.QueryString["Tms"].ToString()=="F")
 				{
-					if(e.Item.Cells[8].Text.Trim().ToString()=="核准")
+					if(e.Item.Cells[8].Text.Trim()=="核准")
 						Response.Redirect("LookFData.aspx?Lno=P&Type=F&ListNo="+e.Item.Cells[14].Text.Replace(" ","")+"",true);
 					else
 						Response.Redirect("LookFData.aspx?Lno=X&Type=F&ListNo="+e.Item.Cells[14].Text.Replace(" ","")+"",true);
@@ -522,31 +522,31 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 					{
 						//單次單次記錄誤植
 						case "S":
-							if(e.Item.Cells[10].Text.Trim().ToString()=="一般申報" || e.Item.Cells[10].Text.Trim().ToString()=="輸出申報" || e.Item.Cells[10].Text.Trim().ToString()=="輸入申報")
-								if(e.Item.Cells[8].Text.Trim().ToString()=="核准")
+							if(e.Item.Cells[10].Text.Trim()=="一般申報" || e.Item.Cells[10].Text.Trim()=="輸出申報" || e.Item.Cells[10].Text.Trim()=="輸入申報")
+								if(e.Item.Cells[8].Text.Trim()=="核准")
 									Response.Redirect("LookData.aspx?Lno=P&Type=S&ListNo="+e.Item.Cells[14].Text.Replace(" ","")+"",true);	
 								else
 									Response.Redirect("LookData.aspx?Lno=X&Type=S&ListNo="+e.Item.Cells[14].Text.Replace(" ","")+"",true);	
 							else
-								if(e.Item.Cells[8].Text.Trim().ToString()=="核准")
+								if(e.Item.Cells[8].Text.Trim()=="核准")
 									Response.Redirect("LookData.aspx?Lno=P&Type=S&ListNo="+e.Item.Cells[14].Text.Replace(" ","")+"",true);	
 								else
 									Response.Redirect("LookData.aspx?Lno=X&Type=S&ListNo="+e.Item.Cells[14].Text.Replace(" ","")+"",true);	
 							break;
 						case "V":
-							if(e.Item.Cells[8].Text.Trim().ToString()=="核准")
+							if(e.Item.Cells[8].Text.Trim()=="核准")
 								Response.Redirect("LookVData.aspx?Lno=P&Type=V&ListNo="+e.Item.Cells[14].Text.Replace(" ","")+"",true);
 							else
 								Response.Redirect("LookVData.aspx?Lno=X&Type=V&ListNo="+e.Item.Cells[14].Text.Replace(" ","")+"",true);
 							break;
 						case "N":
-							if(e.Item.Cells[8].Text.Trim().ToString()=="核准")
+							if(e.Item.Cells[8].Text.Trim()=="核准")
 								Response.Redirect("LookNData.aspx?Lno=P&Type=N&ListNo="+e.Item.Cells[14].Text.Replace(" ","")+"",true);
 							else
 								Response.Redirect("LookNData.aspx?Lno=X&Type=N&ListNo="+e.Item.Cells[14].Text.Replace(" ","")+"",true);
 							break;
 						case "F":
-							if(e.Item.Cells[8].Text.Trim().ToString()=="核准")
+							if(e.Item.Cells[8].Text.Trim()=="核准")
 								Response.Redirect("LookFData.aspx?Lno=P&Type=F&ListNo="+e.Item.Cells[14].Text.Replace(" ","")+"",true);
 							else
 								Response.Redirect("LookFData.aspx?Lno=X&Type=F&ListNo="+e.Item.Cells[14].Text.Replace(" ","")+"",true);
@@ -566,25 +566,25 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 				switch(Request.QueryString["Tms"].ToString())
 				{
 					case "S":
-						if(e.Item.Cells[10].Text.Trim().ToString()=="一般申報" || e.Item.Cells[10].Text.Trim().ToString()=="輸出申報" || e.Item.Cells[10].Text.Trim().ToString()=="輸入申報")
-							if(e.Item.Cells[8].Text.Trim().ToString()=="核准")
+						if(e.Item.Cells[10].Text.Trim()=="一般申報" || e.Item.Cells[10].Text.Trim()=="輸出申報" || e.Item.Cells[10].Text.Trim()=="輸入申報")
+							if(e.Item.Cells[8].Text.Trim()=="核准")
 							Response.Redirect("LookVData.aspx?Lno=P&Type=FV&ListNo="+((LinkButton)e.Item.Cells[4].FindControl("LinkButton2")).Text+"",true);
 						else
 							Response.Redirect("LookVData.aspx?Lno=X&Type=FV&ListNo="+((LinkButton)e.Item.Cells[4].FindControl("LinkButton2")).Text+"",true);
 						else
-							if(e.Item.Cells[8].Text.Trim().ToString()=="核准")
+							if(e.Item.Cells[8].Text.Trim()=="核准")
 							Response.Redirect("LookVData.aspx?Lno=P&Type=FV&ListNo="+((LinkButton)e.Item.Cells[4].FindControl("LinkButton2")).Text+"",true);
 						else
 							Response.Redirect("LookVData.aspx?Lno=X&Type=FV&ListNo="+((LinkButton)e.Item.Cells[4].FindControl("LinkButton2")).Text+"",true);
 						break;
 					case "A":
-						if(e.Item.Cells[10].Text.Trim().ToString()=="一般申報" || e.Item.Cells[10].Text.Trim().ToString()=="輸出申報" || e.Item.Cells[10].Text.Trim().ToString()=="輸入申報")
-							if(e.Item.Cells[8].Text.Trim().ToString()=="核准")
+						if(e.Item.Cells[10].Text.Trim()=="一般申報" || e.Item.Cells[10].Text.Trim()=="輸出申報" || e.Item.Cells[10].Text.Trim()=="輸入申報")
+							if(e.Item.Cells[8].Text.Trim()=="核准")
 							Response.Redirect("LookVData.aspx?Lno=P&Type=FV&ListNo="+((LinkButton)e.Item.Cells[4].FindControl("LinkButton2")).Text+"",true);
 						else
 							Response.Redirect("LookVData.aspx?Lno=X&Type=FV&ListNo="+((LinkButton)e.Item.Cells[4].FindControl("LinkButton2")).Text+"",true);
 						else
-							if(e.Item.Cells[8].Text.Trim().ToString()=="核准")
+							if(e.Item.Cells[8].Text.Trim()=="核准")
 							Response.Redirect("LookVData.aspx?Lno=P&Type=FV&ListNo="+((LinkButton)e.Item.Cells[4].FindControl("LinkButton2")).Text+"",true);
 						else
 							Response.Redirect("LookVData.aspx?Lno=X&Type=FV&ListNo="+((LinkButton)e.Item.Cells[4].FindControl("LinkButton2")).Text+"",true);
@@ -598,7 +598,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 				//副聯區
 				if(Request.QueryString["Tms"].ToString()=="F")
 				{
-					if(e.Item.Cells[8].Text.Trim().ToString()=="核准")
+					if(e.Item.Cells[8].Text.Trim()=="核准")
 						Response.Redirect("LookFData.aspx?Lno=P&Type=F&ListNo="+e.Item.Cells[14].Text.Replace(" ","")+"",true);
 					else
 						Response.Redirect("LookFData.aspx?Lno=X&Type=F&ListNo="+e.Item.Cells[14].Text.Replace(" ","")+"",true);
@@ -610,31 +610,31 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 					{
 						//真正的單次記錄誤植
 						case "S":
-							if(e.Item.Cells[10].Text.Trim().ToString()=="一般申報" || e.Item.Cells[10].Text.Trim().ToString()=="輸出申報" || e.Item.Cells[10].Text.Trim().ToString()=="輸入申報")
-								if(e.Item.Cells[8].Text.Trim().ToString()=="核准")
+							if(e.Item.Cells[10].Text.Trim()=="一般申報" || e.Item.Cells[10].Text.Trim()=="輸出申報" || e.Item.Cells[10].Text.Trim()=="輸入申報")
+								if(e.Item.Cells[8].Text.Trim()=="核准")
 									Response.Redirect("LookData.aspx?Lno=P&Type=V&ListNo="+strPRT.Replace(" ","")+"",true);	
 								else
 									Response.Redirect("LookData.aspx?Lno=X&Type=V&ListNo="+strPRT.Replace(" ","")+"",true);	
 							else
-								if(e.Item.Cells[8].Text.Trim().ToString()=="核准")
+								if(e.Item.Cells[8].Text.Trim()=="核准")
 									Response.Redirect("LookData.aspx?Lno=P&Type=V&ListNo="+strPRT.Replace(" ","")+"",true);	
 								else
 									Response.Redirect("LookData.aspx?Lno=X&Type=V&ListNo="+strPRT.Replace(" ","")+"",true);	
 							break;
 						case "V":
-							if(e.Item.Cells[8].Text.Trim().ToString()=="核准")
+							if(e.Item.Cells[8].Text.Trim()=="核准")
 								Response.Redirect("LookVData.aspx?Lno=P&Type=V&ListNo="+strPRT.Replace(" ","")+"",true);
 							else
 								Response.Redirect("LookVData.aspx?Lno=X&Type=V&ListNo="+strPRT.Replace(" ","")+"",true);
 							break;
 						case "N":
-							if(e.Item.Cells[8].Text.Trim().ToString()=="核准")
+							if(e.Item.Cells[8].Text.Trim()=="核准")
 								Response.Redirect("LookNData.aspx?Lno=P&Type=V&ListNo="+strPRT.Replace(" ","")+"",true);
 							else
 								Response.Redirect("LookNData.aspx?Lno=X&Type=V&ListNo="+strPRT.Replace(" ","")+"",true);
 							break;
 						case "F":
-							if(e.Item.Cells[8].Text.Trim().ToString()=="核准")
+							if(e.Item.Cells[8].Text.Trim()=="核准")
 								Response.Redirect("LookFData.aspx?Lno=P&Type=V&ListNo="+strPRT.Replace(" ","")+"",true);
 							else
 								Response.Redirect("LookFData.aspx?Lno=X&Type=V&ListNo="+strPRT.Replace(" ","")+"",true);

@@ -87,7 +87,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 				for(int i=0;i<S.Length ;i++) 
 				{
 					strListNo=strListNo+"@GNo"+i+",";
-					cmd.Parameters.AddWithValue("@GNo"+i, S[i].ToString());
+					cmd.Parameters.AddWithValue("@GNo"+i, S[i]);
 				}
 
 				uc =	(PrintFList)this.FindControl("PrintFList1");

@@ -405,7 +405,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 
 					SqlDataAdapter sda=new SqlDataAdapter(strSql,ToxicConn);
 					for(int i=0;i<strag.Length;i++)
-						sda.SelectCommand.Parameters.AddWithValue("@x"+i.ToString(),strag[i].ToString());
+						sda.SelectCommand.Parameters.AddWithValue("@x"+i.ToString(),strag[i]);
 					DataSet ds=new DataSet();
 					sda.Fill(ds,"GrantData");
 

@@ -95,12 +95,12 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 				{
 					if(Request.QueryString["State"].ToString()=="G")
 					{
-						strLink="<A href=\"LookNData.aspx?Lno=G&Type=N&ListNo="+HttpUtility.UrlEncode(arrListNo[i].ToString())+"\">"+HttpUtility.HtmlEncode(arrListNo[i].ToString())+"</A><BR>";
+						strLink="<A href=\"LookNData.aspx?Lno=G&Type=N&ListNo="+HttpUtility.UrlEncode(arrListNo[i])+"\">"+HttpUtility.HtmlEncode(arrListNo[i])+"</A><BR>";
 						Label1.Visible=false;
 					}
 					else
 					{
-						strLink="<A href=\"LookNData.aspx?Lno=Q&Type=N&ListNo="+HttpUtility.UrlEncode(arrListNo[i].ToString())+"\">"+HttpUtility.HtmlEncode(arrListNo[i].ToString())+"</A><BR>";
+						strLink="<A href=\"LookNData.aspx?Lno=Q&Type=N&ListNo="+HttpUtility.UrlEncode(arrListNo[i])+"\">"+HttpUtility.HtmlEncode(arrListNo[i])+"</A><BR>";
 						Label1.Visible=true;
 					}
 					pnlListNoList.Controls.Add(new System.Web.UI.LiteralControl(strLink));
@@ -125,12 +125,12 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 					{
 						if(Request.QueryString["State"].ToString()=="G")
 						{
-							strLink="<A href=\"LookVData.aspx?Lno=G&Type=V&ListNo="+HttpUtility.UrlEncode(arrListNo[i].ToString())+"\">"+HttpUtility.HtmlEncode(arrListNo[i].ToString().Trim())+"</A><BR>";
+							strLink="<A href=\"LookVData.aspx?Lno=G&Type=V&ListNo="+HttpUtility.UrlEncode(arrListNo[i])+"\">"+HttpUtility.HtmlEncode(arrListNo[i].Trim())+"</A><BR>";
 							Label1.Visible=false;
 						}
 						else
 						{
-							strLink="<A href=\"LookVData.aspx?Lno=Q&Type=V&ListNo="+HttpUtility.UrlEncode(arrListNo[i].ToString())+"\">"+HttpUtility.HtmlEncode(arrListNo[i].ToString().Trim())+"</A><BR>";
+							strLink="<A href=\"LookVData.aspx?Lno=Q&Type=V&ListNo="+HttpUtility.UrlEncode(arrListNo[i])+"\">"+HttpUtility.HtmlEncode(arrListNo[i].Trim())+"</A><BR>";
 							Label1.Visible=true;
 						}
 						pnlListNoList.Controls.Add(new System.Web.UI.LiteralControl(strLink));
@@ -155,7 +155,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 					lblListIENo.Text=HttpUtility.HtmlEncode(Request.QueryString["Lno"].ToString());
 					for(int i=0;i<arrListNo.Length;i++)
 					{
-						strLink="<A href=\"LookFData.aspx?Lno=G&Type=F&ListNo="+HttpUtility.UrlEncode(arrListNo[i].ToString())+"\">"+HttpUtility.HtmlEncode(arrListNo[i].ToString())+"</A><BR>";
+						strLink="<A href=\"LookFData.aspx?Lno=G&Type=F&ListNo="+HttpUtility.UrlEncode(arrListNo[i])+"\">"+HttpUtility.HtmlEncode(arrListNo[i])+"</A><BR>";
 						pnlListNoList.Controls.Add(new System.Web.UI.LiteralControl(strLink));
 					}
 					lbListNoNum.Visible=true;
@@ -172,7 +172,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 					string[] arrListNo=Request.QueryString["o"].ToString().Split(',');
 					for(int i=0;i<arrListNo.Length;i++)
 					{
-						strLink="<A href=\"LookFData.aspx?Lno=G&Type=F&ListNo="+HttpUtility.UrlEncode(arrListNo[i].ToString())+"\">"+HttpUtility.HtmlEncode(arrListNo[i].ToString())+"</A><BR>";
+						strLink="<A href=\"LookFData.aspx?Lno=G&Type=F&ListNo="+HttpUtility.UrlEncode(arrListNo[i])+"\">"+HttpUtility.HtmlEncode(arrListNo[i])+"</A><BR>";
 						pnlListNoList.Controls.Add(new System.Web.UI.LiteralControl(strLink));
 					}
 					lbListNoNum.Visible=true;

@@ -229,7 +229,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 
                             //原編號
                             rptData.Add(new PositionData("", "", "", this.tbCSetNo.Text, AppDate, this.tbKeyinName.Text,
-                            ((Label)this.rptModData.Items[i].FindControl("lbListNo")).Text, this.tbOCName.Text.ToString(), this.tbOEmConP.Text, this.tbOTelLNo.Text, this.tbOTLNo.Text, this.tbOTLExit.Text, rbSelectIndex("Text", i),
+                            ((Label)this.rptModData.Items[i].FindControl("lbListNo")).Text, this.tbOCName.Text, this.tbOEmConP.Text, this.tbOTelLNo.Text, this.tbOTLNo.Text, this.tbOTLExit.Text, rbSelectIndex("Text", i),
                                 lbMDate.Text, lbMoveW.Text, lbMUnit.Text, MDate, MoveW, MUnit));
                         }
                         //更新
@@ -244,7 +244,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 
                             //原編號
                             rptData.Add(new PositionData("", "", "", this.tbCSetNo.Text, AppDate, this.tbKeyinName.Text,
-                            ((Label)this.rptModData.Items[i].FindControl("lbListNo")).Text, this.tbOCName.Text.ToString(), this.tbOEmConP.Text, this.tbOTelLNo.Text, this.tbOTLNo.Text, this.tbOTLExit.Text, rbSelectIndex("Text", i),
+                            ((Label)this.rptModData.Items[i].FindControl("lbListNo")).Text, this.tbOCName.Text, this.tbOEmConP.Text, this.tbOTelLNo.Text, this.tbOTLNo.Text, this.tbOTLExit.Text, rbSelectIndex("Text", i),
                                 MoveDate1, lbMoveW.Text, lbMUnit.Text, MycentData, MoveW, MUnit));
                         }
                     }
@@ -298,11 +298,11 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
             InsertCommand.Parameters.Add("@CETel_Area", SqlDbType.VarChar, 6).Value = this.tbOTelLNo.Text.Trim();
             InsertCommand.Parameters.Add("@CETel_No", SqlDbType.VarChar, 16).Value = this.tbOTLNo.Text.Trim();
             InsertCommand.Parameters.Add("@CETel_Exit", SqlDbType.VarChar, 16).Value = this.tbOTLExit.Text.Trim();
-            InsertCommand.Parameters.Add("@State", SqlDbType.Char, 1).Value = GrantState()[0].ToString();
+            InsertCommand.Parameters.Add("@State", SqlDbType.Char, 1).Value = GrantState()[0];
             InsertCommand.Parameters.Add("@AppType", SqlDbType.NVarChar, 100).Value = rbSelectIndex("Text",index);
             InsertCommand.Parameters.Add("@ApplyName", SqlDbType.NVarChar, 100).Value = this.tbKeyinName.Text.Trim();
             InsertCommand.Parameters.Add("@AppDate", SqlDbType.DateTime).Value = lbAppDate.Text;
-            InsertCommand.Parameters.Add("@Handler", SqlDbType.NVarChar, 100).Value = GrantState()[1].ToString();
+            InsertCommand.Parameters.Add("@Handler", SqlDbType.NVarChar, 100).Value = GrantState()[1];
             InsertCommand.Parameters.Add("@HandleDate", SqlDbType.DateTime).Value = ViewState["HandleDate"].ToString() == "" ? (object)DBNull.Value : ViewState["HandleDate"].ToString();
             InsertCommand.Parameters.Add("@KeyInName", SqlDbType.NVarChar, 20).Value = Session["PlaceNo"].ToString();
             InsertCommand.Parameters.Add("@KeyInDate", SqlDbType.DateTime).Value = System.DateTime.Now.ToString();
@@ -541,24 +541,24 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
             string GovNo = "";
             //新開
             if (lbAppType.Text != "V")
-                GovNo = this.tbOldAppNo.Text.ToString().Substring(0, 2);
+                GovNo = this.tbOldAppNo.Text.Substring(0, 2);
             else
-                GovNo = ((Label)this.rptModData.Items[index].FindControl("lbListNo")).Text.ToString().Substring(0, 2);
+                GovNo = ((Label)this.rptModData.Items[index].FindControl("lbListNo")).Text.Substring(0, 2);
             this.ViewState["GovNo"] = GovNo;
             if (GovNo == "")
                 Response.Redirect("DeliveFList.aspx");
 
             string FacNo = "";
             if (lbAppType.Text != "V")
-                FacNo = this.tbOldAppNo.Text.ToString().Substring(2, 8);
+                FacNo = this.tbOldAppNo.Text.Substring(2, 8);
             else
-                FacNo = ((Label)this.rptModData.Items[index].FindControl("lbListNo")).Text.ToString().Substring(2, 8);
+                FacNo = ((Label)this.rptModData.Items[index].FindControl("lbListNo")).Text.Substring(2, 8);
 
             string ToxicNo = "";
             if (lbAppType.Text != "V")
-                ToxicNo = this.tbOldAppNo.Text.ToString().Substring(10, 5);
+                ToxicNo = this.tbOldAppNo.Text.Substring(10, 5);
             else
-                ToxicNo = ((Label)this.rptModData.Items[index].FindControl("lbListNo")).Text.ToString().Substring(10, 5);
+                ToxicNo = ((Label)this.rptModData.Items[index].FindControl("lbListNo")).Text.Substring(10, 5);
 
             //年份
             string Year = "";
@@ -649,7 +649,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
                 case "Text":
                     for (int i = 0; i < objrdb.Items.Count; i++)
                     {
-                        if (objrdb.Items[i].Text.Trim().ToString() == strSelectData)
+                        if (objrdb.Items[i].Text.Trim() == strSelectData)
                         {
                             a = i;
                         }
@@ -658,7 +658,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
                 case "Value":
                     for (int i = 0; i < objrdb.Items.Count; i++)
                     {
-                        if (objrdb.Items[i].Value.Trim().ToString() == strSelectData)
+                        if (objrdb.Items[i].Value.Trim() == strSelectData)
                         {
                             a = i;
                         }

@@ -383,13 +383,13 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 			switch (GetPerno(strtxtPerno)[1])
 			{
 				case "1":
-					strTmp = GetPerno(strtxtPerno)[0].Substring(6, 3).ToString();
+					strTmp = GetPerno(strtxtPerno)[0].Substring(6, 3);
 					break;
 				case "2":
-					strTmp = GetPerno(strtxtPerno)[0].Substring(0, 3).ToString();
+					strTmp = GetPerno(strtxtPerno)[0].Substring(0, 3);
 					break;
 				case "3":
-					strTmp = GetPerno(strtxtPerno)[0].Substring(0, 3).ToString();
+					strTmp = GetPerno(strtxtPerno)[0].Substring(0, 3);
 					break;
 			}
 			return strTmp;
@@ -401,18 +401,18 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 			string preno = "";
 			string[] aPerno;
 
-			switch (PerType.Substring(0, 1).ToString())
+			switch (PerType.Substring(0, 1))
 			{
 				case "許":
-					strPerno = PerType.Substring(4, PerType.Length - 4).ToString();
+					strPerno = PerType.Substring(4, PerType.Length - 4);
 					preno += "1";
 					break;
 				case "登":
-					strPerno = PerType.Substring(5, PerType.Length - 5).ToString();
+					strPerno = PerType.Substring(5, PerType.Length - 5);
 					preno += "2";
 					break;
 				case "核":
-					strPerno = PerType.Substring(5, PerType.Length - 5).ToString();
+					strPerno = PerType.Substring(5, PerType.Length - 5);
 					preno += "3";
 					break;
 			}
