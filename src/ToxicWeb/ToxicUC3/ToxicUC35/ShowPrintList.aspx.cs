@@ -1106,7 +1106,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
         {
             PageInit();
             string EPJ2 = "EPJ2";
-            string Conty = "";
+            string County = "";
             string strEtr = "";
             string Cty = "";
             
@@ -1134,7 +1134,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
                 da.SelectCommand.Parameters.Add("@CountyName", SqlDbType.NVarChar).Value = Cty;
                 DataTable dt = new DataTable();
                 da.Fill(dt);
-                Conty = dt.Rows[0]["COUNTY_CO"].ToString();
+                County = dt.Rows[0]["COUNTY_CO"].ToString();
                 string ImportOrExport = "";
                 if (rbnlImportExport.SelectedIndex == 2)
                     ImportOrExport = "1";
@@ -1146,13 +1146,13 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
                                                    " @EPJ2,@GOVTNo,@ImportExport,@ToxicNo,@@New_ID OUTPUT " +
                                                    " Select @@New_ID [New_ID] ";
                 da.SelectCommand.Parameters.Add("@EPJ2", SqlDbType.Char, 4).Value = EPJ2;
-                da.SelectCommand.Parameters.Add("@GOVTNo", SqlDbType.Char, 1).Value = Conty;
+                da.SelectCommand.Parameters.Add("@GOVTNo", SqlDbType.Char, 1).Value = County;
                 da.SelectCommand.Parameters.Add("@ImportExport", SqlDbType.Char, 1).Value = ImportOrExport;
                 da.SelectCommand.Parameters.Add("@ToxicNo", SqlDbType.Char, 3).Value = ToxicNo;
                     da.Fill(dt);
                     string LIN = dt.Rows[1]["New_ID"].ToString().Trim();
-                    string ChkIDNumber = ChkID(EPJ2,Conty,ImportOrExport,ToxicNo,LIN);
-                    string ListIENo1 = EPJ2 + Conty + ImportOrExport +ToxicNo;
+                    string ChkIDNumber = ChkID(EPJ2,County,ImportOrExport,ToxicNo,LIN);
+                    string ListIENo1 = EPJ2 + County + ImportOrExport +ToxicNo;
                     string[] strReturn = new string[] { ListIENo1, LIN, ChkIDNumber };
                     this.FileListIENo = strReturn[0]+ strReturn[1]+ strReturn[2];
                     if (FileListIENo.Length  != 14)
@@ -1163,7 +1163,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
         #endregion
 
         #region 計算檢查碼
-        public string ChkID(string EPJ2, string Conty, string ImportExport, string ToxicNo, string NewID)
+        public string ChkID(string EPJ2, string County, string ImportExport, string ToxicNo, string NewID)
         {
             //EPJ2：英文字代號固定為EPJ2，固定值為387
 
@@ -1173,7 +1173,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
                 ChkCode = 387;
             else
                 ChkCode = 397;
-            ChkCode += (Convert.ToChar(Conty.ToString()) - 64) * 9;
+            ChkCode += (Convert.ToChar(County) - 64) * 9;
             ChkCode += int.Parse(ImportExport) *8;
             ChkCode += int.Parse(ToxicNo.Substring(0, 1)) *7 + int.Parse(ToxicNo.Substring(1, 1)) *6 + int.Parse(ToxicNo.Substring(2, 1)) *5;
             ChkCode += int.Parse(NewID.Substring(0, 1)) *4 + int.Parse(NewID.Substring(1, 1)) *3 + int.Parse(NewID.Substring(2, 1)) *2 + int.Parse(NewID.Substring(3, 1));
@@ -1205,7 +1205,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
         /// </summary>
         public string FacSession(string pernotext)
         {
-            string MyFixPerNo = "";
+            string strCNo = "";
             string udrSql = " select c_no,Per_no from permit_doc where Per_no=@PerNo";
             udrSql +=" union";
             udrSql+=" select  c_no,per_no1 from permit1_doc where Per_no1=@PerNo";
@@ -1222,8 +1222,8 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
                 
             }
             else
-                MyFixPerNo = ds.Tables["FS"].Rows[0].ItemArray[0].ToString();
-            return MyFixPerNo;
+                strCNo = ds.Tables["FS"].Rows[0].ItemArray[0].ToString();
+            return strCNo;
         }
         #endregion
 
@@ -1283,7 +1283,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
         /// <summary>
         /// 将許可編號 前面字母 去掉，並轉入許可編號+編號種類
         /// </summary>
-        public string[] GetPerno(string PerType)
+        public string[] GetPerno(string PerText)
         { //取許可字號、許可類別
             //許可類型：登錄=2；核備=3
             //許可字號格式為：環廢一清字（廢）第3164號
@@ -1292,24 +1292,24 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 
             string strPerNo = "" ;
             string strPerType = "";
-            if (!System.Text.RegularExpressions.Regex.IsMatch(PerType,"^[許登核].{5}"))
+            if (!System.Text.RegularExpressions.Regex.IsMatch(PerText,"^[許登核].{5}"))
             {
                 return new string[] { "", ""};
             }
             else
             {
-                switch (PerType.Substring(0,1))
+                switch (PerText.Substring(0,1))
                 {
                     case "許":
-                        strPerNo = PerType.Substring(4, PerType.Length - 4);
+                        strPerNo = PerText.Substring(4, PerText.Length - 4);
                         strPerType += "1";
                         break;
                     case "登":
-                        strPerNo = PerType.Substring(5, PerType.Length - 5);
+                        strPerNo = PerText.Substring(5, PerText.Length - 5);
                         strPerType += "2";
                         break;
                     case "核":
-                        strPerNo = PerType.Substring(5, PerType.Length - 5);
+                        strPerNo = PerText.Substring(5, PerText.Length - 5);
                         strPerType += "3";
                         break;
                 }
@@ -1438,7 +1438,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
         {
             if (tbOldAppNo.Text != "" && ckbAppType.Checked == true)   //變更申報是否要故傳待查看
                 return true;
-            bool blnRstult = false;
+            bool blnResult = false;
             string strCmd = " SELECT  SgList, SgListM, NtList, NtListM FROM List6GPSet " +
                               "where GovNo=@GovNo";
             System.Data.SqlClient.SqlDataAdapter myda = new System.Data.SqlClient.SqlDataAdapter(strCmd, ToxicConn);
@@ -1448,26 +1448,26 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
             if (lbAppType.Text == "單" || lbAppType.Text == "輸")// 輸出聯單
                 if (ckbAppType.Checked == true && tbOldAppNo.Text != "")
                     if (ds.Tables["GtCk"].Rows[0].ItemArray[1].ToString() == "1")
-                        blnRstult = true;
+                        blnResult = true;
                     else
-                        blnRstult = false;
+                        blnResult = false;
                 else
                     if (ds.Tables["GtCk"].Rows[0].ItemArray[0].ToString() == "1")
-                        blnRstult = true;
+                        blnResult = true;
                     else
-                        blnRstult = false;
+                        blnResult = false;
             else if (ckbAppType.Checked == true && tbOldAppNo.Text != "")
                     if (ds.Tables["GtCk"].Rows[0].ItemArray[3].ToString() == "1")
-                        blnRstult = true;
+                        blnResult = true;
                     else
-                        blnRstult = false;
+                        blnResult = false;
                 else
                     if (ds.Tables["GtCk"].Rows[0].ItemArray[2].ToString() == "1")
-                        blnRstult = true;
+                        blnResult = true;
                     else
-                        blnRstult = false;
+                        blnResult = false;
             myda.Dispose();
-            return blnRstult;
+            return blnResult;
         }
         #endregion
 
