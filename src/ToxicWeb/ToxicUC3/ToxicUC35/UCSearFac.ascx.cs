@@ -120,14 +120,14 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 
 		private void BindData(string strQs, string strper_no)
 		{			
-			string strPerType = "";
+			string strProcName = "";
 			if (strQs == "O" || strQs == "A")
-				strPerType = "usp_QueryPermitV2";
+				strProcName = "usp_QueryPermitV2";
 			else
-				strPerType = "usp_QueryPermitV";
+				strProcName = "usp_QueryPermitV";
 
 			string Toxic = "";
-			SqlDataAdapter LogV = new SqlDataAdapter(strPerType, ToxicConn);
+			SqlDataAdapter LogV = new SqlDataAdapter(strProcName, ToxicConn);
 			LogV.SelectCommand.CommandType = CommandType.StoredProcedure;
 
 			#region 查詢條件
@@ -395,30 +395,30 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 			return strTmp;
 		}
 
-		public string[] GetPerno(string PerType)
+		public string[] GetPerno(string PerText)
 		{
 			string strPerno = "";
-			string preno = "";
+			string strPerType = "";
 			string[] aPerno;
 
-			switch (PerType.Substring(0, 1))
+			switch (PerText.Substring(0, 1))
 			{
 				case "許":
-					strPerno = PerType.Substring(4, PerType.Length - 4);
-					preno += "1";
+					strPerno = PerText.Substring(4, PerText.Length - 4);
+					strPerType += "1";
 					break;
 				case "登":
-					strPerno = PerType.Substring(5, PerType.Length - 5);
-					preno += "2";
+					strPerno = PerText.Substring(5, PerText.Length - 5);
+					strPerType += "2";
 					break;
 				case "核":
-					strPerno = PerType.Substring(5, PerType.Length - 5);
-					preno += "3";
+					strPerno = PerText.Substring(5, PerText.Length - 5);
+					strPerType += "3";
 					break;
 			}
 			aPerno = new string[2];
 			aPerno[0] = strPerno;
-			aPerno[1] = preno;
+			aPerno[1] = strPerType;
 			return aPerno;
 		}
 
