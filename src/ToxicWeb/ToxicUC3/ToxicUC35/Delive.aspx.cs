@@ -2258,8 +2258,8 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35 {
                 TimeSpan ts = dtThis - dtIns;
                 int intTotal = ts.Days;
                 if (intTotal > 0) {
-                    int intSelectInde2 = rdbSelectIndex(rbnlPack, dsMod.Tables["Mod1"].Rows[0].ItemArray[1].ToString().Trim(), "Value");
-                    if (intSelectInde2 == 1) {
+                    int intSelectIndex = rdbSelectIndex(rbnlPack, dsMod.Tables["Mod1"].Rows[0].ItemArray[1].ToString().Trim(), "Value");
+                    if (intSelectIndex == 1) {
                         if (intTotal <= 3) {
                             ViewState["ModState"] = "M1";
                         } else {

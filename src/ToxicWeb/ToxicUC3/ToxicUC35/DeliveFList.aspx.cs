@@ -184,7 +184,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 		private bool CheckMPower()
 		{
 			bool result=true;
-			string strWhere=tbOldAppNo.Text;
+			string strListNo=tbOldAppNo.Text;
 			string strsql, strsql2;
 			SqlDataAdapter oda, oda2;
 
@@ -198,10 +198,10 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 					" or (ListIENo1+ListIENo2+ListIENo3)=@No) and MTime in ('V','N','S') ";
 
 			oda=new SqlDataAdapter(strsql,ToxicConn);
-			oda.SelectCommand.Parameters.Add("@No",strWhere);
+			oda.SelectCommand.Parameters.Add("@No",strListNo);
 			oda.SelectCommand.Parameters.Add("@PlaceNo",Session["PlaceNo"].ToString());
 			oda2=new SqlDataAdapter(strsql2,ToxicConn);
-			oda2.SelectCommand.Parameters.Add("@No",strWhere);
+			oda2.SelectCommand.Parameters.Add("@No",strListNo);
 			oda.Fill(ds,"ct");
 			oda2.Fill(ds,"ct2");
 			if(ds.Tables["ct"].Rows.Count==0)

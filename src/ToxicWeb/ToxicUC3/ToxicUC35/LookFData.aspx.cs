@@ -300,7 +300,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 			string StrSql = "";
 			StrSql = StrSql + " select CNAME_U as 'Tox' from C_TOXIC  where TOXIC_NO=@ToxicNo";
 			SqlDataAdapter da = new SqlDataAdapter ( StrSql , ToxicConn);
-			da.SelectCommand.Parameters.AddWithValue("@ToxicNo", (object)strToxicNo ?? "");
+			da.SelectCommand.Parameters.AddWithValue("@ToxicNo", strToxicNo ?? "");
 			DataSet ds = new DataSet();
 			da.Fill(ds , "Tox");
 

@@ -47,7 +47,6 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 		private void Button1_Click(object sender, System.EventArgs e)
 		{
 			System.Net.ServicePointManager.CertificatePolicy = new MyPolicy();
-			ToxicWeb.I150_EPSService.EPS0020 test = new ToxicWeb.I150_EPSService.EPS0020();
 			System.Data.DataSet EpsXml=new DataSet();
  
 	
@@ -70,8 +69,6 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 			myCommand1.Dispose(); //釋放宣告物件
 
 			//gen an XML
-			System.IO.StringWriter stringWriter = new System.IO.StringWriter();
-			HtmlTextWriter htmlWriter = new HtmlTextWriter(stringWriter);	
 			EpsXml.WriteXml("e:\\dd.xml");
 
 		}
