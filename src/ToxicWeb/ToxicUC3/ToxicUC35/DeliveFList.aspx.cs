@@ -160,8 +160,8 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 
 				if(dSCount > 0)
 				{
-					string strMoveType=dsMod.Tables["Mod1"].Rows[0].ItemArray[1].ToString().Trim();
-					if(strMoveType=="SM")
+					string strPackType=dsMod.Tables["Mod1"].Rows[0].ItemArray[1].ToString().Trim();
+					if(strPackType=="SM")
 					{
 						if(dSCount <= 3)
 							ViewState["ModState"]="M1";
@@ -184,7 +184,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 		private bool CheckMPower()
 		{
 			bool result=true;
-			string strWhere=tbOldAppNo.Text;
+			string strListNo=tbOldAppNo.Text;
 			string strsql, strsql2;
 			SqlDataAdapter oda, oda2;
 
@@ -198,10 +198,10 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 					" or (ListIENo1+ListIENo2+ListIENo3)=@No) and MTime in ('V','N','S') ";
 
 			oda=new SqlDataAdapter(strsql,ToxicConn);
-			oda.SelectCommand.Parameters.Add("@No",strWhere);
+			oda.SelectCommand.Parameters.Add("@No",strListNo);
 			oda.SelectCommand.Parameters.Add("@PlaceNo",Session["PlaceNo"].ToString());
 			oda2=new SqlDataAdapter(strsql2,ToxicConn);
-			oda2.SelectCommand.Parameters.Add("@No",strWhere);
+			oda2.SelectCommand.Parameters.Add("@No",strListNo);
 			oda.Fill(ds,"ct");
 			oda2.Fill(ds,"ct2");
 			if(ds.Tables["ct"].Rows.Count==0)
@@ -387,9 +387,9 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 			}
 			strsql2=strsql2 + " order by MoveDate";
 			oda=new SqlDataAdapter(strsql1,ToxicConn);
-			oda.SelectCommand.Parameters.Add("@No",tbOldAppNo.Text.Trim().ToString());
+			oda.SelectCommand.Parameters.Add("@No",tbOldAppNo.Text.Trim());
 			oda2=new SqlDataAdapter(strsql2,ToxicConn);
-			oda2.SelectCommand.Parameters.Add("@No",tbOldAppNo.Text.Trim().ToString());
+			oda2.SelectCommand.Parameters.Add("@No",tbOldAppNo.Text.Trim());
 			oda.Fill(dsMod,"Mod1");
 			oda2.Fill(dsMod,"Mod2");
 			oda.Dispose();
@@ -550,8 +550,8 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 				tbMDate=(TextBox)this.rptModData.Items[i].FindControl("tbMDate");		//變更日期
 				tbMoveW=(TextBox)this.rptModData.Items[i].FindControl("tbMoveW");		//變更數量
 				
-				if(tbMDate.Text.ToString()!="")
-					dSDateM=System.DateTime.Parse(tbMDate.Text.ToString());
+				if(tbMDate.Text!="")
+					dSDateM=System.DateTime.Parse(tbMDate.Text);
 				else
 					dSDateM=dSDateS;
 
@@ -569,7 +569,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 					result=false;
 				}
 				rb5=(RadioButton)this.rptModData.Items[i].FindControl("rb5");
-				if (((System.Web.UI.WebControls.CheckBox) rb5).Checked==true)
+				if (rb5.Checked==true)
 					cntCancel+=1;
 			}
 			//cntCancel介於0~Items.count間，代表需至少執行一項變更
@@ -634,7 +634,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 			{
 				string strOrderNumber="";
 				if (tbOldAppNo.Text.Substring(0,3)=="EPJ")
-					strOrderNumber=tbOldAppNo.Text.ToString().Trim();
+					strOrderNumber=tbOldAppNo.Text.Trim();
 				else
 				{
 					string strsql2=" Select (listieno1+listieno2+listieno3) ListIENo from List6App_1 where (listno1+listno2+listno3+listno4+listno5)='" + tbOldAppNo.Text.Replace("'","''") + "'";
@@ -650,11 +650,11 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 				{
 					string strouid="";
 					char[] splitter = {','};
-					string ZZZA=FileListNoAll.Substring(0,FileListNoAll.Length-1);
-					string[] strz = ZZZA.Split(splitter);
-					for (int i=0;i<(strz.Length-1);i++)
+					string strListNos=FileListNoAll.Substring(0,FileListNoAll.Length-1);
+					string[] arrListNo = strListNos.Split(splitter);
+					for (int i=0;i<(arrListNo.Length-1);i++)
 					{
-							string strsql1=" Select onumber from List6App_2 where (listno1+listno2+listno3+listno4+listno5)='" + strz[i].ToString().Trim().Replace("'","''") + "'";
+							string strsql1=" Select onumber from List6App_2 where (listno1+listno2+listno3+listno4+listno5)='" + arrListNo[i].Trim().Replace("'","''") + "'";
 							SqlDataReader rd1=Public.DataRd(strsql1);
 							while (rd1.Read()) strouid=strouid + rd1["onumber"].ToString().Trim() + ",";
 							rd1.Close();
@@ -663,12 +663,11 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 				}
 				else
 				{
-					string strzo="",strsql=" Select (listieno1+listieno2+listieno3) ListIENo from List6App_1 where (listno1+listno2+listno3+listno4+listno5)='" +
+					string strsql=" Select (listieno1+listieno2+listieno3) ListIENo from List6App_1 where (listno1+listno2+listno3+listno4+listno5)='" +
 										   FileListNoAll.Substring(0,FileListNoAll.Length-1).Replace("'","''") + "'";
 					SqlDataReader rd=Public.DataRd(strsql);
 					while (rd.Read()) 
 					{
-						strzo=rd["ListIENo"].ToString();
 						Session["zoa"]=rd["ListIENo"].ToString();
 					}
 					rd.Close();
@@ -724,7 +723,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 			strSQL+="  update list6app_1 set EPSState='"+chkEPSState("G",tbOldAppNo.Text,SumMoveWtVol)+"' where MTime='V' and listieno1+listieno2+listieno3=@ListIENo ";
 		
 			SqlCommand myCommand = new SqlCommand(strSQL,myConnection);
-			myCommand.Parameters.Add("@ListIENo",tbOldAppNo.Text.ToString().Trim());
+			myCommand.Parameters.Add("@ListIENo",tbOldAppNo.Text.Trim());
 			myConnection.Open();
 			myCommand.ExecuteNonQuery();
 			myConnection.Close();
@@ -831,24 +830,24 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 		    PageInit();
 			string strGovNo="";
 			if(lbAppType.Text!="V")
-				strGovNo=tbOldAppNo.Text.ToString().Substring(0,2);
+				strGovNo=tbOldAppNo.Text.Substring(0,2);
 			else
-				strGovNo=((Label)this.rptModData.Items[index].FindControl("lbListNo")).Text.ToString().Substring(0,2);
+				strGovNo=((Label)this.rptModData.Items[index].FindControl("lbListNo")).Text.Substring(0,2);
 			ViewState["GovNo"]=strGovNo ;
 			if (strGovNo=="")
 				Response.Redirect("DeliveFList.aspx");
 
 			string strFac_No="" ;
 			if(lbAppType.Text!="V")
-				strFac_No=tbOldAppNo.Text.ToString().Substring(2,8);
+				strFac_No=tbOldAppNo.Text.Substring(2,8);
 			else
-				strFac_No=((Label)this.rptModData.Items[index].FindControl("lbListNo")).Text.ToString().Substring(2,8);
+				strFac_No=((Label)this.rptModData.Items[index].FindControl("lbListNo")).Text.Substring(2,8);
 
 			string strToxicNo="" ;
 			if(lbAppType.Text!="V")
-				strToxicNo=tbOldAppNo.Text.ToString().Substring(10,5);
+				strToxicNo=tbOldAppNo.Text.Substring(10,5);
 			else
-				strToxicNo=((Label)this.rptModData.Items[index].FindControl("lbListNo")).Text.ToString().Substring(10,5);
+				strToxicNo=((Label)this.rptModData.Items[index].FindControl("lbListNo")).Text.Substring(10,5);
 
 			string strYear="" ;
 			int intYear=System.DateTime.Now.Year;

@@ -227,7 +227,6 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
                 int year = DateTime.Parse(tbAppDate.Text).Year - 1911;
                 int month = DateTime.Parse(tbAppDate.Text).Month;
                 int day = DateTime.Parse(tbAppDate.Text).Day;
-                string time = DateTime.Now.TimeOfDay.ToString().Substring(0, 2) + "時" + DateTime.Now.TimeOfDay.ToString().Substring(3, 2) + "分";
                 uc.lbAppDate.Text = year.ToString() + "年" + month.ToString() + "月" + day.ToString() + "日";
                 
                 if (ckbAppType.Checked)
@@ -257,7 +256,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
                         uc.lbMEmConP.Text = uc.lbOEmConP.Text;
                         break;
                     case "3": //自行運送
-                        uc.lbMCName.Text = "(" + rbltMoveType.SelectedItem.Text.Substring(0, 4).ToString() + ")";
+                        uc.lbMCName.Text = "(" + rbltMoveType.SelectedItem.Text.Substring(0, 4) + ")";
                          
                         uc.lbMAddr.Text = "";
                         uc.lbMTel.Text = "";
@@ -279,7 +278,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
                         uc.lbMAddr.Text = GMaddr;
                         uc.lbMCName.Text = tbMCName.Text;
                         uc.lbMEmConP.Text = tbMEmConP.Text;
-                        uc.lbMType.Text = rbltMoveType.SelectedItem.Value.ToString();
+                        uc.lbMType.Text = rbltMoveType.SelectedItem.Value;
                         if (tbMTLExit.Text != "")
                             uc.lbMTel.Text = "(" + tbMTelLNo.Text + ")" + tbMTNo.Text + "#" + tbMTLExit.Text;
                         else
@@ -372,7 +371,6 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
                 int year = DateTime.Parse(tbAppDate.Text).Year - 1911;
                 int month = DateTime.Parse(tbAppDate.Text).Month;
                 int day = DateTime.Parse(tbAppDate.Text).Day;
-                string time = DateTime.Now.TimeOfDay.ToString().Substring(0, 2) + "時" + DateTime.Now.TimeOfDay.ToString().Substring(3, 2) + "分";
                 mt.lbAppDate.Text = year.ToString() + "年" + month.ToString() + "月" + day.ToString() + "日";
                 if (ckbAppType.Checked)
                     mt.lbAppType.Text = "變更申報(原聯單核章號碼:" + tbOldAppNo.Text + ")";
@@ -404,7 +402,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
                         mt.lbMEmConP.Text = mt.lbOEmConP.Text;
                         break;
                     case "3": //自行運送
-                        mt.lbMCName.Text = rbltMoveType.SelectedItem.Text.Substring(0, 4).ToString();
+                        mt.lbMCName.Text = rbltMoveType.SelectedItem.Text.Substring(0, 4);
                         mt.lbMAddr.Text = "";
                         mt.lbMTel.Text = "";
                         mt.lbMEmConP.Text = "";
@@ -553,8 +551,8 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
         {
             #region
             PageInit();
-            string listNoNo = ((System.Web.UI.WebControls.Label)FindControl("lino")).Text.ToString().Trim(); 
-            string listNoIENo = ((System.Web.UI.WebControls.Label)FindControl("lieno")).Text.ToString().Trim();
+            string listNoNo = ((System.Web.UI.WebControls.Label)FindControl("lino")).Text.Trim(); 
+            string listNoIENo = ((System.Web.UI.WebControls.Label)FindControl("lieno")).Text.Trim();
 
             string sqlCmd = "";
             DataTable _Dt_AppData2 = (DataTable)Session["Dt_AppData2"];
@@ -591,8 +589,8 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
             cmd.Parameters.Add ("@MTime", SqlDbType.Char, 1).Value =  ViewState["MTime"].ToString().Trim();
             cmd.Parameters.Add ("@SelfDesNo", SqlDbType.NVarChar, 50).Value =  tbCSetNo.Text.Trim ();
             cmd.Parameters.Add ("@AppType", SqlDbType.Char, 2).Value =  AppType ();
-            cmd.Parameters.Add ("@WayType", SqlDbType.VarChar, 50).Value =  rbnlCommu.SelectedValue.ToString().Trim ();
-            cmd.Parameters.Add ("@PackType", SqlDbType.Char, 4).Value =  rbnlPack.SelectedValue.ToString().Trim ();
+            cmd.Parameters.Add ("@WayType", SqlDbType.VarChar, 50).Value =  rbnlCommu.SelectedValue.Trim ();
+            cmd.Parameters.Add ("@PackType", SqlDbType.Char, 4).Value =  rbnlPack.SelectedValue.Trim ();
             if (tbWdPerno.Text != "")
             {
                 cmd.Parameters.Add ("@GSPType", SqlDbType.Char, 1).Value = GetPerno(tbWdPerno.Text)[1].Trim();
@@ -624,7 +622,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
             cmd.Parameters.Add ("@GOC_No", SqlDbType.Char, 8).Value = tbOC_No.Text.Trim();
             cmd.Parameters.Add ("@GOName", SqlDbType.NVarChar, 50).Value = tbOCName.Text.Trim();
             cmd.Parameters.Add ("@GOAddr", SqlDbType.NVarChar, 100).Value = tbOAddr.Text.Trim();
-            cmd.Parameters.Add ("@GOCIP", SqlDbType.Char, 8).Value = tbOCIP.Text.ToString().Trim();
+            cmd.Parameters.Add ("@GOCIP", SqlDbType.Char, 8).Value = tbOCIP.Text.Trim();
             cmd.Parameters.Add ("@GOEc", SqlDbType.NVarChar, 50).Value = tbOEmConP.Text.Trim();
             cmd.Parameters.Add("@GOETel_Area", SqlDbType.NVarChar, 3).Value = tbOTelLNo.Text.Trim();
             cmd.Parameters.Add("@GOETel_No", SqlDbType.NVarChar, 8).Value = tbOTNo.Text.Trim();
@@ -641,20 +639,20 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
                 cmd.Parameters.Add("@MoveType", SqlDbType.NVarChar, 4).Value = "AD";
             else if (rbnlCommu.SelectedIndex == 4)
                 cmd.Parameters.Add("@MoveType", SqlDbType.NVarChar, 4).Value = "ZNB";
-            cmd.Parameters.Add("@GMName", SqlDbType.NVarChar, 50).Value = GetGMAddrTel(rbltMoveType)[0].ToString().Trim();
-            cmd.Parameters.Add("@GMAddr_City", SqlDbType.NVarChar, 6).Value = GetGMAddrTel(rbltMoveType)[1].ToString().Trim();
-            cmd.Parameters.Add("@GMAddr_Town", SqlDbType.NVarChar, 12).Value = GetGMAddrTel(rbltMoveType)[2].ToString().Trim(); //運送人 行政區
-            cmd.Parameters.Add("@GMAddr_Road", SqlDbType.NVarChar, 50).Value = GetGMAddrTel(rbltMoveType)[3].ToString().Trim(); //運送人 路 
-            cmd.Parameters.Add("@GMAddr_Village", SqlDbType.NVarChar, 50).Value = GetGMAddrTel(rbltMoveType)[4].ToString().Trim(); //運送人 村 
-            cmd.Parameters.Add("@GMAddr_Neighbor", SqlDbType.VarChar, 5).Value = GetGMAddrTel(rbltMoveType)[5].ToString().Trim(); //運送人 鄰 
-            cmd.Parameters.Add("@GMAddr_Lane", SqlDbType.VarChar, 5).Value = GetGMAddrTel(rbltMoveType)[6].ToString().Trim(); //運送人 巷 
-            cmd.Parameters.Add("@GMAddr_No", SqlDbType.VarChar, 5).Value = GetGMAddrTel(rbltMoveType)[7].ToString().Trim(); //運送人 之 
-            cmd.Parameters.Add("@GMAddr_Floor", SqlDbType.VarChar, 5).Value = GetGMAddrTel(rbltMoveType)[8].ToString().Trim(); //運送人 樓 
-            cmd.Parameters.Add("@GMAddr_Room", SqlDbType.VarChar, 5).Value = GetGMAddrTel(rbltMoveType)[9].ToString().Trim(); //運送人 室 
-            cmd.Parameters.Add("@GMEc", SqlDbType.NVarChar, 50).Value = GetGMAddrTel(rbltMoveType)[10].ToString().Trim();
-            cmd.Parameters.Add("@GMETel_Area", SqlDbType.VarChar, 3).Value = GetGMAddrTel(rbltMoveType)[11].ToString().Trim();
-            cmd.Parameters.Add("@GMETel_No", SqlDbType.VarChar, 8).Value = GetGMAddrTel(rbltMoveType)[12].ToString().Trim();
-            cmd.Parameters.Add("@GMETel_Exit", SqlDbType.VarChar , 8).Value= GetGMAddrTel(rbltMoveType)[13].ToString().Trim();
+            cmd.Parameters.Add("@GMName", SqlDbType.NVarChar, 50).Value = GetGMAddrTel(rbltMoveType)[0].Trim();
+            cmd.Parameters.Add("@GMAddr_City", SqlDbType.NVarChar, 6).Value = GetGMAddrTel(rbltMoveType)[1].Trim();
+            cmd.Parameters.Add("@GMAddr_Town", SqlDbType.NVarChar, 12).Value = GetGMAddrTel(rbltMoveType)[2].Trim(); //運送人 行政區
+            cmd.Parameters.Add("@GMAddr_Road", SqlDbType.NVarChar, 50).Value = GetGMAddrTel(rbltMoveType)[3].Trim(); //運送人 路 
+            cmd.Parameters.Add("@GMAddr_Village", SqlDbType.NVarChar, 50).Value = GetGMAddrTel(rbltMoveType)[4].Trim(); //運送人 村 
+            cmd.Parameters.Add("@GMAddr_Neighbor", SqlDbType.VarChar, 5).Value = GetGMAddrTel(rbltMoveType)[5].Trim(); //運送人 鄰 
+            cmd.Parameters.Add("@GMAddr_Lane", SqlDbType.VarChar, 5).Value = GetGMAddrTel(rbltMoveType)[6].Trim(); //運送人 巷 
+            cmd.Parameters.Add("@GMAddr_No", SqlDbType.VarChar, 5).Value = GetGMAddrTel(rbltMoveType)[7].Trim(); //運送人 之 
+            cmd.Parameters.Add("@GMAddr_Floor", SqlDbType.VarChar, 5).Value = GetGMAddrTel(rbltMoveType)[8].Trim(); //運送人 樓 
+            cmd.Parameters.Add("@GMAddr_Room", SqlDbType.VarChar, 5).Value = GetGMAddrTel(rbltMoveType)[9].Trim(); //運送人 室 
+            cmd.Parameters.Add("@GMEc", SqlDbType.NVarChar, 50).Value = GetGMAddrTel(rbltMoveType)[10].Trim();
+            cmd.Parameters.Add("@GMETel_Area", SqlDbType.VarChar, 3).Value = GetGMAddrTel(rbltMoveType)[11].Trim();
+            cmd.Parameters.Add("@GMETel_No", SqlDbType.VarChar, 8).Value = GetGMAddrTel(rbltMoveType)[12].Trim();
+            cmd.Parameters.Add("@GMETel_Exit", SqlDbType.VarChar , 8).Value= GetGMAddrTel(rbltMoveType)[13].Trim();
             if (tbAPerNo.Text != "")
             {
                 cmd.Parameters.Add ("@GAPType", SqlDbType.Char, 1).Value = GetPerno(tbAPerNo.Text)[1].Trim();
@@ -674,11 +672,11 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
             cmd.Parameters.Add("@GACTel_Exit", SqlDbType.VarChar, 8).Value = tbATLExit.Text.Trim();
             cmd.Parameters.Add ("@GAEmail", SqlDbType.NVarChar, 50).Value = tbAEmail.Text.Trim();
             cmd.Parameters.Add ("@StartPtC_No", SqlDbType.Char, 8).Value = tbStartC_No.Text.Trim();
-            cmd.Parameters.Add ("@StartPtName", SqlDbType.NVarChar, 50).Value = GetStartEndAddrTel(rbltStartPCheck)[0].ToString().Trim();
-            cmd.Parameters.Add ("@StartPtAddr", SqlDbType.NVarChar, 150).Value = GetStartEndAddrTel(rbltStartPCheck)[1].ToString().Trim();
+            cmd.Parameters.Add ("@StartPtName", SqlDbType.NVarChar, 50).Value = GetStartEndAddrTel(rbltStartPCheck)[0].Trim();
+            cmd.Parameters.Add ("@StartPtAddr", SqlDbType.NVarChar, 150).Value = GetStartEndAddrTel(rbltStartPCheck)[1].Trim();
             cmd.Parameters.Add("@EndPtC_No", SqlDbType.Char, 8).Value = tbEndC_No.Text.Trim();
-            cmd.Parameters.Add("@EndPtName", SqlDbType.NVarChar, 50).Value = GetStartEndAddrTel(rbltEndPCheck)[0].ToString().Trim();
-            cmd.Parameters.Add("@EndPtAddr", SqlDbType.NVarChar, 150).Value = GetStartEndAddrTel(rbltEndPCheck)[1].ToString().Trim();
+            cmd.Parameters.Add("@EndPtName", SqlDbType.NVarChar, 50).Value = GetStartEndAddrTel(rbltEndPCheck)[0].Trim();
+            cmd.Parameters.Add("@EndPtAddr", SqlDbType.NVarChar, 150).Value = GetStartEndAddrTel(rbltEndPCheck)[1].Trim();
             cmd.Parameters.Add ("@ApplyName", SqlDbType.NVarChar, 50).Value = tbKeyinName.Text.Trim();
             cmd.Parameters.Add ("@AppDate", SqlDbType.SmallDateTime).Value = DateTime.Now.ToString().Trim();
             cmd.Parameters.Add ("@KeyinName", SqlDbType.NVarChar, 50).Value = Session["PlaceNo"].ToString().Trim();
@@ -691,18 +689,18 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
                 cmd.Parameters.Add("@DvePnBkWay", SqlDbType.VarChar, 10).Value = "電子檔";
             else
                 cmd.Parameters.Add("@DvePnBkWay", SqlDbType.VarChar, 10).Value = "電子檔";
-            cmd.Parameters.Add("@State", SqlDbType.Char, 1).Value = GrantState(GetPerno(tbWdPerno.Text)[0], GetPerno(tbOPerNo.Text)[0])[0].ToString().Trim();
+            cmd.Parameters.Add("@State", SqlDbType.Char, 1).Value = GrantState(GetPerno(tbWdPerno.Text)[0], GetPerno(tbOPerNo.Text)[0])[0].Trim();
             if (Session["Dt_AppData1"] != null && ((DataTable)Session["Dt_AppData1"]).Rows.Count > 0)
                 Session["ListState"] = ((DataTable)Session["Dt_AppData1"]).Rows[0]["State"].ToString();
             else
                 Session["ListState"] = cmd.Parameters["@State"].Value.ToString();
-            cmd.Parameters.Add("@Handler", SqlDbType.VarChar, 50).Value = GrantState(GetPerno(tbWdPerno.Text)[0], GetPerno(tbOPerNo.Text)[0])[1].ToString().Trim();
+            cmd.Parameters.Add("@Handler", SqlDbType.VarChar, 50).Value = GrantState(GetPerno(tbWdPerno.Text)[0], GetPerno(tbOPerNo.Text)[0])[1].Trim();
             cmd.Parameters.Add("@HandleDate", SqlDbType.DateTime).Value = DateTime.Now.ToString().Trim();
             if (ckbAppType.Checked)
                 if (CheckbasedataModtime())
-                    cmd.Parameters.Add("@OldListNo", SqlDbType.VarChar, 500).Value = tbOldAppNo.Text.Trim().ToString() + "*" + ViewState["OldListNo"].ToString().Trim();
+                    cmd.Parameters.Add("@OldListNo", SqlDbType.VarChar, 500).Value = tbOldAppNo.Text.Trim() + "*" + ViewState["OldListNo"].ToString().Trim();
                 else
-                    cmd.Parameters.Add("@OldListNo", SqlDbType.VarChar, 500).Value = tbOldAppNo.Text.Trim().ToString() + ";" + ViewState["OldListNo"].ToString().Trim();
+                    cmd.Parameters.Add("@OldListNo", SqlDbType.VarChar, 500).Value = tbOldAppNo.Text.Trim() + ";" + ViewState["OldListNo"].ToString().Trim();
 
             ToxicConn.Open ();
             cmd.Parameters.Add("@ListIENo1", SqlDbType.Char, 9).Value = "";
@@ -903,8 +901,8 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 
              
             string sqlCmd = "";
-            string ctt= tbOldAppNo.Text.Trim();
-            if (System.Text.RegularExpressions.Regex.IsMatch(ctt, @"^([0-9A-Z]{22}|EPJ[A-Z0-9]{11})$"))
+            string strOldAppNo= tbOldAppNo.Text.Trim();
+            if (System.Text.RegularExpressions.Regex.IsMatch(strOldAppNo, @"^([0-9A-Z]{22}|EPJ[A-Z0-9]{11})$"))
             {
                 sqlCmd += "Insert Into List6App_2_log (  " +
                     "	AutoNumber, ListNo1, ListNo2, ListNo3, ListNo4, ListNo5,  " +
@@ -913,10 +911,10 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
                     "	A.WtUnit, A.MoveCarNo, GETDATE(), A.ModItem From List6App_2 A Join List6App_1 B On  " +
                     "	A.ListNo1 = B.ListNo1 And A.ListNo2 = B.ListNo2 And A.ListNo3 = B.ListNo3 And  " +
                     "	A.ListNo4 = B.ListNo4 And A.ListNo5 = B.ListNo5 ";
-                if (System.Text.RegularExpressions.Regex.IsMatch(ctt, "^EPJ[A-Z0-9]{11}$"))
-                    sqlCmd +=" Where B.ListIENo1 + B.ListIENo2 + B.ListIENo3 = '" + ctt + "'; ";
+                if (System.Text.RegularExpressions.Regex.IsMatch(strOldAppNo, "^EPJ[A-Z0-9]{11}$"))
+                    sqlCmd +=" Where B.ListIENo1 + B.ListIENo2 + B.ListIENo3 = '" + strOldAppNo + "'; ";
                 else
-                    sqlCmd +=" Where B.ListNo1 + B.ListNo2 + B.ListNo3 + B.ListNo4 + B.ListNo5	= '" + ctt + "'; ";
+                    sqlCmd +=" Where B.ListNo1 + B.ListNo2 + B.ListNo3 + B.ListNo4 + B.ListNo5	= '" + strOldAppNo + "'; ";
             }
             if (stract == "N" || stract=="S" )
             {
@@ -1034,7 +1032,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
         {
             PageInit();
             string GovNo = "";
-            string strFacNo = "";
+            string strCounty = "";
             string toxiccont = "";
             DataTable dt = new DataTable();
             string strCmd = "";
@@ -1043,11 +1041,11 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
             switch (rbltStartPCheck.SelectedIndex )
             {
                 case 0:
-                    strFacNo = tbOAddr.Text.Trim();
+                    strCounty = tbOAddr.Text.Trim();
                     break;
                 case 1:
                 case 2:
-                    strFacNo = tbStartAddr.Text.Trim();
+                    strCounty = tbStartAddr.Text.Trim();
                     break;
             }
             r1 = new System.Text.RegularExpressions.Regex("^(台北縣|宜蘭縣|桃園縣|新竹縣|苗栗縣|台中縣|高雄市|彰化縣|南投縣|雲林縣|嘉義縣|台南縣|高雄縣|屏東縣|台東縣|花蓮縣|澎湖縣"
@@ -1055,23 +1053,23 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 
             try
             {
-                strFacNo = r1.Match(strFacNo).Result("$1");
+                strCounty = r1.Match(strCounty).Result("$1");
             }
             catch
             {
                 throw new Exception("請輸入起運地點縣市");
             }
-            if (strFacNo == "")
+            if (strCounty == "")
                 throw new Exception("請輸入起運地點縣市");
             strCmd = "Select GOVNO , GOVNAME , GOVABR FROM GOVT Where GOVABR=@GovAbr ";
             SqlDataAdapter myda = new SqlDataAdapter(strCmd, ToxicConn);
-            myda.SelectCommand.Parameters.Add("@GovAbr", SqlDbType.NVarChar).Value = strFacNo;
+            myda.SelectCommand.Parameters.Add("@GovAbr", SqlDbType.NVarChar).Value = strCounty;
             myda.Fill(dt);
 
             GovNo = dt.Rows[0]["GOVNO"].ToString();
             ViewState["GovNo"] = GovNo;
             string FacNo = "";
-            if (((RadioButtonList)rbltOPerType).SelectedIndex == 0)
+            if (rbltOPerType.SelectedIndex == 0)
                 FacNo = Session["FacNo"].ToString();
             else
                 FacNo = Session["OFacNo"].ToString();
@@ -1108,7 +1106,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
         {
             PageInit();
             string EPJ2 = "EPJ2";
-            string Conty = "";
+            string County = "";
             string strEtr = "";
             string Cty = "";
             
@@ -1136,7 +1134,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
                 da.SelectCommand.Parameters.Add("@CountyName", SqlDbType.NVarChar).Value = Cty;
                 DataTable dt = new DataTable();
                 da.Fill(dt);
-                Conty = dt.Rows[0]["COUNTY_CO"].ToString();
+                County = dt.Rows[0]["COUNTY_CO"].ToString();
                 string ImportOrExport = "";
                 if (rbnlImportExport.SelectedIndex == 2)
                     ImportOrExport = "1";
@@ -1148,14 +1146,14 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
                                                    " @EPJ2,@GOVTNo,@ImportExport,@ToxicNo,@@New_ID OUTPUT " +
                                                    " Select @@New_ID [New_ID] ";
                 da.SelectCommand.Parameters.Add("@EPJ2", SqlDbType.Char, 4).Value = EPJ2;
-                da.SelectCommand.Parameters.Add("@GOVTNo", SqlDbType.Char, 1).Value = Conty;
+                da.SelectCommand.Parameters.Add("@GOVTNo", SqlDbType.Char, 1).Value = County;
                 da.SelectCommand.Parameters.Add("@ImportExport", SqlDbType.Char, 1).Value = ImportOrExport;
                 da.SelectCommand.Parameters.Add("@ToxicNo", SqlDbType.Char, 3).Value = ToxicNo;
                     da.Fill(dt);
                     string LIN = dt.Rows[1]["New_ID"].ToString().Trim();
-                    string ChkIDNumber = ChkID(EPJ2,Conty,ImportOrExport,ToxicNo,LIN);
-                    string sqlstr = EPJ2 + Conty + ImportOrExport +ToxicNo;
-                    string[] strReturn = new string[] { sqlstr, LIN, ChkIDNumber };
+                    string ChkIDNumber = ChkID(EPJ2,County,ImportOrExport,ToxicNo,LIN);
+                    string ListIENo1 = EPJ2 + County + ImportOrExport +ToxicNo;
+                    string[] strReturn = new string[] { ListIENo1, LIN, ChkIDNumber };
                     this.FileListIENo = strReturn[0]+ strReturn[1]+ strReturn[2];
                     if (FileListIENo.Length  != 14)
                         throw new Exception("給號過程發生系統意外");
@@ -1165,7 +1163,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
         #endregion
 
         #region 計算檢查碼
-        public string ChkID(string EPJ2, string Conty, string ImportExport, string ToxicNo, string NewID)
+        public string ChkID(string EPJ2, string County, string ImportExport, string ToxicNo, string NewID)
         {
             //EPJ2：英文字代號固定為EPJ2，固定值為387
 
@@ -1175,7 +1173,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
                 ChkCode = 387;
             else
                 ChkCode = 397;
-            ChkCode += (Convert.ToChar(Conty.ToString()) - 64) * 9;
+            ChkCode += (Convert.ToChar(County) - 64) * 9;
             ChkCode += int.Parse(ImportExport) *8;
             ChkCode += int.Parse(ToxicNo.Substring(0, 1)) *7 + int.Parse(ToxicNo.Substring(1, 1)) *6 + int.Parse(ToxicNo.Substring(2, 1)) *5;
             ChkCode += int.Parse(NewID.Substring(0, 1)) *4 + int.Parse(NewID.Substring(1, 1)) *3 + int.Parse(NewID.Substring(2, 1)) *2 + int.Parse(NewID.Substring(3, 1));
@@ -1207,7 +1205,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
         /// </summary>
         public string FacSession(string pernotext)
         {
-            string MyFixPerNo = "";
+            string strCNo = "";
             string udrSql = " select c_no,Per_no from permit_doc where Per_no=@PerNo";
             udrSql +=" union";
             udrSql+=" select  c_no,per_no1 from permit1_doc where Per_no1=@PerNo";
@@ -1224,8 +1222,8 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
                 
             }
             else
-                MyFixPerNo = ds.Tables["FS"].Rows[0].ItemArray[0].ToString();
-            return MyFixPerNo;
+                strCNo = ds.Tables["FS"].Rows[0].ItemArray[0].ToString();
+            return strCNo;
         }
         #endregion
 
@@ -1285,7 +1283,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
         /// <summary>
         /// 将許可編號 前面字母 去掉，並轉入許可編號+編號種類
         /// </summary>
-        public string[] GetPerno(string PerType)
+        public string[] GetPerno(string PerText)
         { //取許可字號、許可類別
             //許可類型：登錄=2；核備=3
             //許可字號格式為：環廢一清字（廢）第3164號
@@ -1294,32 +1292,28 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 
             string strPerNo = "" ;
             string strPerType = "";
-            string[] strPer;
-            if (!System.Text.RegularExpressions.Regex.IsMatch(PerType,"^[許登核].{5}"))
+            if (!System.Text.RegularExpressions.Regex.IsMatch(PerText,"^[許登核].{5}"))
             {
-                string[] strPer1 = new string[] { "", ""};
-                return strPer1;
+                return new string[] { "", ""};
             }
             else
             {
-                switch (PerType.Substring(0,1).ToString())
+                switch (PerText.Substring(0,1))
                 {
                     case "許":
-                        strPerNo = PerType.Substring(4, PerType.Length - 4).ToString();
+                        strPerNo = PerText.Substring(4, PerText.Length - 4);
                         strPerType += "1";
                         break;
                     case "登":
-                        strPerNo = PerType.Substring(5, PerType.Length - 5).ToString();
+                        strPerNo = PerText.Substring(5, PerText.Length - 5);
                         strPerType += "2";
                         break;
                     case "核":
-                        strPerNo = PerType.Substring(5, PerType.Length - 5).ToString();
+                        strPerNo = PerText.Substring(5, PerText.Length - 5);
                         strPerType += "3";
                         break;
                 }
-                string[] strPer1 = new string[] { strPerNo.Trim(), strPerType.Trim() };
-                strPer = strPer1;
-                return  strPer;
+                return new string[] { strPerNo.Trim(), strPerType.Trim() };
             }
         }
         #endregion
@@ -1444,7 +1438,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
         {
             if (tbOldAppNo.Text != "" && ckbAppType.Checked == true)   //變更申報是否要故傳待查看
                 return true;
-            bool blnRstult = false;
+            bool blnResult = false;
             string strCmd = " SELECT  SgList, SgListM, NtList, NtListM FROM List6GPSet " +
                               "where GovNo=@GovNo";
             System.Data.SqlClient.SqlDataAdapter myda = new System.Data.SqlClient.SqlDataAdapter(strCmd, ToxicConn);
@@ -1454,26 +1448,26 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
             if (lbAppType.Text == "單" || lbAppType.Text == "輸")// 輸出聯單
                 if (ckbAppType.Checked == true && tbOldAppNo.Text != "")
                     if (ds.Tables["GtCk"].Rows[0].ItemArray[1].ToString() == "1")
-                        blnRstult = true;
+                        blnResult = true;
                     else
-                        blnRstult = false;
+                        blnResult = false;
                 else
                     if (ds.Tables["GtCk"].Rows[0].ItemArray[0].ToString() == "1")
-                        blnRstult = true;
+                        blnResult = true;
                     else
-                        blnRstult = false;
+                        blnResult = false;
             else if (ckbAppType.Checked == true && tbOldAppNo.Text != "")
                     if (ds.Tables["GtCk"].Rows[0].ItemArray[3].ToString() == "1")
-                        blnRstult = true;
+                        blnResult = true;
                     else
-                        blnRstult = false;
+                        blnResult = false;
                 else
                     if (ds.Tables["GtCk"].Rows[0].ItemArray[2].ToString() == "1")
-                        blnRstult = true;
+                        blnResult = true;
                     else
-                        blnRstult = false;
+                        blnResult = false;
             myda.Dispose();
-            return blnRstult;
+            return blnResult;
         }
         #endregion
 
@@ -1499,7 +1493,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
                 strSql += " where (ListIENo1+ListIENo2+ListIENo3)=@OldAppNo";
             }
             System.Data.SqlClient.SqlDataAdapter myda = new System.Data.SqlClient.SqlDataAdapter(strSql, ToxicConn);
-            myda.SelectCommand.Parameters.Add("@OldAppNo", SqlDbType.NVarChar).Value = tbOldAppNo.Text.Trim().ToString();
+            myda.SelectCommand.Parameters.Add("@OldAppNo", SqlDbType.NVarChar).Value = tbOldAppNo.Text.Trim();
             System.Data.DataSet ds = new DataSet();
             myda.Fill(ds, "OldData");
             string strOldData = "";
@@ -1510,8 +1504,8 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
             //判斷是否有異動
             
             strNewData += AppType(); // 一般申報：2008/9/10修改成不從畫面取得
-            strNewData += rbnlCommu.SelectedValue.ToString();
-            strNewData += rbnlPack.SelectedValue.ToString();
+            strNewData += rbnlCommu.SelectedValue;
+            strNewData += rbnlPack.SelectedValue;
             if (tbWdPerno.Text != "")
             {
                 strNewData += GetPerno(tbWdPerno.Text)[1];
@@ -1520,11 +1514,11 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
             strNewData += Session["GoodsName"].ToString();
             strNewData += Session["Unit"].ToString();
             strNewData += ViewState["ToxCont1"].ToString();
-            strNewData += ((decimal)decimal.Parse(ViewState["ToxValue1"].ToString())).ToString();
+            strNewData += decimal.Parse(ViewState["ToxValue1"].ToString()).ToString();
             strNewData += ViewState["ToxCont2"].ToString();
-            strNewData += ((decimal)decimal.Parse(ViewState["ToxValue2"].ToString())).ToString();
+            strNewData += decimal.Parse(ViewState["ToxValue2"].ToString()).ToString();
             strNewData += ViewState["ToxCont3"].ToString();
-            strNewData += ((decimal)decimal.Parse(ViewState["ToxValue3"].ToString())).ToString();
+            strNewData += decimal.Parse(ViewState["ToxValue3"].ToString()).ToString();
             if (tbOPerNo.Text != "")
             {
                 strNewData += GetPerno(tbOPerNo.Text)[1];
@@ -1540,7 +1534,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
             strNewData += rbltMoveType.SelectedValue;
             
             for (int i = 0; i < 14; i++)
-                strNewData += GetGMAddrTel(rbltMoveType)[i].ToString();
+                strNewData += GetGMAddrTel(rbltMoveType)[i];
             if (tbAPerNo.Text != "")
             {
                 strNewData += GetPerno(tbAPerNo.Text)[1];
@@ -1555,9 +1549,9 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
             strNewData += tbAEmail.Text;
             //起訖運地
             for (int i = 0; i < 2; i++)
-                strNewData += GetStartEndAddrTel(rbltStartPCheck)[i].ToString();
+                strNewData += GetStartEndAddrTel(rbltStartPCheck)[i];
             for (int i = 0; i < 2; i++)
-                strNewData += GetStartEndAddrTel(rbltEndPCheck)[i].ToString();
+                strNewData += GetStartEndAddrTel(rbltEndPCheck)[i];
             
 
             if (strOldData != strNewData)

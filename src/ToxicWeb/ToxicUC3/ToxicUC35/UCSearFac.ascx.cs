@@ -120,14 +120,14 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 
 		private void BindData(string strQs, string strper_no)
 		{			
-			string strPerType = "";
+			string strProcName = "";
 			if (strQs == "O" || strQs == "A")
-				strPerType = "usp_QueryPermitV2";
+				strProcName = "usp_QueryPermitV2";
 			else
-				strPerType = "usp_QueryPermitV";
+				strProcName = "usp_QueryPermitV";
 
 			string Toxic = "";
-			SqlDataAdapter LogV = new SqlDataAdapter(strPerType, ToxicConn);
+			SqlDataAdapter LogV = new SqlDataAdapter(strProcName, ToxicConn);
 			LogV.SelectCommand.CommandType = CommandType.StoredProcedure;
 
 			#region 查詢條件
@@ -383,42 +383,42 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 			switch (GetPerno(strtxtPerno)[1])
 			{
 				case "1":
-					strTmp = GetPerno(strtxtPerno)[0].Substring(6, 3).ToString();
+					strTmp = GetPerno(strtxtPerno)[0].Substring(6, 3);
 					break;
 				case "2":
-					strTmp = GetPerno(strtxtPerno)[0].Substring(0, 3).ToString();
+					strTmp = GetPerno(strtxtPerno)[0].Substring(0, 3);
 					break;
 				case "3":
-					strTmp = GetPerno(strtxtPerno)[0].Substring(0, 3).ToString();
+					strTmp = GetPerno(strtxtPerno)[0].Substring(0, 3);
 					break;
 			}
 			return strTmp;
 		}
 
-		public string[] GetPerno(string PerType)
+		public string[] GetPerno(string PerText)
 		{
 			string strPerno = "";
-			string preno = "";
+			string strPerType = "";
 			string[] aPerno;
 
-			switch (PerType.Substring(0, 1).ToString())
+			switch (PerText.Substring(0, 1))
 			{
 				case "許":
-					strPerno = PerType.Substring(4, PerType.Length - 4).ToString();
-					preno += "1";
+					strPerno = PerText.Substring(4, PerText.Length - 4);
+					strPerType += "1";
 					break;
 				case "登":
-					strPerno = PerType.Substring(5, PerType.Length - 5).ToString();
-					preno += "2";
+					strPerno = PerText.Substring(5, PerText.Length - 5);
+					strPerType += "2";
 					break;
 				case "核":
-					strPerno = PerType.Substring(5, PerType.Length - 5).ToString();
-					preno += "3";
+					strPerno = PerText.Substring(5, PerText.Length - 5);
+					strPerType += "3";
 					break;
 			}
 			aPerno = new string[2];
 			aPerno[0] = strPerno;
-			aPerno[1] = preno;
+			aPerno[1] = strPerType;
 			return aPerno;
 		}
 
