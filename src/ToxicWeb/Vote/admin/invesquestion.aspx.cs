@@ -131,7 +131,7 @@ namespace Manager.admin
 
 		private void DataGrid1_EditCommand(object source, System.Web.UI.WebControls.DataGridCommandEventArgs e)
 		{
-			DataGrid1.EditItemIndex = (int) e.Item.ItemIndex;
+			DataGrid1.EditItemIndex = e.Item.ItemIndex;
 			BindData();
 		}
 
