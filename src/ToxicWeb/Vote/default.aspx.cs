@@ -21,7 +21,7 @@ namespace vote
 				Session["User_Name"] = (("" + Session["Power"]) == "M" ? Session["CNO"] + "" + Session["CName"] : Session["PlaceNo"] + "" + Session["PName"]).Trim();
 			else if (Request["P_no"] !=null)
 			{
-				Session["User_Name"] = Request["P_no"].ToString();
+				Session["User_Name"] = Request["P_no"];
 			}
 
 			Response.Redirect("invesshow.aspx?invesid=3",true);
