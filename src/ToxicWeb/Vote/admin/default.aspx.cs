@@ -43,24 +43,24 @@ namespace investigate.admin
 				
 				
 				
-				string str1;
+				string strUsed;
 				if (used.Checked)
-					str1="Y";
+					strUsed="Y";
 				else 
-					str1="N";
+					strUsed="N";
 				
-				string str2;
+				string strMemberOnly;
 				if (memberonly.Checked)
-					str2="Y";
+					strMemberOnly="Y";
 				else 
-					str2="N";
+					strMemberOnly="N";
 
 
-				string str3;
+				string strShowResult;
 				if (showresult.Checked)
-					str3="Y";
+					strShowResult="Y";
 				else 
-					str3="N";
+					strShowResult="N";
 
 
 
@@ -69,9 +69,9 @@ namespace investigate.admin
 				CMD.Parameters.Clear();
 				CMD.Parameters.AddWithValue("@title", title.Text.Trim());
 				CMD.Parameters.AddWithValue("@description", description.Value.Trim());
-				CMD.Parameters.AddWithValue("@used", str1);
-				CMD.Parameters.AddWithValue("@memberonly", str2);
-				CMD.Parameters.AddWithValue("@showresult", str3);
+				CMD.Parameters.AddWithValue("@used", strUsed);
+				CMD.Parameters.AddWithValue("@memberonly", strMemberOnly);
+				CMD.Parameters.AddWithValue("@showresult", strShowResult);
 				
 				CMD.Connection = DbConn;
 				CMD.Connection.Open();
