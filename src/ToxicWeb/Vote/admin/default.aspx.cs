@@ -103,7 +103,7 @@ namespace investigate.admin
 		/// </summary>
 		private void InitializeComponent()
 		{    
-			this.memberonly.CheckedChanged += new System.EventHandler(this.Checkbox1_CheckedChanged);
+			this.memberonly.CheckedChanged += new System.EventHandler(this.memberonly_CheckedChanged);
 			this.DataGrid1.CancelCommand += new System.Web.UI.WebControls.DataGridCommandEventHandler(this.DataGrid1_CancelCommand);
 			this.DataGrid1.EditCommand += new System.Web.UI.WebControls.DataGridCommandEventHandler(this.DataGrid1_EditCommand);
 			this.DataGrid1.UpdateCommand += new System.Web.UI.WebControls.DataGridCommandEventHandler(this.DataGrid1_UpdateCommand);
@@ -214,7 +214,7 @@ namespace investigate.admin
 
 		}
 
-		private void Checkbox1_CheckedChanged(object sender, System.EventArgs e)
+		private void memberonly_CheckedChanged(object sender, System.EventArgs e)
 		{
 
 		}
