@@ -276,7 +276,7 @@ namespace vote
 			DbConn.Close();
 
 		}
-		private void BindData1(RadioButtonList list,CheckBoxList list1,TextBox list2,string qid)
+		private void BindData1(RadioButtonList rblOption,CheckBoxList cblOption,TextBox tbNotes,string qid)
 		{
 			SqlConnection DbConn = new SqlConnection(ConfigurationSettings.AppSettings["tox_99"]);
 		
@@ -290,16 +290,16 @@ namespace vote
 			{
 				if (ObjReader["qtype"].ToString()=="s")
 				{
-					list.Items.Add(new ListItem(ObjReader["optiontext"].ToString(),ObjReader["optionid"].ToString()));
-					list2.Visible=false;
+					rblOption.Items.Add(new ListItem(ObjReader["optiontext"].ToString(),ObjReader["optionid"].ToString()));
+					tbNotes.Visible=false;
 				}
 				else if (ObjReader["qtype"].ToString()=="m")
 				{
-					list1.Items.Add(new ListItem(ObjReader["optiontext"].ToString(),ObjReader["optionid"].ToString()));
-					list2.Visible=false;
+					cblOption.Items.Add(new ListItem(ObjReader["optiontext"].ToString(),ObjReader["optionid"].ToString()));
+					tbNotes.Visible=false;
 				}
 				else 
-					list2.Visible=true;
+					tbNotes.Visible=true;
 				
 			}
 			CMD.Connection.Close();
