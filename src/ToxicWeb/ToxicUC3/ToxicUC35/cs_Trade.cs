@@ -82,7 +82,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
             return myDR;
         }
 
-        public void ClientAction_log(string typeNO, string ClentAction,string STATE)
+        public void ClientAction_log(string typeNO, string ClientAction,string STATE)
         {
             try
             {
@@ -92,7 +92,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC35
 
                 SqlCommand conInsLog = new SqlCommand(strSQLdoc, conTrade);
                 conInsLog.Parameters.AddWithValue("@LoginIP", strIPAddress ?? "");
-                conInsLog.Parameters.AddWithValue("@ActionMessge", ClentAction ?? "");
+                conInsLog.Parameters.AddWithValue("@ActionMessge", ClientAction ?? "");
                 conInsLog.Parameters.AddWithValue("@Memo", STATE ?? "");
                 conInsLog.Parameters.AddWithValue("@Type", typeNO ?? "");
                 conTrade.Open();
