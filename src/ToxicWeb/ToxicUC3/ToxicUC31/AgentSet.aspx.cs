@@ -115,7 +115,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 
 				for (int i=0;i<dgAgentSet.Items.Count;i++)
 				{
-				CheckBox ck=new CheckBox();				
+				CheckBox ck;				
 				if (dgAgentSet.Items[i].Cells[5].Text.Trim()=="Y")
 				{
 					ck=(CheckBox)dgAgentSet.Items[i].Cells[4].FindControl("chkAgent");
@@ -168,7 +168,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 
 			for (int i=0;i<dgAgentSet.Items.Count;i++)
 			{
-				CheckBox ck=new CheckBox();	
+				CheckBox ck;	
 
 
 				ck=(CheckBox)dgAgentSet.Items[i].Cells[4].FindControl("chkAgent");

@@ -196,11 +196,6 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 		private void DateCtrl(int getth,string per_no)
 		{
 
-			#region "OpenDate"
-			DateTime dtOpenDate=new DateTime();
-			DateTime dtEndDate=new DateTime();
-				#endregion
-
 			string	strK="",x2,x3;
 			string [] s=null;
 			string cc=labPerNo.Text.ToString().Trim();

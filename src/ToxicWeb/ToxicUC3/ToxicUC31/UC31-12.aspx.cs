@@ -415,7 +415,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 				com.CommandText=strQ(2,com);
 
 				SqlDataReader dr=com.ExecuteReader();
-				for(listnum=listnum;listnum<=num;listnum++)
+				for(;listnum<=num;listnum++)
 				{
 					if(dr.Read())
 					{
@@ -956,7 +956,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 			com.Connection.Open();
 
 
-			float laaMakeCNT=(float)float.Parse(labLastQty.Text);
+			float laaMakeCNT=float.Parse(labLastQty.Text);
 
 			sboss=labBoss.Text.Trim();
 			sappname=labAppName.Text.Trim();

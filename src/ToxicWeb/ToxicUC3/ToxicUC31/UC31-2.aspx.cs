@@ -35,7 +35,6 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 		}
 		string strSQL="";
 		DataSet ds=new DataSet();
-		Label LB=new Label();
 
 		private static string SqlValue(string value)
 		{
@@ -349,8 +348,8 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 		{
 			string sqlDelete="",sqlT="",sqlText="";
 			string UNO="",PNO="",PNO1="",P1NO="",P11NO="",CNO="";
-			CheckBox chk=new CheckBox();
-			Label Pkid=new Label();
+			CheckBox chk;
+			Label Pkid;
 			SqlConnection aSqlConn=new SqlConnection(ConfigurationSettings.AppSettings["tox_99"]);  //資料庫連線
 			SqlCommand cmd=new SqlCommand();
 			cmd.Connection=aSqlConn;

@@ -198,7 +198,6 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 			string AQty="";
 			string ANote="";
 			string strPerNO ="";
-			string strUse="";
 			int A;
 		
 			SqlConnection cn = new SqlConnection(System.Configuration.ConfigurationSettings.AppSettings["tox_99"]);
