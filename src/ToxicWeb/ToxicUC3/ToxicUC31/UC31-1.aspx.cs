@@ -241,7 +241,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 				"Select '第四類' from c_toxic Where class like '%4%' and toxic_no=@ToxicNo ";
 				
 			SqlCommand cmd=new SqlCommand(sqlstr,cnn);
-			cmd.Parameters.Add(new SqlParameter("@CNO",labCNO.Text.ToString()));
+			cmd.Parameters.Add(new SqlParameter("@CNO",labCNO.Text));
 			cmd.Parameters.Add(new SqlParameter("@PlaceNo",dlPlaceSel.SelectedValue.Substring(0,8)));
 			cmd.Parameters.Add(new SqlParameter("@ToxicNo",dlToxicNo.SelectedValue.Substring(0,5)));
 			cmd.Parameters.Add(new SqlParameter("@date1",date1));

@@ -198,24 +198,24 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 
 			string	strK="",x2,x3;
 			string [] s=null;
-			string cc=labPerNo.Text.ToString().Trim();
+			string cc=labPerNo.Text.Trim();
 			
 			s=cc.Split(new Char[]{','});
 			for (int i=0;i<s.Length;i++)
 			{
-				if ( s[i].ToString().Trim().IndexOf("字第")>0 )
+				if ( s[i].Trim().IndexOf("字第")>0 )
 				{
 					strK="1";
 					break;
 				}
 				else
-				if ( s[i].ToString().Trim().Length==12 )
+				if ( s[i].Trim().Length==12 )
 				{
 					strK="2";
 					break;
 				}
 				else
-				if ( s[i].ToString().Trim().Length==14 )
+				if ( s[i].Trim().Length==14 )
 				{
 					strK="3";
 					break;
@@ -295,23 +295,23 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 		{
 			if ( selK=="1" )
 			{
-				dlYear.Items.Add(strY2.ToString());
-				dlYear.Items[1].Value=strY2.ToString();
+				dlYear.Items.Add(strY2);
+				dlYear.Items[1].Value=strY2;
 
 			}
 			else
 			if ( selK=="2" )
 			{
-				dlYear.Items.Add(strY1.ToString());
-				dlYear.Items[1].Value=strY1.ToString();
+				dlYear.Items.Add(strY1);
+				dlYear.Items[1].Value=strY1;
 			}
 			else
 			if ( selK=="0")
 			{
-				if ( strY1.ToString()!=dlYear.Items [1].Value )
+				if ( strY1!=dlYear.Items [1].Value )
 				{
-					dlYear.Items.Add(strY1.ToString());
-					dlYear.Items[2].Value=strY1.ToString();
+					dlYear.Items.Add(strY1);
+					dlYear.Items[2].Value=strY1;
 				}
 			}
 	
@@ -694,30 +694,30 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 			strSQL=" Where c_no=@c_no and place_no=@place_no    and Year=@year and season=@season    And toxic_no=@toxic_no " ;
 			strSQL1="Select * from t_r_handle_new "+strSQL;
 				
-			s1=labPerNo.Text.ToString().Trim().Split(new Char[]{','});
+			s1=labPerNo.Text.Trim().Split(new Char[]{','});
 			for (int i=0;i<s1.Length;i++)
-				if ( s1[i].ToString().Trim().IndexOf ("字第") >0 )
+				if ( s1[i].Trim().IndexOf ("字第") >0 )
 				{
 					if ( tmpA1=="" )
-						tmpA1=s1[i].ToString().Trim();
+						tmpA1=s1[i].Trim();
 					else
 					if ( tmpA2=="" )
-						tmpA2=s1[i].ToString().Trim();
+						tmpA2=s1[i].Trim();
 				}
 				else
-				if ( s1[i].ToString().Trim().Length==12 )
+				if ( s1[i].Trim().Length==12 )
 				{
 					if ( tmpA3=="" )
-						tmpA3=s1[i].ToString().Trim();
+						tmpA3=s1[i].Trim();
 					else
 					if ( tmpA4=="" )
-						tmpA4=s1[i].ToString().Trim();
+						tmpA4=s1[i].Trim();
 				}
 				else
-				if ( s1[i].ToString().Trim().Length==14 )
+				if ( s1[i].Trim().Length==14 )
 				{
 					if ( strAbstract=="" )
-						strAbstract=s1[i].ToString().Trim();
+						strAbstract=s1[i].Trim();
 				}	
 
 			if ( tmpA1!="" )
@@ -1331,36 +1331,36 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 				dr.Close();
 			}
 
-			ss1=labPerNo.Text.ToString().Trim().Split(new Char[]{','});
+			ss1=labPerNo.Text.Trim().Split(new Char[]{','});
 			for(int i=0;i<ss1.Length;i++)
-				if ( ss1[i].ToString().Trim().IndexOf ("字第") >0  )
+				if ( ss1[i].Trim().IndexOf ("字第") >0  )
 				{
 					if ( A=="") 
-						A=ss1[i].ToString().Trim() ;
+						A=ss1[i].Trim() ;
 					else 
 					if ( B=="") 
-						B=ss1[i].ToString().Trim() ;
+						B=ss1[i].Trim() ;
 					
 					if ( C=="") 
 						C="1";
 				}
 				else
-				if ( ss1[i].ToString().Trim().Length==12 )
+				if ( ss1[i].Trim().Length==12 )
 				{
 					if ( D=="") 
-						D=ss1[i].ToString().Trim() ;
+						D=ss1[i].Trim() ;
 					else 
 					if ( E=="") 
-						E=ss1[i].ToString().Trim() ;
+						E=ss1[i].Trim() ;
 					
 					if ( C=="") 
 						C="2";
 				}
 				else
-				if ( ss1[i].ToString().Trim().Length==14 )
+				if ( ss1[i].Trim().Length==14 )
 				{
 					if ( F=="") 
-						F=ss1[i].ToString().Trim() ;
+						F=ss1[i].Trim() ;
 					if ( C=="") 
 						C="3";
 				}

@@ -165,29 +165,29 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 		
 			string[]shKind=null;
 
-			String rdoOP=labPerNo.Text.ToString().Trim();
+			String rdoOP=labPerNo.Text.Trim();
 			char[] splitter = { ',' };
 			shKind=rdoOP.Split(splitter);
 			 
 			string	per_no1="",per_no1_1="", per_no2="", per_no2_1="",use_no="";
 			for(int iSH=0;iSH<shKind.Length;iSH++)
 			{
-				if(shKind[iSH].ToString().Trim().IndexOf("字第")>0)
+				if(shKind[iSH].Trim().IndexOf("字第")>0)
 				{
 					if(per_no1=="")
-						per_no1=shKind[iSH].ToString().Trim();
+						per_no1=shKind[iSH].Trim();
 					else if(per_no2=="")
-						per_no2=shKind[iSH].ToString().Trim();
+						per_no2=shKind[iSH].Trim();
 				}
-				else if(shKind[iSH].ToString().Trim().Length==12)
+				else if(shKind[iSH].Trim().Length==12)
 				{
 					if(per_no1_1=="")
-						per_no1_1=shKind[iSH].ToString().Trim();
+						per_no1_1=shKind[iSH].Trim();
 					else if(per_no2_1=="")
-						per_no2_1=shKind[iSH].ToString().Trim();
+						per_no2_1=shKind[iSH].Trim();
 				}
-				else if(shKind[iSH].ToString().Trim().Length==14 && use_no=="")
-					use_no=shKind[iSH].ToString().Trim();					
+				else if(shKind[iSH].Trim().Length==14 && use_no=="")
+					use_no=shKind[iSH].Trim();					
 			}
 
 			if(per_no1!="")
@@ -319,29 +319,29 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 
 			string[]shKind=null;
 
-			String rdoOP=labPerNo.Text.ToString().Trim();
+			String rdoOP=labPerNo.Text.Trim();
 			char[] splitter = { ',' };
 			shKind=rdoOP.Split(splitter);
 			 
 			string	per_no1="",per_no1_1="",per_no2="",per_no2_1="",use_no="";
 			for(int iSH=0;iSH<shKind.Length;iSH++)
 			{
-				if(shKind[iSH].ToString().Trim().IndexOf("字第")>0)
+				if(shKind[iSH].Trim().IndexOf("字第")>0)
 				{
 					if(per_no1=="")
-						per_no1=shKind[iSH].ToString().Trim();
+						per_no1=shKind[iSH].Trim();
 					else if(per_no2=="")
-						per_no2=shKind[iSH].ToString().Trim();
+						per_no2=shKind[iSH].Trim();
 				}
-				else if(shKind[iSH].ToString().Trim().Length==12)
+				else if(shKind[iSH].Trim().Length==12)
 				{
 					if(per_no1_1=="")
-						per_no1_1=shKind[iSH].ToString().Trim();
+						per_no1_1=shKind[iSH].Trim();
 					else if(per_no2_1=="")
-						per_no2_1=shKind[iSH].ToString().Trim();
+						per_no2_1=shKind[iSH].Trim();
 				}
-				else if(shKind[iSH].ToString().Trim().Length==14 && use_no=="")
-					use_no=shKind[iSH].ToString().Trim();					
+				else if(shKind[iSH].Trim().Length==14 && use_no=="")
+					use_no=shKind[iSH].Trim();					
 			}
 
 			if(per_no1!="")
@@ -710,7 +710,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 			for(int i=st;i<=nd;i++)
 			{
 				//如果沒有勾選到不用處理
-				if(Request["rdoOP"+i.ToString().Trim()]!=null && Request["rdoOP"+i.ToString().Trim()].ToString()!="")
+				if(Request["rdoOP"+i.ToString().Trim()]!=null && Request["rdoOP"+i.ToString().Trim()]!="")
 				{
 			
 
@@ -857,29 +857,29 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 		
 			string[]shKind=null;
 
-			String rdoOP=labPerNo.Text.ToString().Trim();
+			String rdoOP=labPerNo.Text.Trim();
 			char[] splitter = { ',' };
 			shKind=rdoOP.Split(splitter);
 			 
 			string	per_no1="",per_no1_1="", per_no2="", per_no2_1="",use_no="";
 			for(int iSH=0;iSH<shKind.Length;iSH++)
 			{
-				if(shKind[iSH].ToString().Trim().IndexOf("字第")>0)
+				if(shKind[iSH].Trim().IndexOf("字第")>0)
 				{
 					if(per_no1=="")
-						per_no1=shKind[iSH].ToString().Trim();
+						per_no1=shKind[iSH].Trim();
 					else if(per_no2=="")
-						per_no2=shKind[iSH].ToString().Trim();
+						per_no2=shKind[iSH].Trim();
 				}
-				else if(shKind[iSH].ToString().Trim().Length==12)
+				else if(shKind[iSH].Trim().Length==12)
 				{
 					if(per_no1_1=="")
-						per_no1_1=shKind[iSH].ToString().Trim();
+						per_no1_1=shKind[iSH].Trim();
 					else if(per_no2_1=="")
-						per_no2_1=shKind[iSH].ToString().Trim();
+						per_no2_1=shKind[iSH].Trim();
 				}
-				else if(shKind[iSH].ToString().Trim().Length==14 && use_no=="")
-					use_no=shKind[iSH].ToString().Trim();					
+				else if(shKind[iSH].Trim().Length==14 && use_no=="")
+					use_no=shKind[iSH].Trim();					
 			}
 
 			if(per_no1!="")
@@ -971,32 +971,32 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 
 			string[]shKind=null;
 
-			String rdoOP=labPerNo.Text.ToString().Trim();
+			String rdoOP=labPerNo.Text.Trim();
 			char[] splitter = { ',' };
 			shKind=rdoOP.Split(splitter);
 
 			for(int iSH=0;iSH<shKind.Length;iSH++)
 			{
-				if(shKind[iSH].ToString().Trim().IndexOf("字第")>0)
+				if(shKind[iSH].Trim().IndexOf("字第")>0)
 				{
 					if(strPerno=="")
-						strPerno=shKind[iSH].ToString().Trim();
+						strPerno=shKind[iSH].Trim();
 					else if(strPerno_1=="")
-						strPerno_1=shKind[iSH].ToString().Trim();
+						strPerno_1=shKind[iSH].Trim();
 					if(strPerNo7Chk=="") strPerNo7Chk="1";
 				}
-				else		if(shKind[iSH].ToString().Trim().Length==12)
+				else		if(shKind[iSH].Trim().Length==12)
 				{
 					if(strPerno1=="")
-						strPerno1=shKind[iSH].ToString().Trim();
+						strPerno1=shKind[iSH].Trim();
 					else if(strPerno1_1=="")
-						strPerno1_1=shKind[iSH].ToString().Trim();
+						strPerno1_1=shKind[iSH].Trim();
 					if(strPerNo7Chk=="") strPerNo7Chk="2";
 				}
-				else		if(shKind[iSH].ToString().Trim().Length==14)
+				else		if(shKind[iSH].Trim().Length==14)
 				{
 					if(strUnuseno=="")
-						strUnuseno=shKind[iSH].ToString().Trim();
+						strUnuseno=shKind[iSH].Trim();
 					if(strPerNo7Chk=="") strPerNo7Chk="3";
 				}
 				else

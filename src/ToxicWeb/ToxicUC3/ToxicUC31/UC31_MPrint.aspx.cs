@@ -577,7 +577,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 				SqlDataReader drTemp = myCmd.ExecuteReader();
 				if( drTemp.Read() ) 
 				{
-					if(labSeason.Text.ToString().Trim() =="0" && Request["Month"] !="13")  
+					if(labSeason.Text.Trim() =="0" && Request["Month"] !="13")  
 						labLastQty.Text = drTemp["store_qty"].ToString();
 				}
 				
