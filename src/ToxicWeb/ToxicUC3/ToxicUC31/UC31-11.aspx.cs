@@ -415,10 +415,10 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 					default:
 						break;
 				}
-				int xxx;
-				string yyy;
-				int ttt;
-				string bbb;
+				int iToW;
+				string strUpperW;
+				int iToV;
+				string strUpperV;
 				if ( dr["consistenc"].ToString().Trim()!="")
 				{
 					if ( dr["consistenc"].ToString().Trim().IndexOf ("%W/W") >0 || dr["consistenc"].ToString().Trim().IndexOf ("%w/w") >0 )
@@ -431,10 +431,10 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 						else
 						if ( dr["consistenc"].ToString().Trim().IndexOf ("至") >0 )
 						{
-							xxx=dr["consistenc"].ToString().Trim().IndexOf ("至");
-							txtToxicN3.Text=dr["consistenc"].ToString().Substring(0,xxx);
-							yyy=dr["consistenc"].ToString().Trim().Replace(txtToxicN3.Text+"至","");
-							txtToxicN4.Text=yyy.Replace("%W/W","").Replace("%w/w","");
+							iToW=dr["consistenc"].ToString().Trim().IndexOf ("至");
+							txtToxicN3.Text=dr["consistenc"].ToString().Substring(0,iToW);
+							strUpperW=dr["consistenc"].ToString().Trim().Replace(txtToxicN3.Text+"至","");
+							txtToxicN4.Text=strUpperW.Replace("%W/W","").Replace("%w/w","");
 						}
 						else
 							txtToxicN.Text=dr["consistenc"].ToString().Replace("%W/W","").Replace("%w/w","");
@@ -451,10 +451,10 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 						else
 						if ( dr["consistenc"].ToString().Trim().IndexOf ("至") >0 )
 						{
-							ttt=dr["consistenc"].ToString().Trim().IndexOf ("至");
-							txtToxicN3.Text=dr["consistenc"].ToString().Substring(0,ttt);
-							bbb=dr["consistenc"].ToString().Trim().Replace(txtToxicN3.Text+"至","");
-							txtToxicN4.Text=bbb.Replace("%V/V","").Replace("%v/v","");
+							iToV=dr["consistenc"].ToString().Trim().IndexOf ("至");
+							txtToxicN3.Text=dr["consistenc"].ToString().Substring(0,iToV);
+							strUpperV=dr["consistenc"].ToString().Trim().Replace(txtToxicN3.Text+"至","");
+							txtToxicN4.Text=strUpperV.Replace("%V/V","").Replace("%v/v","");
 						}
 						else
 							txtToxicN.Text=dr["consistenc"].ToString().Replace("%V/V","").Replace("%v/v","");
