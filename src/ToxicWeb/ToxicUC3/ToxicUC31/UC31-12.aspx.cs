@@ -165,9 +165,9 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 		
 			string[]shKind=null;
 
-			String rdoOP=labPerNo.Text.Trim();
+			String perNoList=labPerNo.Text.Trim();
 			char[] splitter = { ',' };
-			shKind=rdoOP.Split(splitter);
+			shKind=perNoList.Split(splitter);
 			 
 			string	per_no1="",per_no1_1="", per_no2="", per_no2_1="",use_no="";
 			for(int iSH=0;iSH<shKind.Length;iSH++)
@@ -319,9 +319,9 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 
 			string[]shKind=null;
 
-			String rdoOP=labPerNo.Text.Trim();
+			String perNoList=labPerNo.Text.Trim();
 			char[] splitter = { ',' };
-			shKind=rdoOP.Split(splitter);
+			shKind=perNoList.Split(splitter);
 			 
 			string	per_no1="",per_no1_1="",per_no2="",per_no2_1="",use_no="";
 			for(int iSH=0;iSH<shKind.Length;iSH++)
@@ -405,7 +405,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 			PanApply.Visible=true;
 			int listnum=1;
 			String shSendUnit_No="",shsend_Desc="",shsend_Count="";
-			String shPleace="";
+			String shPlace="";
 			if(getth==1)
 			{
 				SqlConnection con= new SqlConnection(System.Configuration.ConfigurationSettings.AppSettings["tox_99"]);
@@ -445,7 +445,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 						//備註
 						smem=dr["notes"].ToString().Trim()+dr["other_desc"].ToString().Trim();
 
-						shPleace=dr["targetplace"].ToString().Trim();
+						shPlace=dr["targetplace"].ToString().Trim();
 
 						//運作
 						shSendUnit_No="";shsend_Desc="";shsend_Count="";
@@ -508,14 +508,14 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 					
 						}
 	
-						chkData(shSendUnit_No,shsend_Desc,shsend_Count,sopNoAddr,soprnum,stocknum,sysnum,smem,listnum,num,shPleace);
+						chkData(shSendUnit_No,shsend_Desc,shsend_Count,sopNoAddr,soprnum,stocknum,sysnum,smem,listnum,num,shPlace);
 						
 					}
 					else
 					{
 						shSendUnit_No="";shsend_Desc="";shsend_Count="";
 
-						chkData(shSendUnit_No,shsend_Desc,shsend_Count,sopNoAddr,soprnum,stocknum,sysnum,smem,listnum,num,shPleace);
+						chkData(shSendUnit_No,shsend_Desc,shsend_Count,sopNoAddr,soprnum,stocknum,sysnum,smem,listnum,num,shPlace);
 					}
 				}
 
@@ -528,7 +528,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 				for(listnum=1;listnum<=num;listnum++)
 				{
 					shSendUnit_No="";shsend_Desc="";shsend_Count="";
-					shPleace="";
+					shPlace="";
 					if(Request["rdoOP"+listnum.ToString()]!=null)				shSendUnit_No=Request["rdoOP"+listnum.ToString()];
 					if(Request["selOtherOp"+listnum.ToString()]!=null && shSendUnit_No=="other")	shsend_Desc=Request["selOtherOp"+listnum.ToString()];
 					if(Request["selOtherCount"+listnum.ToString()]!=null)		shsend_Count=Request["selOtherCount"+listnum.ToString()];
@@ -537,9 +537,9 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 					stocknum=Request["stocknum"+listnum.ToString()]+"";
 					sysnum=Request["sysnum"+listnum.ToString()]+"";
 					smem=Request["memo"+listnum.ToString()]+"";
-					if(Request["dlTrplace"+listnum.ToString()]!=null)			shPleace=Request["dlTrplace"+listnum.ToString()];
+					if(Request["dlTrplace"+listnum.ToString()]!=null)			shPlace=Request["dlTrplace"+listnum.ToString()];
 
-					chkData(shSendUnit_No,shsend_Desc,shsend_Count,sopNoAddr,soprnum,stocknum,sysnum,smem,listnum,num,shPleace);
+					chkData(shSendUnit_No,shsend_Desc,shsend_Count,sopNoAddr,soprnum,stocknum,sysnum,smem,listnum,num,shPlace);
 
 				}
 			}
@@ -857,9 +857,9 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 		
 			string[]shKind=null;
 
-			String rdoOP=labPerNo.Text.Trim();
+			String perNoList=labPerNo.Text.Trim();
 			char[] splitter = { ',' };
-			shKind=rdoOP.Split(splitter);
+			shKind=perNoList.Split(splitter);
 			 
 			string	per_no1="",per_no1_1="", per_no2="", per_no2_1="",use_no="";
 			for(int iSH=0;iSH<shKind.Length;iSH++)
@@ -940,7 +940,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 			string tday="";
 			string tdate="";
 			string maunit="";
-			string mastaus="";
+			string mastatus="";
 			string mac="";
 			string strSUM="";
 			String sboss="";
@@ -956,7 +956,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 			com.Connection.Open();
 
 
-			float laaMakeCNT=float.Parse(labLastQty.Text);
+			float lastQ=float.Parse(labLastQty.Text);
 
 			sboss=labBoss.Text.Trim();
 			sappname=labAppName.Text.Trim();
@@ -971,9 +971,9 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 
 			string[]shKind=null;
 
-			String rdoOP=labPerNo.Text.Trim();
+			String perNoList=labPerNo.Text.Trim();
 			char[] splitter = { ',' };
-			shKind=rdoOP.Split(splitter);
+			shKind=perNoList.Split(splitter);
 
 			for(int iSH=0;iSH<shKind.Length;iSH++)
 			{
@@ -1018,7 +1018,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 			
 			tdate=tyear+tmonth+tday;
 			maunit=labUnit.Text;
-			mastaus=labStatus.Text;
+			mastatus=labStatus.Text;
 			
 			String s = "";
 
@@ -1055,8 +1055,8 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 
 			if(mac!="")
 				s=s+" And consistenc="+AddParam(com,mac)+" ";
-			if(mastaus!="")
-				s=s+" And Status="+AddParam(com,mastaus)+" ";
+			if(mastatus!="")
+				s=s+" And Status="+AddParam(com,mastatus)+" ";
 
 			sSQLd=s.Replace(" HD_PER_NO"," PER_NO").Replace("HD_PER1_NO"," PER_NO1").Replace(" HD_USE_NO"," USE_NO");
 
@@ -1073,10 +1073,10 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 					sSQLb=" Update T_R_HANDLE_NEW Set wname="+AddParam(com,sappname)+",Boss="+AddParam(com,sboss)+",last_unit="+AddParam(com,maunit)+",Keyin_name="+AddParam(com,sappname)+",last_Qty="+AddParam(com,labLastQty.Text.Trim())+","+
 						"  Keyin_date='"+System.DateTime.Now.Year.ToString()+"/"+System.DateTime.Now.Month.ToString()+"/" +System.DateTime.Now.Day.ToString()
 						+ " "+System.DateTime.Now.Hour.ToString()+":"+System.DateTime.Now.Minute.ToString()+":"+System.DateTime.Now.Second.ToString()
-						+"', Status="+AddParam(com,mastaus)+" "+sSQLd;
+						+"', Status="+AddParam(com,mastatus)+" "+sSQLd;
 					
 					sSQLhand=" Delete From T_R_SUMMARY_NEW "+s+" And Month="+AddParam(com,labMonth.Text.Trim())+" ";
-					sSQLa=strSSQL(nu,num,mac,mastaus,strPerNo7Chk,strPerno,strPerno_1,strPerno1,strPerno1_1,strUnuseno,com);
+					sSQLa=strSSQL(nu,num,mac,mastatus,strPerNo7Chk,strPerno,strPerno_1,strPerno1,strPerno1_1,strUnuseno,com);
 			
 				}
 				else
@@ -1086,11 +1086,11 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 						"  APP_DATE,LAST_MONTH,LAST_QTY,wname,last_unit,consistenc,Keyin_name,Keyin_date,Status,Kind,boss) "+
 						"  VALUES("+ AddParam(com,labCNO.Text.ToUpper()) +","+ AddParam(com,labPlace.Text.ToUpper().Substring(0,8))+","+AddParam(com,labToxicNO.Text.Substring(0,5))+
 						", "+AddParam(com,labYear.Text)+","+AddParam(com,labSeason.Text)+","+AddParam(com,strPerno)+","+AddParam(com,strPerno_1)+","+AddParam(com,strPerno1)+","+AddParam(com,strPerno1_1)+","+AddParam(com,strUnuseno)+
-						", '"+ tdate +"','',"+ laaMakeCNT +","+AddParam(com,sappname)+","+AddParam(com,maunit)+","+ AddParam(com,mac) + ","+AddParam(com,sappname)+", '"
+						", '"+ tdate +"','',"+ lastQ +","+AddParam(com,sappname)+","+AddParam(com,maunit)+","+ AddParam(com,mac) + ","+AddParam(com,sappname)+", '"
 						+System.DateTime.Now.Year.ToString()+"/"+System.DateTime.Now.Month.ToString()+"/" +System.DateTime.Now.Day.ToString()
 						+ " "+System.DateTime.Now.Hour.ToString()+":"+System.DateTime.Now.Minute.ToString()+":"+System.DateTime.Now.Second.ToString()
-						+"',"+ AddParam(com,mastaus) +",'"+strPerNo7Chk+"',"+AddParam(com,sboss)+") ";
-					sSQLa=strSSQL(nu,num,mac,mastaus,strPerNo7Chk,strPerno,strPerno_1,strPerno1,strPerno1_1,strUnuseno,com);
+						+"',"+ AddParam(com,mastatus) +",'"+strPerNo7Chk+"',"+AddParam(com,sboss)+") ";
+					sSQLa=strSSQL(nu,num,mac,mastatus,strPerNo7Chk,strPerno,strPerno_1,strPerno1,strPerno1_1,strUnuseno,com);
 		
 				}
 				sSQLc=sSQLb+sSQLhand+sSQLa;
