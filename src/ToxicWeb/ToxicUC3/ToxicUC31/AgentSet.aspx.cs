@@ -228,7 +228,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 			}
 			catch(SqlException se)
 			{
-				Session["Msg"]=se.Message.ToString(); 
+				Session["Msg"]=se.Message; 
 				Session["Msg"]="資料儲存時，發生錯誤，\n\n請與系統管理人員聯絡!";
 			}
 			finally

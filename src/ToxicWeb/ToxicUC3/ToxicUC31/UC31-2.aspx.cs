@@ -211,11 +211,11 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 					aName=aName.Substring(aName.Length-3,3);
 			
 				dlYear.Items.Add(aName);
-				dlYear.Items[aIndex].Value=String.Format(aName);
+				dlYear.Items[aIndex].Value=aName;
 				dlSYear.Items.Add(aName); 
-				dlSYear.Items[aIndex].Value=String.Format(aName);
+				dlSYear.Items[aIndex].Value=aName;
 				dlEYear.Items.Add(aName);
-				dlEYear.Items[aIndex].Value=String.Format(aName);
+				dlEYear.Items[aIndex].Value=aName;
 				
 				aIndex+=1;
 				aCount-=1;
