@@ -502,7 +502,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 			string strSQL;
 			string strTemp="";
 			string strTemp1="";
-			string strToxic="";
+			string strStatus="";
 			int tempYear=0;
 			string strTempYear="";
 
@@ -549,15 +549,15 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 
 
 			if ( rdoS21.Checked ==true )
-				strToxic="固態";
+				strStatus="固態";
 			else
 			if ( rdoS22.Checked ==true )
-				strToxic="液態";
+				strStatus="液態";
 			else
 			if ( rdoS23.Checked ==true )
-				strToxic="氣態";
+				strStatus="氣態";
 
-			if ( strToxic!="")
+			if ( strStatus!="")
 				strSQL=strSQL+" And Status=@status ";
 
 			strSQL=strSQL+"   Group by store_qty order by Y desc ,S desc ,M desc ,NO desc  ";
@@ -575,7 +575,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 			cmd.Parameters.Add(new SqlParameter("@season",dlMoth.SelectedValue));
 			cmd.Parameters.Add(new SqlParameter("@per_no",labPerNo.Text.Trim()));
 			cmd.Parameters.Add(new SqlParameter("@consistenc",strTemp1));
-			cmd.Parameters.Add(new SqlParameter("@status",strToxic));
+			cmd.Parameters.Add(new SqlParameter("@status",strStatus));
 			SqlDataReader dr=cmd.ExecuteReader();
 
 			if ( dr.Read() )
@@ -607,7 +607,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 			string strToxic="";
 			string strStatus="";
 			string strU;
-			int nowY;
+			int nowM;
 			string strAbstract="";
 			string [] s1=null;
 			int i2=1;
@@ -809,7 +809,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 			SqlDataReader dr=cmd.ExecuteReader();
 			if ( dr.Read() )
 			{
-				nowY=0;
+				nowM=0;
 				labPkid.Text=dr["Pkid"].ToString();
 				buPrint.Visible=true;
 				buNoOP.Visible=false;
@@ -842,7 +842,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 				dr=cmd.ExecuteReader();
 				while (dr.Read())
 				{
-					nowY=int.Parse(dr["Month"].ToString());
+					nowM=int.Parse(dr["Month"].ToString());
 					strSQL2=" Select * from t_r_summary_new "+strSQL+" And Month=@month Order by year,season,month,serial_no ";
 					cmd1.CommandText=strSQL2;
 					cmd1.Parameters["@month"].Value=dr["Month"].ToString();
@@ -865,9 +865,9 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 					dr1.Close();
 					cmd1.Dispose();
 				}
-				if ( nowY<ee)
+				if ( nowM<ee)
 				{
-					for (int i=nowY+1;i<=ee;i++)
+					for (int i=nowM+1;i<=ee;i++)
 						panData.Controls.Add(new LiteralControl(strTable("2",i.ToString(),null,Y,S)));
 				}
 				cmd.Dispose();
@@ -1282,7 +1282,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 		{
 			int ss=0;
 			int ee=0;
-			string	u1,v1,w1,w,p,s1,strU="",strT="",s,strUnit="",strK="";
+			string	u1,v1,w1,w,p,s1,strU="",strT="",s,strStatus="",strK="";
 			string A="",B="",C="",D="",E="",F="";
 			string	strH="";
 			string strLastM="";
@@ -1410,13 +1410,13 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 
 
 			if ( rdoS21.Checked ==true )
-				strUnit="固態";
+				strStatus="固態";
 			else
 			if ( rdoS22.Checked ==true )
-				strUnit="液態";
+				strStatus="液態";
 			else
 			if ( rdoS23.Checked ==true )
-				strUnit="氣態";
+				strStatus="氣態";
 	
 			s="INSERT INTO T_R_HANDLE_NEW(C_NO, PLACE_NO, TOXIC_NO, YEAR, SEASON, PER_NO, PER_NO_1, PER_NO1, PER_NO1_1, USE_NO, "+
 				" APP_DATE,LAST_MONTH,LAST_QTY,wname,last_unit,consistenc,Keyin_name,Keyin_date,Status,Kind,Boss) VALUES"+
@@ -1455,7 +1455,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 			cmd.Parameters.Add(new SqlParameter("@last_unit",strK));
 			cmd.Parameters.Add(new SqlParameter("@consistenc",strT));
 			cmd.Parameters.Add(new SqlParameter("@keyin_date",DateTime.Now.Year.ToString()+"/"+DateTime.Now.Month.ToString()+"/"+DateTime.Now.Day.ToString()+" "+DateTime.Now.Hour.ToString()+":"+DateTime.Now.Minute.ToString()+":"+DateTime.Now.Second.ToString()));
-			cmd.Parameters.Add(new SqlParameter("@status",strUnit));
+			cmd.Parameters.Add(new SqlParameter("@status",strStatus));
 			cmd.Parameters.Add(new SqlParameter("@kind",C));
 			cmd.Parameters.Add(new SqlParameter("@boss",w));
 			cmd.ExecuteNonQuery();
