@@ -115,7 +115,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 
 				for (int i=0;i<dgAgentSet.Items.Count;i++)
 				{
-				CheckBox ck=new CheckBox();				
+				CheckBox ck;				
 				if (dgAgentSet.Items[i].Cells[5].Text.Trim()=="Y")
 				{
 					ck=(CheckBox)dgAgentSet.Items[i].Cells[4].FindControl("chkAgent");
@@ -168,7 +168,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 
 			for (int i=0;i<dgAgentSet.Items.Count;i++)
 			{
-				CheckBox ck=new CheckBox();	
+				CheckBox ck;	
 
 
 				ck=(CheckBox)dgAgentSet.Items[i].Cells[4].FindControl("chkAgent");
@@ -228,7 +228,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 			}
 			catch(SqlException se)
 			{
-				Session["Msg"]=se.Message.ToString(); 
+				Session["Msg"]=se.Message; 
 				Session["Msg"]="資料儲存時，發生錯誤，\n\n請與系統管理人員聯絡!";
 			}
 			finally

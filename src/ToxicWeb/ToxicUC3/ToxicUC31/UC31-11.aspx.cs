@@ -196,31 +196,26 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 		private void DateCtrl(int getth,string per_no)
 		{
 
-			#region "OpenDate"
-			DateTime dtOpenDate=new DateTime();
-			DateTime dtEndDate=new DateTime();
-				#endregion
-
 			string	strK="",x2,x3;
 			string [] s=null;
-			string cc=labPerNo.Text.ToString().Trim();
+			string cc=labPerNo.Text.Trim();
 			
 			s=cc.Split(new Char[]{','});
 			for (int i=0;i<s.Length;i++)
 			{
-				if ( s[i].ToString().Trim().IndexOf("字第")>0 )
+				if ( s[i].Trim().IndexOf("字第")>0 )
 				{
 					strK="1";
 					break;
 				}
 				else
-				if ( s[i].ToString().Trim().Length==12 )
+				if ( s[i].Trim().Length==12 )
 				{
 					strK="2";
 					break;
 				}
 				else
-				if ( s[i].ToString().Trim().Length==14 )
+				if ( s[i].Trim().Length==14 )
 				{
 					strK="3";
 					break;
@@ -300,23 +295,23 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 		{
 			if ( selK=="1" )
 			{
-				dlYear.Items.Add(strY2.ToString());
-				dlYear.Items[1].Value=strY2.ToString();
+				dlYear.Items.Add(strY2);
+				dlYear.Items[1].Value=strY2;
 
 			}
 			else
 			if ( selK=="2" )
 			{
-				dlYear.Items.Add(strY1.ToString());
-				dlYear.Items[1].Value=strY1.ToString();
+				dlYear.Items.Add(strY1);
+				dlYear.Items[1].Value=strY1;
 			}
 			else
 			if ( selK=="0")
 			{
-				if ( strY1.ToString()!=dlYear.Items [1].Value )
+				if ( strY1!=dlYear.Items [1].Value )
 				{
-					dlYear.Items.Add(strY1.ToString());
-					dlYear.Items[2].Value=strY1.ToString();
+					dlYear.Items.Add(strY1);
+					dlYear.Items[2].Value=strY1;
 				}
 			}
 	
@@ -420,10 +415,10 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 					default:
 						break;
 				}
-				int xxx;
-				string yyy;
-				int ttt;
-				string bbb;
+				int iToW;
+				string strUpperW;
+				int iToV;
+				string strUpperV;
 				if ( dr["consistenc"].ToString().Trim()!="")
 				{
 					if ( dr["consistenc"].ToString().Trim().IndexOf ("%W/W") >0 || dr["consistenc"].ToString().Trim().IndexOf ("%w/w") >0 )
@@ -436,10 +431,10 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 						else
 						if ( dr["consistenc"].ToString().Trim().IndexOf ("至") >0 )
 						{
-							xxx=dr["consistenc"].ToString().Trim().IndexOf ("至");
-							txtToxicN3.Text=dr["consistenc"].ToString().Substring(0,xxx);
-							yyy=dr["consistenc"].ToString().Trim().Replace(txtToxicN3.Text+"至","");
-							txtToxicN4.Text=yyy.Replace("%W/W","").Replace("%w/w","");
+							iToW=dr["consistenc"].ToString().Trim().IndexOf ("至");
+							txtToxicN3.Text=dr["consistenc"].ToString().Substring(0,iToW);
+							strUpperW=dr["consistenc"].ToString().Trim().Replace(txtToxicN3.Text+"至","");
+							txtToxicN4.Text=strUpperW.Replace("%W/W","").Replace("%w/w","");
 						}
 						else
 							txtToxicN.Text=dr["consistenc"].ToString().Replace("%W/W","").Replace("%w/w","");
@@ -456,10 +451,10 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 						else
 						if ( dr["consistenc"].ToString().Trim().IndexOf ("至") >0 )
 						{
-							ttt=dr["consistenc"].ToString().Trim().IndexOf ("至");
-							txtToxicN3.Text=dr["consistenc"].ToString().Substring(0,ttt);
-							bbb=dr["consistenc"].ToString().Trim().Replace(txtToxicN3.Text+"至","");
-							txtToxicN4.Text=bbb.Replace("%V/V","").Replace("%v/v","");
+							iToV=dr["consistenc"].ToString().Trim().IndexOf ("至");
+							txtToxicN3.Text=dr["consistenc"].ToString().Substring(0,iToV);
+							strUpperV=dr["consistenc"].ToString().Trim().Replace(txtToxicN3.Text+"至","");
+							txtToxicN4.Text=strUpperV.Replace("%V/V","").Replace("%v/v","");
 						}
 						else
 							txtToxicN.Text=dr["consistenc"].ToString().Replace("%V/V","").Replace("%v/v","");
@@ -507,7 +502,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 			string strSQL;
 			string strTemp="";
 			string strTemp1="";
-			string strToxic="";
+			string strStatus="";
 			int tempYear=0;
 			string strTempYear="";
 
@@ -554,15 +549,15 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 
 
 			if ( rdoS21.Checked ==true )
-				strToxic="固態";
+				strStatus="固態";
 			else
 			if ( rdoS22.Checked ==true )
-				strToxic="液態";
+				strStatus="液態";
 			else
 			if ( rdoS23.Checked ==true )
-				strToxic="氣態";
+				strStatus="氣態";
 
-			if ( strToxic!="")
+			if ( strStatus!="")
 				strSQL=strSQL+" And Status=@status ";
 
 			strSQL=strSQL+"   Group by store_qty order by Y desc ,S desc ,M desc ,NO desc  ";
@@ -580,7 +575,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 			cmd.Parameters.Add(new SqlParameter("@season",dlMoth.SelectedValue));
 			cmd.Parameters.Add(new SqlParameter("@per_no",labPerNo.Text.Trim()));
 			cmd.Parameters.Add(new SqlParameter("@consistenc",strTemp1));
-			cmd.Parameters.Add(new SqlParameter("@status",strToxic));
+			cmd.Parameters.Add(new SqlParameter("@status",strStatus));
 			SqlDataReader dr=cmd.ExecuteReader();
 
 			if ( dr.Read() )
@@ -612,7 +607,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 			string strToxic="";
 			string strStatus="";
 			string strU;
-			int nowY;
+			int nowM;
 			string strAbstract="";
 			string [] s1=null;
 			int i2=1;
@@ -699,30 +694,30 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 			strSQL=" Where c_no=@c_no and place_no=@place_no    and Year=@year and season=@season    And toxic_no=@toxic_no " ;
 			strSQL1="Select * from t_r_handle_new "+strSQL;
 				
-			s1=labPerNo.Text.ToString().Trim().Split(new Char[]{','});
+			s1=labPerNo.Text.Trim().Split(new Char[]{','});
 			for (int i=0;i<s1.Length;i++)
-				if ( s1[i].ToString().Trim().IndexOf ("字第") >0 )
+				if ( s1[i].Trim().IndexOf ("字第") >0 )
 				{
 					if ( tmpA1=="" )
-						tmpA1=s1[i].ToString().Trim();
+						tmpA1=s1[i].Trim();
 					else
 					if ( tmpA2=="" )
-						tmpA2=s1[i].ToString().Trim();
+						tmpA2=s1[i].Trim();
 				}
 				else
-				if ( s1[i].ToString().Trim().Length==12 )
+				if ( s1[i].Trim().Length==12 )
 				{
 					if ( tmpA3=="" )
-						tmpA3=s1[i].ToString().Trim();
+						tmpA3=s1[i].Trim();
 					else
 					if ( tmpA4=="" )
-						tmpA4=s1[i].ToString().Trim();
+						tmpA4=s1[i].Trim();
 				}
 				else
-				if ( s1[i].ToString().Trim().Length==14 )
+				if ( s1[i].Trim().Length==14 )
 				{
 					if ( strAbstract=="" )
-						strAbstract=s1[i].ToString().Trim();
+						strAbstract=s1[i].Trim();
 				}	
 
 			if ( tmpA1!="" )
@@ -814,7 +809,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 			SqlDataReader dr=cmd.ExecuteReader();
 			if ( dr.Read() )
 			{
-				nowY=0;
+				nowM=0;
 				labPkid.Text=dr["Pkid"].ToString();
 				buPrint.Visible=true;
 				buNoOP.Visible=false;
@@ -847,7 +842,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 				dr=cmd.ExecuteReader();
 				while (dr.Read())
 				{
-					nowY=int.Parse(dr["Month"].ToString());
+					nowM=int.Parse(dr["Month"].ToString());
 					strSQL2=" Select * from t_r_summary_new "+strSQL+" And Month=@month Order by year,season,month,serial_no ";
 					cmd1.CommandText=strSQL2;
 					cmd1.Parameters["@month"].Value=dr["Month"].ToString();
@@ -870,9 +865,9 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 					dr1.Close();
 					cmd1.Dispose();
 				}
-				if ( nowY<ee)
+				if ( nowM<ee)
 				{
-					for (int i=nowY+1;i<=ee;i++)
+					for (int i=nowM+1;i<=ee;i++)
 						panData.Controls.Add(new LiteralControl(strTable("2",i.ToString(),null,Y,S)));
 				}
 				cmd.Dispose();
@@ -1287,7 +1282,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 		{
 			int ss=0;
 			int ee=0;
-			string	u1,v1,w1,w,p,s1,strU="",strT="",s,strUnit="",strK="";
+			string	u1,v1,w1,w,p,s1,strU="",strT="",s,strStatus="",strK="";
 			string A="",B="",C="",D="",E="",F="";
 			string	strH="";
 			string strLastM="";
@@ -1336,36 +1331,36 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 				dr.Close();
 			}
 
-			ss1=labPerNo.Text.ToString().Trim().Split(new Char[]{','});
+			ss1=labPerNo.Text.Trim().Split(new Char[]{','});
 			for(int i=0;i<ss1.Length;i++)
-				if ( ss1[i].ToString().Trim().IndexOf ("字第") >0  )
+				if ( ss1[i].Trim().IndexOf ("字第") >0  )
 				{
 					if ( A=="") 
-						A=ss1[i].ToString().Trim() ;
+						A=ss1[i].Trim() ;
 					else 
 					if ( B=="") 
-						B=ss1[i].ToString().Trim() ;
+						B=ss1[i].Trim() ;
 					
 					if ( C=="") 
 						C="1";
 				}
 				else
-				if ( ss1[i].ToString().Trim().Length==12 )
+				if ( ss1[i].Trim().Length==12 )
 				{
 					if ( D=="") 
-						D=ss1[i].ToString().Trim() ;
+						D=ss1[i].Trim() ;
 					else 
 					if ( E=="") 
-						E=ss1[i].ToString().Trim() ;
+						E=ss1[i].Trim() ;
 					
 					if ( C=="") 
 						C="2";
 				}
 				else
-				if ( ss1[i].ToString().Trim().Length==14 )
+				if ( ss1[i].Trim().Length==14 )
 				{
 					if ( F=="") 
-						F=ss1[i].ToString().Trim() ;
+						F=ss1[i].Trim() ;
 					if ( C=="") 
 						C="3";
 				}
@@ -1415,13 +1410,13 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 
 
 			if ( rdoS21.Checked ==true )
-				strUnit="固態";
+				strStatus="固態";
 			else
 			if ( rdoS22.Checked ==true )
-				strUnit="液態";
+				strStatus="液態";
 			else
 			if ( rdoS23.Checked ==true )
-				strUnit="氣態";
+				strStatus="氣態";
 	
 			s="INSERT INTO T_R_HANDLE_NEW(C_NO, PLACE_NO, TOXIC_NO, YEAR, SEASON, PER_NO, PER_NO_1, PER_NO1, PER_NO1_1, USE_NO, "+
 				" APP_DATE,LAST_MONTH,LAST_QTY,wname,last_unit,consistenc,Keyin_name,Keyin_date,Status,Kind,Boss) VALUES"+
@@ -1460,7 +1455,7 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 			cmd.Parameters.Add(new SqlParameter("@last_unit",strK));
 			cmd.Parameters.Add(new SqlParameter("@consistenc",strT));
 			cmd.Parameters.Add(new SqlParameter("@keyin_date",DateTime.Now.Year.ToString()+"/"+DateTime.Now.Month.ToString()+"/"+DateTime.Now.Day.ToString()+" "+DateTime.Now.Hour.ToString()+":"+DateTime.Now.Minute.ToString()+":"+DateTime.Now.Second.ToString()));
-			cmd.Parameters.Add(new SqlParameter("@status",strUnit));
+			cmd.Parameters.Add(new SqlParameter("@status",strStatus));
 			cmd.Parameters.Add(new SqlParameter("@kind",C));
 			cmd.Parameters.Add(new SqlParameter("@boss",w));
 			cmd.ExecuteNonQuery();

@@ -35,7 +35,6 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 		}
 		string strSQL="";
 		DataSet ds=new DataSet();
-		Label LB=new Label();
 
 		private static string SqlValue(string value)
 		{
@@ -212,11 +211,11 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 					aName=aName.Substring(aName.Length-3,3);
 			
 				dlYear.Items.Add(aName);
-				dlYear.Items[aIndex].Value=String.Format(aName);
+				dlYear.Items[aIndex].Value=aName;
 				dlSYear.Items.Add(aName); 
-				dlSYear.Items[aIndex].Value=String.Format(aName);
+				dlSYear.Items[aIndex].Value=aName;
 				dlEYear.Items.Add(aName);
-				dlEYear.Items[aIndex].Value=String.Format(aName);
+				dlEYear.Items[aIndex].Value=aName;
 				
 				aIndex+=1;
 				aCount-=1;
@@ -349,8 +348,8 @@ namespace ToxicWeb.ToxicUC3.ToxicUC31
 		{
 			string sqlDelete="",sqlT="",sqlText="";
 			string UNO="",PNO="",PNO1="",P1NO="",P11NO="",CNO="";
-			CheckBox chk=new CheckBox();
-			Label Pkid=new Label();
+			CheckBox chk;
+			Label Pkid;
 			SqlConnection aSqlConn=new SqlConnection(ConfigurationSettings.AppSettings["tox_99"]);  //資料庫連線
 			SqlCommand cmd=new SqlCommand();
 			cmd.Connection=aSqlConn;
